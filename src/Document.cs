@@ -1,0 +1,15 @@
+using System.Windows.Forms;
+using ExpTreeLib;
+
+namespace MimeVia
+{
+	class Document
+	{
+
+		internal Document()
+		{
+		}
+
+
+	}
+}

@@ -1,0 +1,8 @@
+namespace MimeVia
+{
+	public class Spread
+	{
+		public Spread()
+		{}
+	}
+}

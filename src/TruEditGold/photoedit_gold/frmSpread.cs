@@ -1,0 +1,825 @@
+namespace MimeVia
+{
+	#region Using directives
+    using System;
+    using System.Net;
+    using System.Text;
+    using System.Drawing;
+    using System.Globalization;
+	using System.Resources;
+	using System.IO;
+    using System.Windows.Forms;
+    using System.Collections.Specialized;
+	#endregion
+    /// <summary>
+    /// On screen representation of the currently active document. The layouts comprising that document
+    /// are drawn contiguously all within a visible scroll window frame.
+    /// @IHH_TOPIC(RefClass_MimeVia_frmSpread)
+    /// </summary>
+    internal partial class frmSpread : System.Windows.Forms.Form
+    {
+        /// <summary>
+        /// Draw the document
+        /// </summary>
+        /// <param name="spage"></param>
+        /// <param name="wpage"></param>
+        internal void ComposePage(Page spage, Page wpage)
+        {
+			FM.Cursor = Cursors.WaitCursor;
+			if (spage != null)
+			{
+				if (wpage != null)
+				{
+					if (wpage.NeedsDrawing)
+					{
+						wpage.ComposePictureBoxes();
+					}
+					bool editable;
+					lock (spage)
+					{
+						editable = wpage.Editable;
+						lock (wpage)
+						{
+							wpage.CopyPageTo(spage);
+							double num = ((double)wpage.Height * SpreadScale);
+							double num2 = ((double)wpage.Width * SpreadScale);
+							double num3 = (((double)pnlSpread.Height - num) / 2.0);
+							double num4 = ((double)pnlSpread.Width / 2.0 + SpreadGutter / 2.0);
+							if (wpage == WorkingLeft)
+							{
+								num4 -= num2 + SpreadGutter;
+							}
+							if (DisplayLandscape)
+							{
+								num = ((double)wpage.Height * SpreadScale);
+								num2 = ((double)wpage.Width * SpreadScale);
+								num3 = ((double)pnlSpread.Height / 2.0 + SpreadGutter / 2.0);
+								num4 = (((double)pnlSpread.Width - num2) / 2.0);
+								if (wpage == WorkingLeft)
+								{
+									num3 -= num + SpreadGutter;
+								}
+							}
+							spage.Editable = true;
+							spage.AutoScroll = false;
+							spage.NullEmptyTextImage();
+							spage.EditGridSize = spage.DefaultGridSize;
+							if (ShowGrid)
+							{
+								spage.EditGridSize = spage.LargeGridSize;
+							}
+							if (spage.BackgroundProxyString != wpage.BackgroundProxyString || WorkingRight == FM.BrowseView.CoverPage)
+							{
+								spage.BackgroundProxyString = wpage.BackgroundProxyString;
+								spage.UpdateBackground();
+							}
+							spage.ID = wpage.ID;
+							spage.PageNo = checked(wpage.PageNo + 1100);
+							spage.LayoutID = wpage.LayoutID;
+							spage.SetBounds(checked((int)num4), checked((int)num3), checked((int)num2), checked((int)num));
+							int num5 = 0;
+							for (int num6 = spage.Frames.Count; num5 < num6; num5 = checked(num5 + 1))
+							{
+								Frame frame = wpage.Frames[num5] as Frame;
+								Frame frame2 = spage.Frames[num5] as Frame;
+								frame2.pbLeft = checked((int)((double)frame2.FrameRect.Left * SpreadScale));
+								frame2.pbTop = checked((int)((double)frame2.FrameRect.Top * SpreadScale));
+								frame2.pbWidth = checked((int)((double)frame2.FrameRect.Width * SpreadScale));
+								frame2.pbHeight = checked((int)((double)frame2.FrameRect.Height * SpreadScale));
+								frame2.Parent = spage;
+								if (frame.IsSplit)
+								{
+									if (wpage == WorkingLeft && SpreadRight.Frames.Count > 0)
+									{
+										int zPosition = frame.RightHalf.ZPosition;
+										Frame frame3 = SpreadRight.Frames[zPosition] as Frame;
+										frame2.LeftHalf = (spage.Frames[frame.LeftHalf.ZPosition] as Frame);
+										frame2.RightHalf = frame3;
+										frame3.LeftHalf = frame2.LeftHalf;
+										frame3.RightHalf = frame2.RightHalf;
+									}
+									if (wpage == WorkingRight && SpreadLeft.Frames.Count > 0)
+									{
+										int zPosition2 = frame.LeftHalf.ZPosition;
+										Frame frame4 = SpreadLeft.Frames[zPosition2] as Frame;
+										frame2.RightHalf = (spage.Frames[frame.RightHalf.ZPosition] as Frame);
+										frame2.LeftHalf = frame4;
+										frame4.LeftHalf = frame2.LeftHalf;
+										frame4.RightHalf = frame2.RightHalf;
+									}
+								}
+							}
+						}
+						spage.SelectedFrameIndexNoUpdate = wpage.SelectedFrameIndex;
+						if (spage != null && spage == SpreadLeft)
+						{
+							spage.ComposePictureBoxes(false);
+						}
+						else if (WorkingLeft == null || SpreadLeft.PageNo < 1102)
+						{
+							spage.ComposePictureBoxes(true);
+						}
+						else
+						{
+							spage.ComposePictureBoxes(false);
+						}
+						spage.Editable = editable;
+					}
+				}
+			}
+			FM.Cursor = Cursors.Default;
+        }
+        /// <summary>
+        /// Go to the first page in the document
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+		private void cmdHome_Click(object sender, System.EventArgs e)
+		{
+			EnableCalendarFrameButtons(false);
+			FM.Cursor = Cursors.WaitCursor;
+
+            #region Clear Frame Selections
+            //When we change page we want to clear any Frame Selections.
+            if (FM.BrowseView.Visible == false && this.SelectedPage != null)
+            {
+                this.SelectedPage.SelectedFrameIndexNoUpdate = -1;
+            }
+            #endregion
+
+			SelectedPage = (Pages[0] as Page);
+			if (SelectedPage != FM.BrowseView.CoverPage)
+			{
+				SelectedPage.SelectedFrameIndex = 0;
+			}
+			else
+			{
+				SelectedPage.SelectedFrameIndexNoUpdate = -1;
+			}
+			if (WorkingLeft != null)
+			{
+				WorkingLeft.ForceDirty(true);
+			}
+			if (WorkingRight != null)
+			{
+				WorkingRight.ForceDirty(true);
+			}
+			ComposeSpread();
+			cmdNext.Focus();
+			FM.Cursor = Cursors.Default;
+		}
+        /// <summary>
+        /// Go to the last page in the document
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+		private void cmdEnd_Click(object sender, System.EventArgs e)
+		{
+			EnableCalendarFrameButtons(false);
+			FM.Cursor = Cursors.WaitCursor;
+
+            #region Clear Frame Selections
+            //When we change page we want to clear any Frame Selections.
+            if (FM.BrowseView.Visible == false && this.SelectedPage != null)
+            {
+                this.SelectedPage.SelectedFrameIndexNoUpdate = -1;
+            }
+            #endregion
+
+            SelectedPage = (Pages[checked(Pages.Count - 1)] as Page);
+			if (SelectedPage != FM.BrowseView.CoverPage)
+			{
+				SelectedPage.SelectedFrameIndex = 0;
+			}
+			if (WorkingLeft != null)
+			{
+				WorkingLeft.ForceDirty(true);
+			}
+			if (WorkingRight != null)
+			{
+				WorkingRight.ForceDirty(true);
+			}
+			ComposeSpread();
+			cmdBack.Focus();
+			FM.Cursor = Cursors.Default;
+		}
+        /// <summary>
+        /// Go to the previous page in the document
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+		private void cmdBack_Click(object sender, System.EventArgs e)
+		{
+			EnableCalendarFrameButtons(false);
+			FM.Cursor = Cursors.WaitCursor;
+
+			int num = checked(SelectedPage.PageNo - 2);
+			if (num >= 0)
+			{
+				checked
+				{
+					if (num > 1 && (num + 1) < Pages.Count)
+					{
+						num--;
+					}
+				}
+
+                #region Clear Frame Selections
+                //When we change page we want to clear any Frame Selections.
+                if (FM.BrowseView.Visible == false && this.SelectedPage != null)
+                {
+                    this.SelectedPage.SelectedFrameIndexNoUpdate = -1;
+                }
+                #endregion
+
+                SelectedPage = (Pages[num] as Page);
+				pnlNavRegion.Invalidate();
+
+                if (SelectedPage != FM.BrowseView.CoverPage)
+				{
+					SelectedPage.SelectedFrameIndex = 0;
+				}
+				else
+				{
+					SelectedPage.SelectedFrameIndexNoUpdate = -1;
+				}
+
+				if (WorkingLeft != null)
+				{
+					WorkingLeft.ForceDirty(true);
+				}
+				if (WorkingRight != null)
+				{
+					WorkingRight.ForceDirty(true);
+				}
+				ComposeSpread();
+				if (SelectedPage != FM.BrowseView.CoverPage)
+				{
+					num = checked(SelectedPage.PageNo - 1);
+					if (num > 0)
+					{
+						cmdBack.Focus();
+					}
+					else
+					{
+						cmdNext.Focus();
+					}
+				}
+				else
+				{
+					cmdNext.Focus();
+				}
+			}
+			FM.Cursor = Cursors.Default;
+        }
+        /// <summary>
+        /// Navigate to the next page in the document, clicking this button is the same as a Keyboard Press.
+        /// </summary>
+        internal void PressNext()
+        {
+            cmdNext_Click(this, new System.EventArgs());
+        }
+        /// <summary>
+        /// Go to the next page in the document
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+		private void cmdNext_Click(object sender, System.EventArgs e)
+		{
+			EnableCalendarFrameButtons(false);
+			FM.Cursor = Cursors.WaitCursor;
+
+			int pageNo = SelectedPage.PageNo;
+			if (pageNo < Pages.Count)
+			{
+				int num = IsAlbum ? 1 : 0;
+				checked
+				{
+					if (pageNo > num && (pageNo + 1) < Pages.Count)
+					{
+						pageNo++;
+					}
+
+                    #region Clear Frame Selections
+                    //When we change page we want to clear any Frame Selections.
+                    if (FM.BrowseView.Visible == false && this.SelectedPage != null)
+                    {
+                        this.SelectedPage.SelectedFrameIndexNoUpdate = -1;
+                    }
+                    #endregion
+
+                    SelectedPage = (Pages[pageNo] as Page);
+
+					pnlNavRegion.Invalidate();
+				}
+			}
+			if (SelectedPage != FM.BrowseView.CoverPage)
+			{
+				SelectedPage.SelectedFrameIndex = 0;
+			}
+			if (WorkingLeft != null)
+			{
+				WorkingLeft.ForceDirty(true);
+			}
+			if (WorkingRight != null)
+			{
+				WorkingRight.ForceDirty(true);
+			}
+			ComposeSpread();
+			pageNo = SelectedPage.PageNo;
+			if (pageNo < Pages.Count)
+			{
+				cmdNext.Focus();
+			}
+			else
+			{
+				cmdBack.Focus();
+			}
+			FM.Cursor = Cursors.Default;
+        }
+
+        /// <summary>
+        /// Spread Paper Between Pages Button
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+		private void cmdPaperInPages_Click(object sender, System.EventArgs e)
+		{
+			EnableCalendarFrameButtons(false);
+			PaperBetweenPages = cmdPaperInPages.Checked;
+		}
+        /// <summary>
+        /// Show or Hide the HTML (3rd Pane) Assistant
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+		private void cmdShowHideAssistant_Click(object sender, System.EventArgs e)
+		{
+			EnableCalendarFrameButtons(false);
+			FM.mnuShowHideAssistant_Click(sender, e);
+		}
+        #region Expert Mode
+		private void tlbExpert_ButtonClick(object sender, System.Windows.Forms.ToolBarButtonClickEventArgs e)
+		{
+			string text;
+			if ((text = e.Button.Tag.ToString()) != null && (text = string.IsInterned(text)) != null)
+			{
+				if (text == "AddPhoto")
+				{
+					if (SelectedPage.GetAsSpreadPage() != null)
+					{
+						EnableCalendarFrameButtons(false);
+						SelectedPage.GetAsSpreadPage().mnuAddPhotoFrame_Click(this, new System.EventArgs());
+					}
+				}
+				else if (text == "AddText")
+				{
+					if (SelectedPage.GetAsSpreadPage() != null)
+					{
+						EnableCalendarFrameButtons(false);
+						SelectedPage.GetAsSpreadPage().mnuAddTextFrame_Click(this, new System.EventArgs());
+					}
+				}
+				else if (text == "MoveToFront")
+				{
+					if (SelectedPage.GetAsSpreadPage() != null)
+					{
+						SelectedPage.GetAsSpreadPage().mnuFEMoveToFront_Click(this, new System.EventArgs());
+					}
+				}
+				else if (text == "MoveToBack")
+				{
+					if (SelectedPage.GetAsSpreadPage() != null)
+					{
+						SelectedPage.GetAsSpreadPage().mnuFEMoveToBack_Click(this, new System.EventArgs());
+					}
+				}
+				else if (text == "Grid")
+				{
+					if (ExpertMode)
+					{
+						if (tlbexGrid.Pushed)
+						{
+							tlbexGrid.ImageIndex = 7;
+							ShowGrid = false;
+							tlbexGrid.ToolTipText = RM.GetString("showgrid");
+						}
+						else
+						{
+							tlbexGrid.ImageIndex = 6;
+							ShowGrid = true;
+							tlbexGrid.ToolTipText = RM.GetString("hidegrid");
+						}
+						ComposeSpread();
+					}
+				}
+				else if (text == "Preview")
+				{
+					EnableCalendarFrameButtons(false);
+					PreviewMode = !PreviewMode;
+					if (PreviewMode)
+					{
+						tlbexPreview.ImageIndex = 9;
+					}
+					else
+					{
+						tlbexPreview.ImageIndex = 8;
+					}
+					pnlSpread.Invalidate(true);
+				}
+				else if (text == "ExpertMode")
+				{
+					SetExpertMode(!ExpertMode);
+				}
+			}
+		}
+
+		private void cmdPhotoText_Click(object sender, System.EventArgs e)
+		{
+			FM.Cursor = Cursors.WaitCursor;
+			Frame frame = null;
+			Frame frame2 = null;
+			int groupID = SelectedPage.SelectedFrame.GroupID;
+			int num = 10;
+			checked
+			{
+				foreach (Frame current in SelectedPage.GetAsBrowsePage().Frames)
+				{
+					if (current.GroupType == Frame.GroupTypeIndex.CalendarSquare && current.GroupID == groupID)
+					{
+						if (current.IsPicture)
+						{
+							frame = current;
+						}
+						else if (current.IsText && !current.Stroke)
+						{
+							frame2 = current;
+						}
+						else if (current.IsText && current.Stroke)
+						{
+							num = current.FrameRect.Height;
+						}
+					}
+				}
+				if (frame2 != null && frame != null && num > 10)
+				{
+					int left = frame.FrameRect.Left;
+					int top = frame.FrameRect.Top;
+					int width = frame.FrameRect.Width;
+					int num2 = num - 6;
+					frame.Editable = true;
+					frame.SetBounds(left, top, width, num2);
+					frame.pbLeft = left;
+					frame.pbTop = top;
+					frame.pbWidth = width;
+					frame.pbHeight = num2;
+					frame.DrawFrame();
+					SelectedPage.GetAsBrowsePage().PaintPage();
+				}
+				if (frame2 != null && frame != null && num > 10)
+				{
+					SelectedPage.SelectedFrameIndexNoUpdate = frame2.ZPosition;
+					int left2 = frame2.FrameRect.Left;
+					int top2 = frame.FrameRect.Top + num - 6;
+					int width2 = frame2.FrameRect.Width;
+					int num3 = 6;
+					frame2.Editable = true;
+					frame2.ClearText();
+					frame2.SetBounds(left2, top2, width2, num3);
+					frame2.pbLeft = left2;
+					frame2.pbTop = top2;
+					frame2.pbWidth = width2;
+					frame2.pbHeight = num3;
+					frame2.DrawFrame();
+					SelectedPage.GetAsBrowsePage().PaintPage();
+				}
+				ComposeSpread();
+				FM.UpdateStatusBar();
+				FM.UpdateToolbar();
+				FM.Cursor = Cursors.Default;
+			}
+		}
+
+		private void cmdPhotoOnly_Click(object sender, System.EventArgs e)
+		{
+			FM.Cursor = Cursors.WaitCursor;
+			Frame frame = null;
+			Frame frame2 = null;
+			int groupID = SelectedPage.SelectedFrame.GroupID;
+			int num = 10;
+			checked
+			{
+				foreach (Frame current in SelectedPage.GetAsBrowsePage().Frames)
+				{
+					if (current.GroupType == Frame.GroupTypeIndex.CalendarSquare && current.GroupID == groupID)
+					{
+						if (current.IsPicture)
+						{
+							frame = current;
+						}
+						else if (current.IsText && !current.Stroke)
+						{
+							frame2 = current;
+						}
+						else if (current.IsText && current.Stroke)
+						{
+							num = current.FrameRect.Height;
+						}
+					}
+				}
+				if (frame2 != null && frame != null && num > 10)
+				{
+					int left = frame2.FrameRect.Left;
+					int top = frame.FrameRect.Top + 8;
+					int width = frame2.FrameRect.Width;
+					int num2 = num - 8;
+					frame2.Editable = true;
+					frame2.ClearText();
+					frame2.SetBounds(left, top, width, num2);
+					frame2.pbLeft = left;
+					frame2.pbTop = top;
+					frame2.pbWidth = width;
+					frame2.pbHeight = num2;
+					frame2.Editable = false;
+					frame2.DrawFrame();
+					SelectedPage.GetAsBrowsePage().PaintPage();
+				}
+				if (frame2 != null && frame != null && num > 10)
+				{
+					SelectedPage.SelectedFrameIndexNoUpdate = frame.ZPosition;
+					int left2 = frame.FrameRect.Left;
+					int top2 = frame.FrameRect.Top;
+					int width2 = frame.FrameRect.Width;
+					int height = num;
+					frame.Editable = true;
+					frame.SetBounds(left2, top2, width2, height);
+					frame.pbLeft = left2;
+					frame.pbTop = top2;
+					frame.pbWidth = width2;
+					frame.pbHeight = height;
+					frame.DrawFrame();
+					SelectedPage.GetAsBrowsePage().PaintPage();
+				}
+				ComposeSpread();
+				FM.UpdateStatusBar();
+				FM.UpdateToolbar();
+				FM.Cursor = Cursors.Default;
+			}
+		}
+
+		private void cmdTextOnly_Click(object sender, System.EventArgs e)
+		{
+			FM.Cursor = Cursors.WaitCursor;
+			Frame frame = null;
+			Frame frame2 = null;
+			int groupID = SelectedPage.SelectedFrame.GroupID;
+			int num = 10;
+			checked
+			{
+				foreach (Frame current in SelectedPage.GetAsBrowsePage().Frames)
+				{
+					if (current.GroupType == Frame.GroupTypeIndex.CalendarSquare && current.GroupID == groupID)
+					{
+						if (current.IsPicture)
+						{
+							frame = current;
+						}
+						else if (current.IsText && !current.Stroke)
+						{
+							frame2 = current;
+						}
+						else if (current.IsText && current.Stroke)
+						{
+							num = current.FrameRect.Height;
+						}
+					}
+				}
+				if (frame2 != null && frame != null && num > 10)
+				{
+					int left = frame.FrameRect.Left;
+					int top = frame.FrameRect.Top;
+					int width = frame.FrameRect.Width;
+					int num2 = num;
+					frame.Editable = true;
+					frame.SetBounds(left, top, width, num2);
+					frame.pbLeft = left;
+					frame.pbTop = top;
+					frame.pbWidth = width;
+					frame.pbHeight = num2;
+					frame.ClearImage();
+					frame.Editable = false;
+					frame.DrawFrame();
+					SelectedPage.GetAsBrowsePage().PaintPage();
+				}
+				if (frame2 != null && frame != null && num > 10)
+				{
+					SelectedPage.SelectedFrameIndexNoUpdate = frame2.ZPosition;
+					int left2 = frame2.FrameRect.Left;
+					int top2 = frame.FrameRect.Top + 8;
+					int width2 = frame2.FrameRect.Width;
+					int num3 = num - 8;
+					frame2.Editable = true;
+					frame2.SetBounds(left2, top2, width2, num3);
+					frame2.pbLeft = left2;
+					frame2.pbTop = top2;
+					frame2.pbWidth = width2;
+					frame2.pbHeight = num3;
+					frame2.DrawFrame();
+					SelectedPage.GetAsBrowsePage().PaintPage();
+				}
+				ComposeSpread();
+				FM.UpdateStatusBar();
+				FM.UpdateToolbar();
+				FM.Cursor = Cursors.Default;
+			}
+        }
+        #endregion
+        internal void ShowHideAssistant()
+        {
+            pnlAssistant.Visible = !pnlAssistant.Visible;
+            FM.AssistantMenuState = pnlAssistant.Visible;
+
+			pnlAssistant.Height = pnlSpread.Size.Height;
+			pnlSpread.Width = pnlAssistant.Visible ? (pnlAssistant.Left - pnlSpread.Left) : ClientRectangle.Width;
+			WebAssistant.Width = pnlAssistant.Width;
+			WebAssistant.Height = pnlAssistant.Height - assistantLabel.Height;
+			FM.SetRegValue("Assistant", pnlAssistant.Visible ? "on" : "off");
+			if (pnlAssistant.Visible) Assistant.DisplayHtmlCode();
+			pnlNavRegion.Refresh();
+			pnlSpread.Hide();
+			ComposeSpread();
+			pnlSpread.Show();
+        }
+		private void UpdateUI()
+		{
+			this.mAssistant = new Assistant(FM);
+
+			string text = RM.GetString("album");
+			switch (FM.DocumentType)
+			{
+			case DocumentTypeIndex.Album:
+				text = RM.GetString("album");
+				break;
+			case DocumentTypeIndex.Calendar:
+				text = RM.GetString("calendar");
+				break;
+			case DocumentTypeIndex.PostCard:
+				text = RM.GetString("postcard");
+				break;
+			case DocumentTypeIndex.FoldedCard:
+				text = RM.GetString("greetingcard");
+				break;
+			}
+			string text2 = (this.FilePath == null) ? 
+				string.Format("{0}_{1:D}", text.Replace(" ", "_"), this.FM.Instance) : this.FilePath;
+			this.Text = NeedsSaving ? string.Format("{0}*", Path.GetFileName(text2)) : Path.GetFileName(text2);
+        }
+        /// <summary>
+        /// Navigation is complete for the WebAssistant (HTML Assistant)
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+		private void axWebAssistant_DocumentComplete(object sender, AxSHDocVw.DWebBrowserEvents2_DocumentCompleteEvent e)
+		{
+            if (System.IO.File.Exists(Assistant.TempFileName))
+                System.IO.File.Delete(Assistant.TempFileName);
+
+            #region Sets the focus to the last page clicked on for editing
+            this.SelectedPage.Focus();
+            #endregion
+        }
+		public void SetExpertMode(bool mode)
+		{
+			ExpertMode = mode;
+			tlbexMoveToFront.ToolTipText = RM.GetString("movetofront");
+			tlbexMoveToBack.ToolTipText = RM.GetString("movetoback");
+			tlbexAddPhoto.ToolTipText = RM.GetString("addphotoframe");
+			tlbexAddText.ToolTipText = RM.GetString("addtextframe");
+			tlbexExpertMode.ToolTipText = RM.GetString("expertmode");
+			if (mode)
+			{
+				tlbexExpertMode.ImageIndex = 1;
+				tlbexExpertMode.Text = RM.GetString("easymode");
+				tlbexMoveToFront.Enabled = true;
+				tlbexMoveToBack.Enabled = true;
+				tlbexAddPhoto.Enabled = true;
+				tlbexAddText.Enabled = true;
+				tlbexGrid.Enabled = true;
+				tlbexGrid.Pushed = false;
+				tlbexGrid.ToolTipText = RM.GetString("hidegrid");
+			}
+			else
+			{
+				tlbexExpertMode.ImageIndex = 0;
+				tlbexExpertMode.Text = RM.GetString("expertmode");
+				tlbexMoveToFront.Enabled = false;
+				tlbexMoveToBack.Enabled = false;
+				tlbexAddPhoto.Enabled = false;
+				tlbexAddText.Enabled = false;
+				tlbexGrid.Enabled = false;
+				tlbexGrid.Pushed = false;
+				tlbexGrid.ToolTipText = RM.GetString("hidegrid");
+			}
+			FM.UpdateMenus();
+        }
+        /// <summary>
+        /// File Upload
+        /// Returns false if failed, true if succeeded.
+        /// </summary>
+        /// <param name="url"></param>
+        /// <param name="path"></param>
+        /// <returns></returns>
+		private bool SendFileHTTP(string url, string path)
+		{
+			bool flag = true;
+			checked
+			{
+				try
+				{
+					string text = UploadAFile(url, path, false);
+					if (text.StartsWith("*"))
+					{
+						this.HTTPErrorCount += 1;
+						flag = false;
+					}
+					else
+					{
+						try
+						{
+							int num = int.Parse(text.Trim());
+							FileInfo fileInfo = new FileInfo(path);
+							if ((long)num == fileInfo.Length)
+							{
+								this.HTTPErrorCount = 0;
+								flag = true;
+							}
+							else
+							{
+								this.HTTPErrorCount += 1;
+								flag = false;
+							}
+						}
+						catch (Exception ex)
+						{
+							text = ex.ToString();
+							this.HTTPErrorCount += 1;
+							flag = false;
+						}
+					}
+					if (this.HTTPErrorCount > 4)
+					{
+						if (text == "*")
+						{
+							text = this.RM.GetString("errororder");
+						}
+						if (System.Windows.Forms.MessageBox.Show(text, this.RM.GetString("error") + " fS-SFH1001", MessageBoxButtons.RetryCancel) == DialogResult.Retry)
+						{
+							this.HTTPErrorCount = 1;
+						}
+						else
+						{
+							this.mActiveProgress.Abort = true;
+						}
+						flag = false;
+					}
+				}
+				catch (Exception ex2)
+				{
+					this.HTTPErrorCount++;
+					if (this.HTTPErrorCount > 4)
+					{
+						System.Windows.Forms.MessageBox.Show(ex2.Message, this.RM.GetString("error") + " fS-SFH1002");
+						this.mActiveProgress.Abort = true;
+					}
+					flag = false;
+				}
+				return flag;
+			}
+		}
+
+		private string UploadAFile(string url, string filename, bool type)
+		{
+			CookieContainer cookieContainer = new CookieContainer();
+			NameValueCollection nameValueCollection = new NameValueCollection();
+			FileInfo fileInfo = new FileInfo(filename);
+			nameValueCollection["length"] = fileInfo.Length.ToString();
+			nameValueCollection["jobid"] = FM.JobID.ToString();
+			string fieldName = "uploadfile";
+			string contentType = "image/pjpeg";
+			if (type)
+			{
+				fieldName = "file";
+				contentType = "application/octet-stream";
+			}
+			return UploadFileEx
+			(
+				filename, 
+				url, 
+				fieldName, 
+				contentType, 
+				nameValueCollection, 
+				cookieContainer
+			);
+		}
+	}
+}

@@ -1,0 +1,8 @@
+namespace CSharpFilters
+{
+	internal struct FloatPoint
+	{
+		internal double X;
+		internal double Y;
+	}
+}

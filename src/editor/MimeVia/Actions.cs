@@ -1,0 +1,9 @@
+namespace MimeVia
+{
+    enum Actions
+    {
+        New = 0,
+        Open,
+        Upload,
+    }
+}

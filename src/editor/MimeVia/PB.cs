@@ -1,0 +1,10 @@
+using System.Windows.Forms;
+
+namespace MimeVia
+{
+	public class PB : PictureBox
+	{
+		public PB()
+		{}
+	}
+}
