@@ -7,8 +7,8 @@ namespace MimeVia
 	using System.Resources;
 	using AxSHDocVw;
 	using System.Windows.Forms;
-	using DotNetMagic.Controls;
-	using DotNetMagic.Common;
+	using Crownwood.DotNetMagic.Controls;
+	using Crownwood.DotNetMagic.Common;
 	
 	internal partial class frmMain : Form
 	{

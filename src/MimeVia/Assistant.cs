@@ -10,6 +10,7 @@ using Microsoft.Win32;
 
 namespace MimeVia
 {
+#if ASSISTANT_MODES_V1
 	public enum AssistantModeIndex {Start, Blank, HelpCommand, HelpMenu, AboutProduct, AboutLicense, AboutInformation,
 									AboutCreations, AboutCards, AboutAlbums, AboutCalendars, AboutBackgrounds,
 									Tips, TipsImport, TipsCollect, TipsAdd, TipsPlace,
@@ -20,6 +21,7 @@ namespace MimeVia
 									TipsModifyImage, TipsDocument,
 									AboutLayouts, OrderPrints
 	};
+#endif
 
 	internal class Assistant
 	{

@@ -25,5 +25,10 @@ namespace MimeVia
         AboutPhotos = 20,
         Blank = 21,
         Default = Start,
+        AboutTextLayouts = AboutLayoutWText,
+        AboutLayoutProxies = AboutLayoutWOText,
+        AboutPhotoBrowser = 22,
+        AboutPhotoBrowserWallCalendar = 23,
+        AboutWallCalendarBackgrounds = 24,
     }
 }

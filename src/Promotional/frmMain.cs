@@ -9,7 +9,6 @@ using Microsoft.Win32;
 using Crownwood.DotNetMagic.Common;
 using Crownwood.DotNetMagic.Controls;
 using Crownwood.DotNetMagic.Docking;
-using MimeViaLib;
 
 namespace MimeVia
 {
@@ -37,7 +36,6 @@ namespace MimeVia
 		private string			mPrice;
 		private string			mEmail;
 		private int				mVendorDeliveryOption = -1;
-		private bool			mLoaded = true;
 		private DocumentTypeIndex	mDocumentType;
 		public int				Instance = 0;
 		private string			mABMText = "";

@@ -12,7 +12,6 @@ using System.Windows.Forms.VisualStyles;
 using System.Resources;
 using ExpTreeLib;
 using AxSHDocVw;
-using DvUtils;
 
 namespace MimeVia 
 {

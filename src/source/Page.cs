@@ -5,10 +5,6 @@ using System.Xml;
 using System.IO;
 using System.Resources;
 
-using CALVEVO.DV;
-using CALVEVO.PictureBox;
-using CALVEVO.IO;
-using CALVEVO.Maths;
 
 namespace MimeVia
 {

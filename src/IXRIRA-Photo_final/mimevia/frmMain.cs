@@ -18,64 +18,9 @@ namespace MimeVia
 	using Crownwood.DotNetMagic.Common;
 	using System.Text;
 
-	internal class frmMain : System.Windows.Forms.Form
+	internal partial class frmMain : System.Windows.Forms.Form
 	{
-		private System.Xml.XmlDocument mDocumentsXML;
-		private System.Xml.XmlDocument mLayoutsXML;
-		private System.Windows.Forms.ToolBar tlbOther;
-		private System.Windows.Forms.ToolBarButton tlbCover;
-		private System.Windows.Forms.ToolBarButton tlbBackground;
-		private System.Windows.Forms.ToolBarButton tlbLayout;
-		private System.Windows.Forms.ToolBarButton tlbLayoutText;
-		private System.Windows.Forms.ToolBarButton tlbExplorer;
-		private frmSpread mSpreadView;
-		private frmShoebox mShoeBox;
-		private System.Collections.ArrayList mDeletedFiles;
-		private string mDefaultLanguage;
-		private string mGUID;
-		private string mJobID;
-		private string mConnectID;
-		private string mPrice;
-		private string mEmail;
-		private System.Windows.Forms.ToolBarButton tlbSave;
-		private DocumentTypeIndex mDocumentType;
-		private frmBrowse mBrowseView;
-		private frmCover mCoversView;
-		private frmBackground mBackgroundsView;
-		private frmLayout mLayoutsView;
-		private frmLayout mLayoutsTextView;
-		private frmExplorer mExplorerView;
-		private Crownwood.DotNetMagic.Docking.DockingManager mBrowseManager;
-		private Crownwood.DotNetMagic.Docking.DockingManager mTabsManager;
-		private Crownwood.DotNetMagic.Docking.WindowContent mTabsContent;
-		private Crownwood.DotNetMagic.Docking.Content mBrowse;
-		private Crownwood.DotNetMagic.Docking.Content mCovers;
-		private Crownwood.DotNetMagic.Docking.Content mBackgrounds;
-		private Crownwood.DotNetMagic.Docking.Content mLayouts;
-		private Crownwood.DotNetMagic.Docking.Content mLayoutsText;
-		private Crownwood.DotNetMagic.Docking.Content mExplorer;
-		private System.Windows.Forms.ImageList imgList;
-		private System.Windows.Forms.MenuItem mnuSave;
-		private System.Windows.Forms.MenuItem mnuLangFrench;
-		private System.Windows.Forms.MenuItem mnuLangDutch;
-		private System.Windows.Forms.MenuItem mnuLangEnglish;
-		private System.Windows.Forms.MenuItem mnuLangGerman;
-		private System.Windows.Forms.MenuItem mnuLangItalian;
-		private System.Windows.Forms.MenuItem mnuLangSpanish;
-		private System.Windows.Forms.MenuItem mnuLangPortuguese;
-		private System.Windows.Forms.MenuItem mnuLangPolish;
-		private System.Windows.Forms.MenuItem mnuLangDanish;
-		private System.Windows.Forms.MenuItem mnuLangNorwegian;
-		private System.Windows.Forms.MenuItem mnuLangFinnish;
-		private System.Windows.Forms.MenuItem mnuLangSwedish;
-		private System.Windows.Forms.StatusBar stsBar;
-		private int mVendorDeliveryOption = -1;
 		private bool mLoaded = false;
-		private string mABMText = "";
-		private string mStartupAlbum = "";
-		private Crownwood.DotNetMagic.Docking.WindowContent mBrowseContent;
-		private bool mPCtoPCUpload = false;
-		private bool mUploadOrderCD = false;
 
 		private System.Resources.ResourceManager RM
 		{

@@ -9,7 +9,7 @@ using System.Resources;
 
 using System.Runtime.InteropServices;  // <- For ShareVariable functions
 
-using DotNetMagic.Common;
+using Crownwood.DotNetMagic.Common;
 
 namespace MimeVia
 {

@@ -3,9 +3,8 @@ namespace MimeVia
 	using System;
 	using System.Drawing;
 	using System.Windows.Forms;
-	using DotNetMagic.Common;
+	using Crownwood.DotNetMagic.Common;
 	using ExpTreeLib;
-	using FrameView;
 
 	internal partial class Page : System.Windows.Forms.UserControl, IDisposable
 	{

@@ -10,8 +10,6 @@ using System.Text;
 using MimeVia;
 using AxSHDocVw;
 using ExpTreeLib;  // TreeView for Address
-using Imaging;   // support for afINI
-using OrderManifest;    // support for maintaining a list of orders for multple elements
 
 namespace MimeVia
 {
