@@ -642,6 +642,19 @@ namespace MimeVia
 		}
 
 		//
+		// Constructor from the attributes of a backgrounds.xml item
+		//
+		internal BackgroundItem( string left, string top, string width, string height, string name, string type, string luminance, string proxy )
+		{
+			mBoundingBox = new Rectangle( XmlConvert.ToInt32( left ), XmlConvert.ToInt32( top ), XmlConvert.ToInt32( width ), XmlConvert.ToInt32( height ) );
+			mName = name;
+			mType = (type == "grid") ? BackgroundTypes.Grid : BackgroundTypes.Photo;
+			mLuminance = XmlConvert.ToDouble( luminance );
+			mProxy = proxy;
+		}
+
+
+		//
 		// Accessor function for left property
 		//
 		internal int Left {

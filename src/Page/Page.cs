@@ -251,8 +251,8 @@ namespace MimeVia
                                     FM.Doc.CoverLine1FontHeight = 7d;
                                     FM.Doc.CoverLine2FontHeight = 5d;
 
-                                    Font arial1 = new Font("Arial", (float)(FM.Doc.CoverLine1FontHeight / FM.Doc.NORTENEXToMMMultiplier + 12), FontStyle.Bold);
-                                    Font arial2 = new Font("Arial", (float)(FM.Doc.CoverLine2FontHeight / FM.Doc.NORTENEXToMMMultiplier + 12), FontStyle.Bold);
+                                    Font arial1 = new Font("Arial", (float)(FM.Doc.CoverLine1FontHeight / FM.Doc.PFLToMMMultiplier + 12), FontStyle.Bold);
+                                    Font arial2 = new Font("Arial", (float)(FM.Doc.CoverLine2FontHeight / FM.Doc.PFLToMMMultiplier + 12), FontStyle.Bold);
 
                                     FM.Doc.CoverFont = arial1.FontFamily.Name;
                                     FM.Doc.CoverLine1Encoding = arial1.GdiCharSet;
@@ -266,11 +266,11 @@ namespace MimeVia
                                     FM.Doc.CoverLine2FontHeight = 7d;
 
                                     Font condensedCaptionFont1 = FontFamily.GenericSansSerif.IsStyleAvailable(FontStyle.Bold) ?
-                                        new Font(FontFamily.GenericSansSerif, (float)(FM.Doc.CoverLine1FontHeight / FM.Doc.NORTENEXToMMMultiplier + 12), FontStyle.Bold) :
-                                        new Font(FontFamily.GenericSansSerif, (float)(FM.Doc.CoverLine1FontHeight / FM.Doc.NORTENEXToMMMultiplier + 12));
+                                        new Font(FontFamily.GenericSansSerif, (float)(FM.Doc.CoverLine1FontHeight / FM.Doc.PFLToMMMultiplier + 12), FontStyle.Bold) :
+                                        new Font(FontFamily.GenericSansSerif, (float)(FM.Doc.CoverLine1FontHeight / FM.Doc.PFLToMMMultiplier + 12));
                                     Font condensedCaptionFont2 = FontFamily.GenericSansSerif.IsStyleAvailable(FontStyle.Bold) ?
-                                        new Font(FontFamily.GenericSansSerif, (float)(FM.Doc.CoverLine2FontHeight / FM.Doc.NORTENEXToMMMultiplier + 12), FontStyle.Bold) :
-                                        new Font(FontFamily.GenericSansSerif, (float)(FM.Doc.CoverLine2FontHeight / FM.Doc.NORTENEXToMMMultiplier + 12));
+                                        new Font(FontFamily.GenericSansSerif, (float)(FM.Doc.CoverLine2FontHeight / FM.Doc.PFLToMMMultiplier + 12), FontStyle.Bold) :
+                                        new Font(FontFamily.GenericSansSerif, (float)(FM.Doc.CoverLine2FontHeight / FM.Doc.PFLToMMMultiplier + 12));
 
                                     FM.Doc.CoverLine1 = FM.Doc.CoverLine1.ToUpper();
                                     if (FM.Doc.CoverLine1.Length > 19) FM.Doc.CoverLine1 = FM.Doc.CoverLine1.Substring(0, 19);

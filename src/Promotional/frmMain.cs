@@ -261,8 +261,8 @@ namespace MimeVia
 			SetStyle(ControlStyles.DoubleBuffer, true);
 			SetStyle(ControlStyles.UserPaint, true);
 
-			mTabsManager.ContentHiding         += new DockingManager.ContentHidingHandler(OnContentHiding);
-			mTabsManager.TabControlCreated     += new DockingManager.TabControlCreatedHandler(OnTabControlCreated);
+			TabsManager.ContentHiding          += new DockingManager.ContentHidingHandler(OnContentHiding);
+			TabsManager.TabControlCreated      += new DockingManager.TabControlCreatedHandler(OnTabControlCreated);
 			tlbOther.BackColor    = VendorColorLightLight;
   		    string vendorName = VendorName;
 

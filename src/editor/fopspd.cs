@@ -195,7 +195,7 @@ namespace MimeVia
 		{
 			bool ret = true;
 
-			double dimensionConversionmultiplier = NORTENEXToInchMultiplier * ((int)frame.ImageResolution * frame.SubsampleRate);
+			double dimensionConversionmultiplier = PFLToInchMultiplier * ((int)frame.ImageResolution * frame.SubsampleRate);
 			int temp1 = (int)Math.Round(frame.FrameRect.Width * dimensionConversionmultiplier, 0);
 			int temp2 = (int)Math.Round(frame.FrameRect.Height * dimensionConversionmultiplier, 0);
 			Image img = frame.CreatePrintableImage(temp1, temp2);

@@ -27,7 +27,7 @@ namespace MimeVia
         private int mPagesToUpload = 0;
         private int mHTTPErrorCount = 0;
         private int mTotalQuantity = 0;
-        private frmUploadProgress mActiveProgress;
+        internal frmUploadProgress mActiveProgress;
         private CoverCornersIndex mCoverCorners = CoverCornersIndex.None;
         private BindingIndex mCoverBinding = BindingIndex.None;
         private bool mPaperBetweenPages = false;
@@ -1506,7 +1506,7 @@ namespace MimeVia
             return this.UploadFileEx(filename, url, fileFormName, contenttype, querystring, cookies);
         }
 
-        private string UploadFileEx(string uploadfile, string url, string fileFormName, string contenttype, NameValueCollection querystring, CookieContainer cookies)
+        internal string UploadFileEx(string uploadfile, string url, string fileFormName, string contenttype, NameValueCollection querystring, CookieContainer cookies)
         {
             FileStream stream;
             Stream requestStream;

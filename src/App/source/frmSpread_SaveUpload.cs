@@ -21,6 +21,8 @@ namespace MimeVia
 {
 	internal partial class frmSpread
 	{
+		private static Hashtable CharSetIds, FrameFillColorSpaceIds, FrameStrokeColorSpaceIds;
+
 		private int SaveUploadXmlPages(XmlTextWriter xwrite, NumberFormatInfo formatter, string[] SrcFiles, int pageMultiplier)
 		{
 			// Establish color Hashtables
@@ -342,11 +344,11 @@ namespace MimeVia
 												xwrite.WriteAttributeString("clip", "true");
 												if (frame.ShowPictureBorder)
 												{
-													AddRectanglePathNode(formatter, xwrite, frame, frame.PictureBorderWidth / NORTENEXToMMMultiplier);
+													AddRectanglePathNode(formatter, xwrite, frame, frame.PictureBorderWidth / PFLToMMMultiplier);
 												}
 												else if (frame.ShowPictureEdge)
 												{
-													AddRectanglePathNode(formatter, xwrite, frame, frame.PictureEdgeWidth / NORTENEXToMMMultiplier);
+													AddRectanglePathNode(formatter, xwrite, frame, frame.PictureEdgeWidth / PFLToMMMultiplier);
 												}
 												else
 												{
@@ -392,11 +394,11 @@ namespace MimeVia
 											xwrite.WriteAttributeString("clip", "true");
 											if (frame.ShowPictureBorder)
 											{
-												AddRectanglePathNode(formatter, xwrite, frame, frame.PictureBorderWidth / NORTENEXToMMMultiplier);
+												AddRectanglePathNode(formatter, xwrite, frame, frame.PictureBorderWidth / PFLToMMMultiplier);
 											}
 											else if (frame.ShowPictureEdge)
 											{
-												AddRectanglePathNode(formatter, xwrite, frame, frame.PictureEdgeWidth / NORTENEXToMMMultiplier);
+												AddRectanglePathNode(formatter, xwrite, frame, frame.PictureEdgeWidth / PFLToMMMultiplier);
 											}
 											else
 											{
@@ -441,11 +443,11 @@ namespace MimeVia
 											xwrite.WriteAttributeString("clip", "true");
 											if (frame.ShowPictureBorder)
 											{
-												AddRoundedRectanglePathNode(formatter, xwrite, frame, frame.PictureBorderWidth / NORTENEXToMMMultiplier);
+												AddRoundedRectanglePathNode(formatter, xwrite, frame, frame.PictureBorderWidth / PFLToMMMultiplier);
 											}
 											else if (frame.ShowPictureEdge)
 											{
-												AddRoundedRectanglePathNode(formatter, xwrite, frame, frame.PictureEdgeWidth / NORTENEXToMMMultiplier);
+												AddRoundedRectanglePathNode(formatter, xwrite, frame, frame.PictureEdgeWidth / PFLToMMMultiplier);
 											}
 											else
 											{
@@ -491,11 +493,11 @@ namespace MimeVia
 											xwrite.WriteAttributeString("clip", "true");
 											if (frame.ShowPictureBorder)
 											{
-												AddEllipsePathNode(formatter, xwrite, frame, frame.PictureBorderWidth / NORTENEXToMMMultiplier);
+												AddEllipsePathNode(formatter, xwrite, frame, frame.PictureBorderWidth / PFLToMMMultiplier);
 											}
 											else if (frame.ShowPictureEdge)
 											{
-												AddEllipsePathNode(formatter, xwrite, frame, frame.PictureEdgeWidth / NORTENEXToMMMultiplier);
+												AddEllipsePathNode(formatter, xwrite, frame, frame.PictureEdgeWidth / PFLToMMMultiplier);
 											}
 											else
 											{

@@ -350,7 +350,7 @@ namespace MimeVia
 			{
 				if (mBrowse ==null)
 				{
-					mBrowse = BrowseManager.Contents.Add(BrowseView, "Browse",imgList, (int)MimeViaIcons.icon_orderalbum);
+					mBrowse = BrowseManager.Contents.Add(BrowseView, "Browse",imgList, (int)IconIndex.Browse);
 				}
 				return mBrowse;
 			}			
@@ -361,7 +361,7 @@ namespace MimeVia
 			{
 				if (mCovers ==null)
 				{
-					mCovers = TabsManager.Contents.Add(CoversView,RM.GetString("coverbutton"),imgList,(int)MimeViaIcons.icon_cover);
+					mCovers = TabsManager.Contents.Add(CoversView,RM.GetString("coverbutton"),imgList,(int)IconIndex.Covers);
 				}
 				return mCovers;
 			}			
@@ -372,7 +372,7 @@ namespace MimeVia
 			{
 				if (mBackgrounds ==null)
 				{
-					mBackgrounds = TabsManager.Contents.Add(BackgroundsView,RM.GetString("backgroundbutton"),imgList,(int)MimeViaIcons.icon_background);
+					mBackgrounds = TabsManager.Contents.Add(BackgroundsView,RM.GetString("backgroundbutton"),imgList,(int)IconIndex.Backgrounds);
 				}
 				return mBackgrounds;
 			}			
@@ -383,7 +383,7 @@ namespace MimeVia
 			{
 				if (mLayouts ==null)
 				{
-					mLayouts = TabsManager.Contents.Add(LayoutsView,RM.GetString("layoutsbutton"),imgList,(int)MimeViaIcons.icon_layouts);
+					mLayouts = TabsManager.Contents.Add(LayoutsView,RM.GetString("layoutsbutton"),imgList,(int)IconIndex.Layouts);
 				}
 				return mLayouts;
 			}			
@@ -394,7 +394,7 @@ namespace MimeVia
 			{
 				if (mLayoutsText ==null)
 				{
-					mLayoutsText = TabsManager.Contents.Add(LayoutsTextView,RM.GetString("layoutswithtextbutton"),imgList,(int)MimeViaIcons.icon_layoutswithtext);
+					mLayoutsText = TabsManager.Contents.Add(LayoutsTextView,RM.GetString("layoutswithtextbutton"),imgList,(int)IconIndex.LayoutsText);
 				}
 				return mLayoutsText;
 			}			
@@ -405,7 +405,7 @@ namespace MimeVia
 			{
 				if (mExplorer ==null)
 				{
-					mExplorer = TabsManager.Contents.Add(ExplorerView,RM.GetString("myphotosbutton"),imgList,(int)MimeViaIcons.icon_explorer);
+					mExplorer = TabsManager.Contents.Add(ExplorerView,RM.GetString("myphotosbutton"),imgList,(int)IconIndex.Explorer);
 				}
 				return mExplorer;
 			}			

@@ -692,10 +692,10 @@ namespace MimeVia
 								}
 
 								//if any frame r selected
-								if (frame.ZPosition == SelectedFrameIndex && ! FM.Doc.PreviewMode && frame.GroupType != GroupTypeIndex.None && groupID == 0)
+								if (frame.ZPosition == SelectedFrameIndex && ! FM.Doc.PreviewMode && frame.GroupType != Frame.GroupTypeIndex.None && groupID == 0)
 									groupID = frame.GroupID;
 								//we aren't in preview, we are in framechange with the control key down (which processses this message out of order to draw everything required and resets from new in the next pass)
-								else if (bAlwaysDrawSelectedFrameStroke || frame.Stroke && groupID == frame.GroupID && frame.GroupType != GroupTypeIndex.None)
+								else if (bAlwaysDrawSelectedFrameStroke || frame.Stroke && groupID == frame.GroupID && frame.GroupType != Frame.GroupTypeIndex.None)
 								{
 									//If this frame is a spreadpage:
 									if (IsBrowsePage == true)

@@ -797,6 +797,13 @@ namespace MimeVia
 			}
 		}
 
+		private string UploadFileEx(string uploadfile, string url, string fileFormName, string contenttype, NameValueCollection querystring, CookieContainer cookies)
+		{
+			OfflineUpload upload = new OfflineUpload(FM, null);
+			upload.mActiveProgress = mActiveProgress;
+			return upload.UploadFileEx(uploadfile, url, fileFormName, contenttype, querystring, cookies);
+		}
+
 		private string UploadAFile(string url, string filename, bool type)
 		{
 			CookieContainer cookieContainer = new CookieContainer();

@@ -10,6 +10,7 @@
 //		8. BindingIndex
 //		9. CharSets
 //      10. DocIDIndex
+//      11. CoverLineIndex
 // *************************************************************
 
 using System;
@@ -23,6 +24,8 @@ namespace MimeVia
         Photo = 0,
         Grid = 1,
         User = 2,
+        Color = 3,
+        Solid = Photo,
         Default = Photo,
     }
     #endregion
@@ -156,6 +159,8 @@ namespace MimeVia
     
     enum DocIDIndex
     {
+        Unknown = 0,
+
         // Case-Bound
         DS20 = 1,
         DS40 = 2,
@@ -219,6 +224,8 @@ namespace MimeVia
         PC05 = 3003,
         PC10 = 3004,
         PC20 = 3005,
+        CP = PC01,
+        CL = PC20,
 
         // Portrait Post Cards - Folded
         FCP01 = 4001,
@@ -226,6 +233,8 @@ namespace MimeVia
         FCP05 = 4003,
         FCP10 = 4004,
         FCP20 = 4005,
+        CFP = FCP01,
+        CFPD = FCP20,
 
         // Landscape Post Cards - Folded
         FCL01 = 5001,
@@ -233,6 +242,19 @@ namespace MimeVia
         FCL05 = 5003,
         FCL10 = 5004,
         FCL20 = 5005,
+        CFL = FCL01,
+        CFLD = FCL20,
+    }
+
+    #endregion
+
+    #region CoverLineIndex
+    /* Starting tab of the cover editor (frmSpread.GetCoverText) */
+
+    static class CoverLineIndex
+    {
+        internal const int Line1 = 0;
+        internal const int Line3 = 2;
     }
 
     #endregion

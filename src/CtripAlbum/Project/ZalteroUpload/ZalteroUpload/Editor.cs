@@ -401,7 +401,7 @@ namespace MimeVia
                                     objXmlTextWriter.WriteAttributeString("bleed", string.Format(numberInfo, "{0:F}", frame.Bleed));
                                     objXmlTextWriter.WriteAttributeString("bic", frame.BuiltInCrop.ToString().ToLower());
                                     objXmlTextWriter.WriteAttributeString("move", frame.Moveable ? "true" : "false");
-                                    if (frame.GroupType > Frame.GroupingIndex.None)
+                                    if (frame.GroupType > Frame.GroupTypeIndex.None)
                                     {
                                         objXmlTextWriter.WriteAttributeString("grouptype", string.Format("{0:D}", frame.GroupType));
                                         objXmlTextWriter.WriteAttributeString("groupid", string.Format("{0:D}", frame.GroupID));
