@@ -263,7 +263,7 @@ namespace MimeVia
 			// mnuExit
 			// 
 			this.mnuExit.Index = 6;
-			this.mnuExit.Shortcut = System.Windows.Forms.Shortcut.CtrlX;
+			this.mnuExit.Shortcut = System.Windows.Forms.Shortcut.AltF4;
 			this.mnuExit.Text = "E&xit";
 			this.mnuExit.Click += new System.EventHandler(this.mnuExit_Click);
 			// 
@@ -365,6 +365,7 @@ namespace MimeVia
 																							this.hmnuFrameStroke});
 			this.mnuContentFrame.Text = "&Frame";
 			this.mnuContentFrame.Popup += new System.EventHandler(this.mnuDesign_Popup);
+			this.mnuContentPhoto.Popup += new System.EventHandler(this.mnuDesign_Popup);
 			// 
 			// mnuRemove
 			// 
@@ -472,6 +473,7 @@ namespace MimeVia
 			// 
 			this.mnuFillColorLightGray.Index = 1;
 			this.mnuFillColorLightGray.Text = "Light Gray";
+			this.mnuFillColorLightGray.Click += new System.EventHandler(this.mnuFillColorLightGray_Click);
 			// 
 			// mnuFillColorGray
 			// 
@@ -506,7 +508,7 @@ namespace MimeVia
 			// 
 			this.mnuFillColorBlue.Index = 7;
 			this.mnuFillColorBlue.Text = "Blue";
-			this.mnuFillColorBlue.Click += new System.EventHandler(this.mnuStrokeColorLightGray_Click);
+			this.mnuFillColorBlue.Click += new System.EventHandler(this.mnuFillColorBlue_Click);
 			// 
 			// menuItem8
 			// 
@@ -617,6 +619,7 @@ namespace MimeVia
 			// 
 			this.mnuStrokeColorLightGray.Index = 1;
 			this.mnuStrokeColorLightGray.Text = "Light Gray";
+			this.mnuStrokeColorLightGray.Click += new System.EventHandler(this.mnuStrokeColorLightGray_Click);
 			// 
 			// mnuStrokeColorGray
 			// 

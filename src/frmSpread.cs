@@ -631,7 +631,7 @@ namespace MimeVia
 							ComposeSpread();
 
 							this.FM.Cursor = Cursors.Default;
-							return true;		// No filename
+							return false;		// No filename
 						}
 					}
 
@@ -715,7 +715,7 @@ namespace MimeVia
 					else if(this.Uploading)
 					{
 						// 4 - Authenticate 
-						if (this.FM.ConnectID.StartsWith("*"))
+						if (this.FM.ConnectID == null || this.FM.ConnectID.StartsWith("*"))
 						{
 							MessageBox.Show(this, String.Format("{0} ({1})", RM.GetString("error"), this.FM.ConnectID), RM.GetString("error") + " fS-U1001");
 							return;

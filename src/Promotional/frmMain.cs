@@ -281,6 +281,7 @@ namespace MimeVia
 						string guid = "{" + Guid.NewGuid().ToString().ToUpper() + "}";
 						if (guid != null)
 							key.SetValue("GUID", guid);
+						mGUID = guid;
 						key.SetValue("Language", Application.CurrentCulture.Name);
 					}
 				}

@@ -657,7 +657,7 @@ namespace MimeVia
 			string coverLine1 			= "";
 			lblCoverLine1.Text 			= "";
 			string coverLine2 			= "";
-			lblCoverLine1.Text 			= "";
+			lblCoverLine2.Text 			= "";
 			BindingIndex coverBinding	= BindingIndex.None;
 			string spineLine			= "";
 			lblSpineLine.Text 			= "";

@@ -259,6 +259,7 @@ namespace MimeVia
 								if (this.HTTPErrorCount > 4) {
 									mActiveProgress.Abort = true;
 									this.Uploading = false;
+									ret = false;
 								}
 							}
 						} catch (Exception ex) {
@@ -267,6 +268,7 @@ namespace MimeVia
 								bool tempcancel = mActiveProgress.CancelInProgress;
 								MessageBox.Show(this, ex.Message, RM.GetString("error") + " fS-SI1001");
 								this.Uploading = false;
+								ret = false;
 							}
 						}
 					} while (!(this.HTTPErrorCount < 1 || this.HTTPErrorCount > 4));

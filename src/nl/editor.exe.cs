@@ -1363,7 +1363,7 @@ namespace MimeVia
                     Application.DoEvents();
                     File.Copy(sourceFile, tempFile, true);
                     File.SetAttributes(tempFile, FileAttributes.Normal);
-                    flag = this.SendFile(url, tempFile);
+                    flag = this.SendFile(url, tempFile) && flag;
                     p.Next();
                     if (File.Exists(tempFile))
                     {
@@ -1556,7 +1556,7 @@ namespace MimeVia
                 builder.Append("\r\n");
                 string s = builder.ToString();
                 byte[] bytes = Encoding.UTF8.GetBytes(s);
-                byte[] buffer2 = Encoding.ASCII.GetBytes("\r\n--" + str5 + "\r\n");
+                byte[] buffer2 = Encoding.ASCII.GetBytes("\r\n--" + str5 + "--\r\n");
                 stream = new FileStream(uploadfile, FileMode.Open, FileAccess.Read);
                 long num = (bytes.Length + stream.Length) + buffer2.Length;
                 request.ContentLength = num;
@@ -1819,7 +1819,7 @@ namespace MimeVia
                     }
                     builder2.Append("&");
                     builder2.Append("xml=");
-                    builder2.Append(xmldata64);
+                    builder2.Append(xmldata64.Replace("+", "%2B").Replace("/", "%2F").Replace("=", "%3D"));
                     client.Headers.Add("Content-Type", "application/x-www-form-urlencoded");
                     byte[] buffer = Encoding.ASCII.GetBytes(builder2.ToString());
                     byte[] bytes = client.UploadData(builder.ToString(), "POST", buffer);

@@ -30,14 +30,14 @@ namespace MimeVia
 
 		private void mnuLangNorwegian_Click(object sender, System.EventArgs e)
 		{
-			Application.CurrentCulture = new CultureInfo("nn-NO");
-			ReLanguageApplication("nn-NO");
+			Application.CurrentCulture = new CultureInfo("nb-NO");
+			ReLanguageApplication("nb-NO");
 		}
 
 		private void mnuLangDanish_Click(object sender, System.EventArgs e)
 		{
-			Application.CurrentCulture = new CultureInfo("dk-DK");
-			ReLanguageApplication("dk-DK");
+			Application.CurrentCulture = new CultureInfo("da-DK");
+			ReLanguageApplication("da-DK");
 		}
 
 		private void mnuLangPolish_Click(object sender, System.EventArgs e)
@@ -919,7 +919,7 @@ namespace MimeVia
 						if (fi.Exists)
 						{
 							string ext = Path.GetExtension(fi.Name).ToLower();
-							if ((String.Equals(ext,".jpg")) && (fi.Name.StartsWith("_E_")))
+							if ((String.Equals(ext,".jpg") || String.Equals(ext,".bmp")) && (fi.Name.StartsWith("_E_")))
 							{
 								Application.DoEvents();
 								System.IO.File.SetAttributes(fi.FullName, FileAttributes.Normal );
@@ -954,7 +954,7 @@ namespace MimeVia
 									File.SetAttributes(frm.SavedFileLocation, FileAttributes.Normal);
 									File.Delete(frm.SavedFileLocation);
 								}
-								frm.SavedFileLocation = null;
+								frm.SavedFileLocation = "";
 							}
 							else
 							{

@@ -546,11 +546,11 @@ namespace MimeVia
 				ht.Add("nl", 5);
 				ht.Add("pt", 6);
 
-				ht.Add("dk", 7);
+				ht.Add("da", 7);
 				ht.Add("fi", 8);
-				ht.Add("no", 9);
+				ht.Add("nb", 9);
 				ht.Add("pl", 10);
-				ht.Add("se", 11);
+				ht.Add("sv", 11);
 				
 				string twoletter = InputLanguage.CurrentInputLanguage.Culture.TwoLetterISOLanguageName;
 				object val = ht[twoletter];

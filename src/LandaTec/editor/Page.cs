@@ -799,8 +799,10 @@ namespace MimeVia
 									this.mnuBorderNone.Enabled = frame.IsPicture;
 									this.mnuBorderSmall.Enabled = frame.IsPicture;
 									this.mnuBorderLarge.Enabled = frame.IsPicture;
+									this.mnuBorderEdge.Enabled = frame.IsPicture;
 									this.mnuBorderSmall.Checked = false;
 									this.mnuBorderLarge.Checked = false;
+									this.mnuBorderEdge.Checked = false;
 									this.mnuBorderNone.Checked = !frame.ShowPictureBorder;
 									if(frame.ShowPictureBorder)
 									{

@@ -1153,7 +1153,7 @@ namespace MimeVia
 			{
 				lock (this) 
 				{
-					if (!mNeedsDrawing)
+					if (mNeedsDrawing != value)
 					{
 						mNeedsDrawing = value;
 					}

@@ -120,7 +120,7 @@ namespace MimeVia
 			mnuLangItalian.Text = RM.GetString("italian");
 			mnuLangItalian.Checked = Thread.CurrentThread.CurrentUICulture.TwoLetterISOLanguageName == "it";
 			mnuLangNorwegian.Text = RM.GetString("norwegian");
-			mnuLangNorwegian.Checked = Thread.CurrentThread.CurrentUICulture.TwoLetterISOLanguageName == "no";
+			mnuLangNorwegian.Checked = Thread.CurrentThread.CurrentUICulture.TwoLetterISOLanguageName == "nb";
 			mnuLangPolish.Text = RM.GetString("polish");
 			mnuLangPolish.Checked = Thread.CurrentThread.CurrentUICulture.TwoLetterISOLanguageName == "pl";
 			mnuLangPortuguese.Text = RM.GetString("portuguese");
@@ -358,7 +358,7 @@ namespace MimeVia
 
 			#endregion
 
-			mnuRemoveBackground.Enabled = (Doc != null && SelectedPage.AllowsBackgroundRemove && 
+			mnuRemoveBackground.Enabled = (Doc != null && SelectedPage != null && SelectedPage.AllowsBackgroundRemove && 
 				SelectedPage.BackgroundType != BackgroundTypes.Grid && 
 				(SelectedPage.HasBackgroundFileLocation || SelectedPage.BackgroundColor != Color.White.ToArgb()));
 			mnuEditCoverText.Enabled = tlbCoverText.Enabled;
@@ -492,6 +492,14 @@ namespace MimeVia
 
 		private void mnuRemove_Click(object sender, EventArgs e)
 		{
+			Frame selectedFrame = SelectedPage.SelectedFrame;
+			if (selectedFrame != null && selectedFrame.IsText)
+			{
+				selectedFrame.ClearText();
+				selectedFrame.UpdateImage();
+				SelectedPage.RefreshFrame(selectedFrame);
+				return;
+			}
 			SelectedPage.mnuRemove_Click(sender, e);
 		}
 

@@ -821,6 +821,7 @@ namespace MimeVia
 		private void ReLanguageApplication(string language)
 		{
 			this.Cursor = Cursors.WaitCursor;
+			System.Threading.Thread.CurrentThread.CurrentUICulture = Application.CurrentCulture;
 			if (Doc != null)
 			{
                 Doc.PreviewMode = false;
@@ -843,7 +844,7 @@ namespace MimeVia
                 }
 			}
 			UpdateMenus();
-			SetRegValue("language", language);
+			SetRegValue("Language", language);
 			System.Windows.Forms.Application.DoEvents();
 			this.Cursor = Cursors.Default;
 		}

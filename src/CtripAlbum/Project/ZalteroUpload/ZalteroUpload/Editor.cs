@@ -298,6 +298,7 @@ namespace MimeVia
                                 pageNo = checked(pageNo - 1);
                                 if (pageNo == 0)
                                 {
+                                    Monitor.Exit(pageWindow);
                                     continue;
                                 }
                             }
@@ -1722,7 +1723,7 @@ namespace MimeVia
                     offlineInstructions.Dispose();
                 }
 
-                string oldFileName = $"{Path.GetFileNameWithoutExtension(FilePath)}-old.{Path.GetExtension(FilePath)}";
+                string oldFileName = Path.Combine(Path.GetDirectoryName(FilePath), $"{Path.GetFileNameWithoutExtension(FilePath)}-old{Path.GetExtension(FilePath)}");
                 if (ErrorFlag)
                 {
                     MessageBox.Show(RM.GetString("errorsaving"), "" + RM.GetString("error") + " fS-CA1008");
