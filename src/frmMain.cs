@@ -1255,6 +1255,7 @@ namespace MimeVia
 			this.mnuCheckForUpdate.Enabled = false;
 			this.mnuCheckForUpdate.Index = 7;
 			this.mnuCheckForUpdate.Text = "Check for Update";
+			this.mnuCheckForUpdate.Click += new System.EventHandler(this.mnuCheckForUpdate_Click);
 			// 
 			// mnuAbout
 			// 

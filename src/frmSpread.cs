@@ -761,7 +761,7 @@ namespace MimeVia
 								p.Append("pw=");
 								p.Append(FM.ConnectID);
 
-								System.Diagnostics.Process.Start(p.ToString());
+								frmMain.OpenUrl(p.ToString());
 								break;
                         }
                     }

@@ -36,7 +36,7 @@ namespace MimeVia
 		private frmSplash mFormSplash;
 		private string mExplorerSound = "";
 		private string mTempFileName = "";
-		private string mBodyTag="<body bgcolor=\"#ffffff\">";
+		private string mBodyTag="<body bgcolor=\"#ffffff\"";
 
 		internal Assistant(Form main)
 		{
@@ -178,7 +178,7 @@ namespace MimeVia
 		{
 			get
 			{
-				return string.Format(@"{0}\aide\images\assistant.gif", Application.StartupPath);
+				return string.Format("{0}{1}aide{1}images{1}assistant.gif", Application.StartupPath, Path.DirectorySeparatorChar);
 			}
 		}
 
@@ -186,7 +186,7 @@ namespace MimeVia
 		{
 			get
 			{
-				return string.Format(@"{0}\aide\assistant.html", Application.StartupPath);
+				return string.Format("{0}{1}aide{1}assistant.html", Application.StartupPath, Path.DirectorySeparatorChar);
 			}
 		}
 
@@ -206,7 +206,7 @@ namespace MimeVia
 			get
 			{
 				if (mTempFileName == "")
-					return string.Format(@"{0}\aide\helper.html", Application.StartupPath);
+					return string.Format("{0}{1}aide{1}helper.html", Application.StartupPath, Path.DirectorySeparatorChar);
 				else
 					return mTempFileName;
 
@@ -335,7 +335,7 @@ namespace MimeVia
 									if (FM.Doc.HasCover == true)
 										minMessage += 1;
 
-									int nextMessage = rnd.Next(minMessage, maxMessage);
+									int nextMessage = rnd.Next(minMessage, maxMessage + 1);
 
 									// a little reality check
 									CheckForUpdatedFile();
@@ -357,7 +357,7 @@ namespace MimeVia
 								{
 									minMessage = 4;
 
-									int nextMessage = rnd.Next(minMessage, maxMessage);
+									int nextMessage = rnd.Next(minMessage, maxMessage + 1);
 
 									// a little reality check
 									CheckForUpdatedFile();
@@ -430,8 +430,8 @@ namespace MimeVia
 					try 
 					{   
 					// open the html helper file
-						TempFileName = string.Format(@"{0}\aide\{1}.html", Application.StartupPath,										
-															Path.GetFileNameWithoutExtension(Path.GetTempFileName()));
+						TempFileName = string.Format("{0}{2}aide{2}{1}.html", Application.StartupPath,										
+															Path.GetFileNameWithoutExtension(Path.GetTempFileName()), Path.DirectorySeparatorChar);
 
 						StreamWriter objStreamWriter = new StreamWriter(File.Create(TempFileName), System.Text.Encoding.BigEndianUnicode);
 						objStreamWriter.AutoFlush = true;
@@ -592,7 +592,7 @@ namespace MimeVia
 
 			RegistryKey regKey = Registry.CurrentUser.OpenSubKey(ExpKey, true);
 			
-			if(null != regKey)
+			if(null != regKey && null != keyvalue)
 			{
 				regKey.SetValue(null, keyvalue);
 				regKey.Close();

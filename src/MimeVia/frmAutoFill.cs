@@ -31,7 +31,7 @@ namespace MimeVia
 			if(FM.Doc.IsAlbum)
 				startPage += 1;
 			else
-				startPage = (startPage - 1) * FM.Doc.PagesPerUnit;
+				startPage = (startPage - 1) * FM.Doc.PagesPerUnit + 1;
 			return startPage;
 		}
 	}
@@ -1311,7 +1311,7 @@ namespace MimeVia
 
 	private void cmdNext_Click(object sender, System.EventArgs e)
 	{
-		mActivePage += (mActivePage < tabPage.TabPages.Count) ? 1 : 0;
+		mActivePage += (mActivePage < tabPage.TabPages.Count - 1) ? 1 : 0;
 		UpdateNavButtons();
 		tabPage.SelectedTab = tabPage.TabPages[mActivePage];
 		UpdateFromToButtons();
@@ -1425,7 +1425,7 @@ namespace MimeVia
 			}
 
 			FM.ExplorerView.ThreadComposeThumbnails();
-			FM.ExplorerView.NewTreeNode = txtFolderPath.Text;
+			FM.ExplorerView.NewTreeNode = folderBrowser.SelectedPath;
 
 			DialogResult = DialogResult.OK;
 			Close();

@@ -254,7 +254,7 @@ namespace MimeVia
 					Page p = SelectedPage;
 					Frame selFrame = p.SelectedFrame;
 
-					if (this.DoDragDrop((Layout as PictureBox).Tag, DragDropEffects.Copy) == DragDropEffects.None)
+					if (this.DoDragDrop((Layout as PictureBox).Tag, DragDropEffects.Move) == DragDropEffects.None)
 					{
 						p.SelectedFrameIndex = p.Frames.IndexOf(selFrame);
 					}

@@ -250,7 +250,7 @@ namespace MimeVia {
 
 		private void lvwImage_DoubleClick(object sender, EventArgs e) {
 			if(FM.Doc != null) {
-				ListViewItem lvi = mThumbView.SelectedItems[0];
+				ListViewItem lvi = mThumbView.SelectedItems.Count > 0 ? mThumbView.SelectedItems[0] : null;
 				if(lvi != null && SelectedPage != null && SelectedPage != FM.BrowseView.CoverPage) {
 					Page p = SelectedPage;
 					if(p.SelectedFrame != null) {
@@ -306,6 +306,7 @@ namespace MimeVia {
 					mImageList.ImageSize = new Size(boxsize, boxsize);
 					mImageList.Images.Clear();
 					mThumbView.Clear();
+					bool layoutSuspended = false;
 					lock(DirectoryFiles) {
 						foreach(System.IO.FileInfo fi in DirectoryFiles) {
 							if(fi.Exists && IsGoodFile(fi.Name)) {
@@ -328,8 +329,9 @@ namespace MimeVia {
 								if(mThumbView.Items.Count < (int)((double)mThumbView.ClientRectangle.Width / (double)scrollwidth) * ((double)mThumbView.ClientRectangle.Height / (double)scrollwidth)) {
 									mThumbView.Invalidate(lvwItem.Bounds);
 									mThumbView.Update();
-								} else {
+								} else if(!layoutSuspended) {
 									mThumbView.SuspendLayout();
+									layoutSuspended = true;
 								}
 							}
 							progressBar1.Increment(1);

@@ -436,7 +436,7 @@ namespace MimeVia
 			{
 				regEntry  = "UpdateA";	// Name of RegEntry
 				remoteFile = AssistantName;	// Name of remote file 
-				localFile= remoteFile;
+				localFile= string.Format("aide{0}{1}", Path.DirectorySeparatorChar, remoteFile);
 
 				// Get last modified date
 				// 

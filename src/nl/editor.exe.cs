@@ -659,7 +659,7 @@ namespace MimeVia
                 builder.Append(path);
                 try
                 {
-                    Process.Start(builder.ToString());
+                    frmMain.OpenUrl(builder.ToString());
                 }
                 catch (Win32Exception)
                 {
@@ -2036,7 +2036,7 @@ namespace MimeVia
             builder.Append("&");
             builder.Append("pw=");
             builder.Append(this.OrderID);
-            Process.Start(builder.ToString());
+            frmMain.OpenUrl(builder.ToString());
             this.FM.SendToBack();
             return true;
         }

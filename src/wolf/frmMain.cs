@@ -122,6 +122,14 @@ namespace MimeVia
 			dlg.ShowDialog();
 		}
 
+		private void mnuCheckForUpdate_Click(object sender, System.EventArgs e)
+		{
+			using (frmSplash splash = new frmSplash(this))
+			{
+				splash.CheckForUpdate();
+			}
+		}
+
 #endregion
 
 		#region Fill and Stroke Menu Click

@@ -1241,7 +1241,7 @@ namespace MimeVia
             {
                 case MouseButtons.Left:
                     Point pt = new Point( e.X, e.Y );
-                    Point cpt = pnlBrowse.PointToClient( pt );
+                    Point cpt = pt;
 
                     foreach( Page p in ControlsList )
                     {
@@ -1293,7 +1293,7 @@ namespace MimeVia
             {
                 case MouseButtons.Left:
                     Point pt  = new Point( e.X, e.Y );
-                    Point cpt = pnlBrowse.PointToClient( pt );
+                    Point cpt = pt;
                 break;
 
                 case MouseButtons.Right:
@@ -1349,8 +1349,8 @@ namespace MimeVia
                             p.UpdatePageGotFocus();
 
                             //Select first frame
-                            if ( SelectPage.SelectedFrame != null &&
-                                 SelectPage != null && SelectPage.SelectedFrame.Parent != SelectPage )
+                            if ( SelectPage != null && SelectPage.SelectedFrame != null &&
+                                 SelectPage.SelectedFrame.Parent != SelectPage )
                             {
                                 SelectPage.SelectedFrameIndex = 0;
                             }   

@@ -440,25 +440,25 @@ namespace MimeVia
 				{
 					if (FM.Doc.IsLargeAlbum) path += "RoundedGoldCorner-Large.png";
 					else if (FM.Doc.IsMediumAlbum) path += "RoundedGoldCorner-Medium.png";
-					else if (FM.Doc.IsSmallAlbum) path += "RoundedGoldCorner-Small.png";
+					else path += "RoundedGoldCorner-Small.png";
 				}
 				else if (coverCorners == CoverCornersIndex.RoundSilver)
 				{
 					if (FM.Doc.IsLargeAlbum) path += "RoundedSilverCorner-Large.png";
 					else if (FM.Doc.IsMediumAlbum) path += "RoundedSilverCorner-Medium.png";
-					else if (FM.Doc.IsSmallAlbum) path += "RoundedSilverCorner-Small.png";
+					else path += "RoundedSilverCorner-Small.png";
 				}
 				else if (coverCorners == CoverCornersIndex.SquareGold)
 				{
 					if (FM.Doc.IsLargeAlbum) path += "SquaredGoldCorner-Large.png";
 					else if (FM.Doc.IsMediumAlbum) path += "SquaredGoldCorner-Medium.png";
-					else if (FM.Doc.IsSmallAlbum) path += "SquaredGoldCorner-Small.png";
+					else path += "SquaredGoldCorner-Small.png";
 				}
 				else if (coverCorners == CoverCornersIndex.SquareSilver)
 				{
 					if (FM.Doc.IsLargeAlbum) path += "SquaredSilverCorner-Large.png";
 					else if (FM.Doc.IsMediumAlbum) path += "SquaredSilverCorner-Medium.png";
-					else if (FM.Doc.IsSmallAlbum) path += "SquaredSilverCorner-Small.png";
+					else path += "SquaredSilverCorner-Small.png";
 				}
 
 				Image corner = Image.FromFile(path);

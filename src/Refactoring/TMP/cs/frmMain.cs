@@ -278,7 +278,22 @@ namespace MimeVia
 			url_builder.Append("&");
 			url_builder.Append("vendor=");
 			url_builder.Append(vendor);
-			Process.Start(url_builder.ToString());
+			OpenUrl(url_builder.ToString());
+		}
+
+		/// <summary>
+		/// Opens a page in the user's browser; where the runtime cannot hand a URL to the desktop (Mono), xdg-open does
+		/// </summary>
+		internal static void OpenUrl(string url)
+		{
+			try
+			{
+				Process.Start(url);
+			}
+			catch (System.ComponentModel.Win32Exception)
+			{
+				Process.Start("xdg-open", String.Format("\"{0}\"", url));
+			}
 		}
 
 		internal static void ShowMovie(string step)
@@ -319,7 +334,7 @@ namespace MimeVia
 			url_builder.Append("&");
 			url_builder.Append("lang=");
 			url_builder.Append(lang);
-			Process.Start(url_builder.ToString());
+			OpenUrl(url_builder.ToString());
 		}
 
 
@@ -358,7 +373,7 @@ namespace MimeVia
 			url_builder.Append("&");
 			url_builder.Append("vendor=");
 			url_builder.Append(vendor);
-			Process.Start(url_builder.ToString());
+			OpenUrl(url_builder.ToString());
 		}
 
 		internal static void ShowPrices()
@@ -396,7 +411,7 @@ namespace MimeVia
 			url_builder.Append("&");
 			url_builder.Append("vendor=");
 			url_builder.Append(vendor);
-			Process.Start(url_builder.ToString());
+			OpenUrl(url_builder.ToString());
 		}
 
 		[Conditional("FALSE")]
