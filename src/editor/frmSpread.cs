@@ -1185,6 +1185,16 @@ namespace MimeVia
         }
       
         
+        byte CharSetId(string charsetName)
+        {
+            foreach (CharSets charset in Enum.GetValues(typeof(CharSets)))
+            {
+                if (CharSetName((byte) charset) == charsetName)
+                    return ((byte) charset);
+            }
+            return ((byte) CharSets.ANSI_CHARSET);
+        }
+
         string CharSetName(byte charset)
         {
             switch ((CharSets) charset)

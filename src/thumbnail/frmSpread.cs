@@ -181,6 +181,9 @@ namespace MimeVia
 						break;
 				}
 			}
+
+			if (imagenode.Attributes["enhance"] != null)
+				frame.EnhanceImage = XmlConvert.ToBoolean(imagenode.Attributes["enhance"].Value) ? Frame.ImageEnhanceIndex.Enhance : Frame.ImageEnhanceIndex.NotEnhanced;
 		}
 
 		private void LoadGalleyAttributes(XmlNode galleynode,Frame frame)
@@ -319,6 +322,9 @@ namespace MimeVia
 															break;
 													}
 												}
+
+												if (textnode.Attributes["encoding"] != null)
+													frame.TextEncoding = CharSetId(textnode.Attributes["encoding"].Value);
 
 												if (textnode.Attributes["bold"] != null)
 													frame.TextBold = XmlConvert.ToBoolean(textnode.Attributes["bold"].Value);

@@ -930,6 +930,7 @@ namespace MimeVia
 					System.Drawing.Font nFont = new Font(cboTextFont.SelectedItem.ToString(),
 						(float)((double.Parse(cboTextSize.SelectedItem.ToString())) * FM.Doc.ScreenPixelsToPoints),
 						fs, GraphicsUnit.Point);
+					TextEncoding = nFont.GdiCharSet;
 
 					SizeF nTextSize = thisGraphics.MeasureString(txtTextData.Text, nFont);
 					bool textFits = nTextSize.Width < SourceFrame.FrameRect.Width * FM.Doc.PFLToPointMultiplier

@@ -222,6 +222,7 @@ namespace MimeVia
                                 if (String.Equals(node2.Name, "coverline"))
                                 {
                                     XmlNode coverlineNode = node2;
+                                    byte encoding = (coverlineNode.Attributes["encoding"] != null) ? CharSetId(coverlineNode.Attributes["encoding"].Value) : (byte) 0;
                                     if (coverlineNode.Attributes["location"] != null)
                                     {
                                         switch (coverlineNode.Attributes["location"].Value)
@@ -230,24 +231,28 @@ namespace MimeVia
                                                 if (coverlineNode.InnerText != null)
                                                 {
                                                     this.CoverLine1 = coverlineNode.InnerText;
+                                                    this.CoverLine1Encoding = encoding;
                                                 }
                                                 break;
                                             case "Cover 2":
                                                 if (coverlineNode.InnerText != null)
                                                 {
                                                     this.CoverLine2 = coverlineNode.InnerText;
+                                                    this.CoverLine2Encoding = encoding;
                                                 }
                                                 break;
                                             case "Spine":
                                                 if (coverlineNode.InnerText != null)
                                                 {
                                                     this.SpineLine = coverlineNode.InnerText;
+                                                    this.SpineLineEncoding = encoding;
                                                 }
                                                 break;
                                             case "Edition":
                                                 if (coverlineNode.InnerText != null)
                                                 {
                                                     this.SpineEdition = coverlineNode.InnerText;
+                                                    this.SpineEditionEncoding = encoding;
                                                 }
                                                 break;
                                         }
