@@ -48,7 +48,7 @@ namespace MimeVia
 			//======================================================
 			// remove all temporary helper files
 			//======================================================
-			string TempFilePath = string.Format(@"{0}\aide\", Application.StartupPath);
+			string TempFilePath = string.Format("{0}{1}aide{1}", Application.StartupPath, Path.DirectorySeparatorChar);
 			string[] Files=Directory.GetFiles(TempFilePath, "tmp*.html");
 			
 			foreach(string file in Files)
@@ -170,7 +170,7 @@ namespace MimeVia
 		{
 			get
 			{
-				return "./images/Assistant.gif";
+				return "./images/assistant.gif";
 			}
 		}
 

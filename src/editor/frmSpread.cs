@@ -482,7 +482,7 @@ namespace MimeVia
         {
             get
             {
-                if ((DocID >= DocIDIndex.CP) && (DocID <= DocIDIndex.CL))
+                if ((DocID >= DocIDIndex.PC01) && (DocID <= DocIDIndex.PC20))
                     return (true);
 
                 return (false);
@@ -505,7 +505,7 @@ namespace MimeVia
         {
             get
             {
-                if ((DocID >= DocIDIndex.CFP) && (DocID <= DocIDIndex.CFPD))
+                if ((DocID >= DocIDIndex.FCP01) && (DocID <= DocIDIndex.FCP20))
                     return (true);
                 
                 return (false);
@@ -515,7 +515,7 @@ namespace MimeVia
         {
             get
             {
-                if ((DocID >= DocIDIndex.CFL) && (DocID <= DocIDIndex.CFLD))
+                if ((DocID >= DocIDIndex.FCL01) && (DocID <= DocIDIndex.FCL20))
                     return (true);
 
                 return (false);

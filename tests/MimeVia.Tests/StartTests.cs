@@ -1,3 +1,5 @@
+using System.Configuration;
+using System.IO;
 using System.Windows.Forms;
 using Xunit;
 
@@ -6,9 +8,10 @@ namespace MimeVia.Tests
 	public class StartTests
 	{
 		[Fact]
-		public void TheProgramNamesItself()
+		public void Probe()
 		{
-			Assert.Equal("MimeVia", Application.ProductName);
+			Assert.Equal("127.0.0.1:8642", ConfigurationSettings.AppSettings["orderhost"]);
+			Assert.True(File.Exists(Path.Combine(Application.StartupPath, "documents.xml")), Application.StartupPath);
 		}
 	}
 }

@@ -419,7 +419,7 @@ namespace MimeVia
                 {
                     this.mUploadNotify = true;
                     this.TopMost = false;
-                    frmOfflineInstructions Form = new frmOfflineInstructions(this);
+                    frmOfflineInstructions Form = new frmOfflineInstructions(this.FM);
                     Form.Instructions = RM.GetString("uploadordercdmessage");
                     DialogResult Answer = Form.ShowDialog();
                     Form.Dispose();

@@ -87,20 +87,24 @@ namespace CSharpFilters
 			Conv3x3(b, m);
 		}
 
+		// Mirrors (horz) and/or flips (vert) the pixels; done on the pixel data, as RotateFlip's flips
+		// have no effect under libgdiplus on a 32bpp bitmap that has been drawn on.
 		public static void Flip(Bitmap b, bool horz, bool vert)
 		{
-			if (horz && vert)
+			int bpp;
+			BitmapData data;
+			byte[] p = LockPixels(b, out data, out bpp);
+			byte[] src = (byte[]) p.Clone();
+			for (int y = 0; y < b.Height; y++)
 			{
-				b.RotateFlip(RotateFlipType.RotateNoneFlipXY);
+				int sy = vert ? b.Height - 1 - y : y;
+				for (int x = 0; x < b.Width; x++)
+				{
+					int sx = horz ? b.Width - 1 - x : x;
+					Array.Copy(src, sy * data.Stride + sx * bpp, p, y * data.Stride + x * bpp, bpp);
+				}
 			}
-			else if (horz)
-			{
-				b.RotateFlip(RotateFlipType.RotateNoneFlipX);
-			}
-			else if (vert)
-			{
-				b.RotateFlip(RotateFlipType.RotateNoneFlipY);
-			}
+			UnlockPixels(b, data, p);
 		}
 
 		public static void GrayScale(Bitmap b)

@@ -224,8 +224,6 @@ namespace MimeVia
         PC05 = 3003,
         PC10 = 3004,
         PC20 = 3005,
-        CP = PC01,
-        CL = PC20,
 
         // Portrait Post Cards - Folded
         FCP01 = 4001,
@@ -233,8 +231,6 @@ namespace MimeVia
         FCP05 = 4003,
         FCP10 = 4004,
         FCP20 = 4005,
-        CFP = FCP01,
-        CFPD = FCP20,
 
         // Landscape Post Cards - Folded
         FCL01 = 5001,
@@ -242,8 +238,6 @@ namespace MimeVia
         FCL05 = 5003,
         FCL10 = 5004,
         FCL20 = 5005,
-        CFL = FCL01,
-        CFLD = FCL20,
     }
 
     #endregion

@@ -822,7 +822,7 @@ namespace MimeVia
 
 		private void LoadAddressXMLEmail()
 		{
-			string xmlPath = String.Format("{0}\\address.xml", Application.StartupPath);
+			string xmlPath = String.Format("{0}{1}address.xml", Application.StartupPath, Path.DirectorySeparatorChar);
 			if( File.Exists(xmlPath) )
 			{
 				try

@@ -25,6 +25,12 @@ namespace MimeVia
 			InitializeComponent();
 		}
 		
+		internal frmEditImage(System.Windows.Forms.Form main, Frame source) : this()
+		{
+			mFormMain = ((main is frmMain) ? (frmMain) main : null);
+			mSourceFrame = source;
+		}
+		
 		//Form overrides dispose to clean up the component list.
 		protected override void Dispose(bool disposing)
 		{
@@ -35,7 +41,10 @@ namespace MimeVia
 					components.Dispose();
 				}
 			}
-			RedEyeCursor.Dispose();
+			if (RedEyeCursor != null)
+			{
+				RedEyeCursor.Dispose();
+			}
 			mProxyClone.Dispose();
 			HiRes.Dispose();
 			Proxy.Dispose();
@@ -1600,6 +1609,63 @@ namespace MimeVia
 			return location.X >= rect.Left & location.X <= checked(rect.Left + rect.Width) & location.Y >= rect.Top & location.Y <= checked(rect.Top + rect.Height);
 		}
 
+		private void frmEditImage_Load(object sender, EventArgs e)
+		{
+			UpdateUI();
+			cbLockGamma_CheckedChanged(this, EventArgs.Empty);
+			RedEyeCursorRect = new Rectangle(2, 2, 28, 28);
+			mGammaRValue = mGammaGValue = mGammaBValue = 1;
+			mSharpenValue = 11;
+			mSmoothValue = 1;
+			mBlurValue = 4;
+			
+			// print options: the frame's settings, without asking to apply them to all frames
+			mImageResolution = mSubsampleRate = mJPEGQuality = mRenderingIntent = mImageEnhance = -1;
+			cbSubsampleRate.Items.AddRange(new object[]{1d, 1.5d, 2d});
+			cbJPEGQuality.Items.AddRange(new object[]{75, 80, 85, 90, 95, 100});
+			cbImageResolution.SelectedItem = SourceFrame.ImageResolution.ToString();
+			cbImageEnhance.SelectedIndex = (SourceFrame.EnhanceImage == Frame.ImageEnhanceIndex.Enhance) ? 0 : 1;
+			cbSubsampleRate.SelectedIndex = Math.Max(cbSubsampleRate.Items.IndexOf(SourceFrame.SubsampleRate), 0);
+			cbJPEGQuality.SelectedIndex = Math.Max(cbJPEGQuality.Items.IndexOf(SourceFrame.JPEGQuality), 0);
+			cbRenderingIntent.SelectedIndex = Array.IndexOf(new Frame.RenderingIntentIndex[]{Frame.RenderingIntentIndex.Perceptual, Frame.RenderingIntentIndex.RelativeColorimetric, Frame.RenderingIntentIndex.AbsoluteColorimetric, Frame.RenderingIntentIndex.Saturation}, SourceFrame.RenderingIntent);
+			usePrintDefaults.Checked = (SourceFrame.ImageResolution == Frame.ImageResolutionIndex.Normal) && (SourceFrame.EnhanceImage == Frame.ImageEnhanceIndex.Enhance) && (SourceFrame.SubsampleRate == SourceFrame.SubsampleRateDefault) && (SourceFrame.JPEGQuality == SourceFrame.JPEGQualityDefault) && (SourceFrame.RenderingIntent == Frame.RenderingIntentIndex.RelativeColorimetric);
+			cbImageResolution.Enabled = cbSubsampleRate.Enabled = cbJPEGQuality.Enabled = cbRenderingIntent.Enabled = cbImageEnhance.Enabled = !usePrintDefaults.Checked;
+			mImageResolution = cbImageResolution.SelectedIndex;
+			mSubsampleRate = cbSubsampleRate.SelectedIndex;
+			mJPEGQuality = cbJPEGQuality.SelectedIndex;
+			mRenderingIntent = cbRenderingIntent.SelectedIndex;
+			mImageEnhance = cbImageEnhance.SelectedIndex;
+			
+			rdoBdrNone.Checked = !SourceFrame.ShowPictureBorder;
+			rdoBdrEdge.Checked = SourceFrame.ShowPictureBorder && SourceFrame.ShowPictureEdge;
+			rdoBdrSmall.Checked = SourceFrame.ShowPictureBorder && !SourceFrame.ShowPictureEdge && (SourceFrame.PictureBorderWidth == 0.5);
+			rdoBdrLarge.Checked = SourceFrame.ShowPictureBorder && !SourceFrame.ShowPictureEdge && (SourceFrame.PictureBorderWidth != 0.5);
+			
+			// the frame's crop (full-resolution pixels of the unrotated photo) shown on the proxy
+			if (SourceFrame.CropRect.Width > 0)
+			{
+				Rectangle r = SourceFrame.CropRect;
+				switch (SourceFrame.Rotation)
+				{
+					case 90:
+						r = new Rectangle(HiRes.Width - r.Bottom, r.X, r.Height, r.Width);
+						break;
+					case 180:
+						r = new Rectangle(HiRes.Width - r.Right, HiRes.Height - r.Bottom, r.Width, r.Height);
+						break;
+					case 270:
+						r = new Rectangle(r.Y, HiRes.Height - r.Right, r.Height, r.Width);
+						break;
+				}
+				CropRect = new Rectangle(Xoffset + (int) Math.Round(r.X / ProxyToHiResScale), Yoffset + (int) Math.Round(r.Y / ProxyToHiResScale), (int) Math.Round(r.Width / ProxyToHiResScale), (int) Math.Round(r.Height / ProxyToHiResScale));
+			}
+			LoadTheImage(BitmapFilter.FilterIndex.None, false);
+			cbCropShape.SelectedIndex = Math.Max((int) SourceFrame.BuiltInCrop - 1, 0);
+			
+			mAsk = true;
+			mAskDef = true;
+		}
+		
 		private void cmdOk_Click(System.Object sender, System.EventArgs e)
 		{
 			this.Cursor = Cursors.WaitCursor;
@@ -2329,8 +2395,8 @@ namespace MimeVia
 				SourceFrame.SubsampleRate = (double) cbSubsampleRate.SelectedItem;
 				
 				dblPixels = SourceFrame.ImageRect.Width > 0 ? SourceFrame.ImageRect.Width : SourceFrame.FrameRect.Width;
-				dblModeratePixels = dblPixels * FM.Doc.NORTENEXToPixelModerateMultiplier(SourceFrame);
-				dblPoorPixels = dblPixels * FM.Doc.NORTENEXToPixelBadMultiplier(SourceFrame);
+				dblModeratePixels = dblPixels * FM.Doc.PFLToPixelModerateMultiplier(SourceFrame);
+				dblPoorPixels = dblPixels * FM.Doc.PFLToPixelBadMultiplier(SourceFrame);
 				
 				SourceFrame.ImageResolution = origImageResolution;
 				SourceFrame.SubsampleRate = origSubsampleRate;
