@@ -6,7 +6,7 @@ dotnet build tests/MimeVia.Tests/MimeVia.Tests.csproj -nologo -v q
 cd tests/MimeVia.Tests/bin/Debug/net48
 rm -f results.xml
 status=0
-xvfb-run -a -s "-screen 0 1280x1024x24" mono xunit.console.exe MimeVia.Tests.dll -parallel none -xml results.xml || status=$?
+xvfb-run -a -s "-screen 0 1280x1024x24" mono xunit.console.exe MimeVia.Tests.dll -parallel none -noshadow -xml results.xml || status=$?
 python3 - <<'PY'
 import xml.etree.ElementTree as ET
 a = ET.parse("results.xml").getroot().find("assembly")

@@ -1,6 +1,3 @@
-using System.Configuration;
-using System.IO;
-using System.Windows.Forms;
 using Xunit;
 
 namespace MimeVia.Tests
@@ -8,10 +5,22 @@ namespace MimeVia.Tests
 	public class StartTests
 	{
 		[Fact]
-		public void Probe()
+		public void NewAlbumFromTheStartDialogHasThePagesOfItsDocument()
 		{
-			Assert.Equal("127.0.0.1:8642", ConfigurationSettings.AppSettings["orderhost"]);
-			Assert.True(File.Exists(Path.Combine(Application.StartupPath, "documents.xml")), Application.StartupPath);
+			Ui.Run(() =>
+			{
+				frmMain fm = Program.StartNew(Program.MediumAlbum);
+				try
+				{
+					Assert.Equal(DocIDIndex.M30, fm.Doc.DocID);
+					int pages = int.Parse(Program.DocumentEntry(fm).Attributes["pagecount"].Value);
+					Assert.Equal(pages, fm.Doc.Pages.Count);
+				}
+				finally
+				{
+					Program.Close(fm);
+				}
+			});
 		}
 	}
 }
