@@ -200,14 +200,8 @@ namespace MimeVia
 		internal bool Editable
 		{
 			get { return mEditable; }
-			set
-			{
-				if (mEditable != value)
-				{
-					mEditable = value;
-					mIsDirty = true;
-				}
-			}
+			// callers switch it on and back around their changes, so it does not mark the frame dirty
+			set { mEditable = value; }
 		}
 
 		internal bool Moveable
@@ -583,7 +577,10 @@ namespace MimeVia
 
 		#region Lifecycle
 
-		/// <summary> Copies all properties of src (not the display state nor the split links). </summary>
+		/// <summary>
+		/// Copies the properties of src. The frame keeps its own place (FrameRect, pb*) and split links:
+		/// SwapFrames exchanges the contents of frames on different pages, and CopyPageTo sets FrameRect itself.
+		/// </summary>
 		internal void CopyFrameFrom(Frame src)
 		{
 			if (src == null || ReferenceEquals(src, this))
@@ -594,7 +591,6 @@ namespace MimeVia
 				mEditable = src.mEditable;
 				mMoveable = src.mMoveable;
 				mContainerType = src.mContainerType;
-				mFrameRect = src.mFrameRect;
 				mFileLocation = src.mFileLocation;
 				mMasterFileLocation = src.mMasterFileLocation;
 				mSavedFileLocation = src.mSavedFileLocation;
@@ -788,7 +784,7 @@ namespace MimeVia
 					double reduce = Math.Min(1.0, (double)DisplayImageSize / Math.Max(crop.Width, crop.Height));
 					int w = Math.Max(1, (int)Math.Round(crop.Width * reduce));
 					int h = Math.Max(1, (int)Math.Round(crop.Height * reduce));
-					Bitmap work = new Bitmap(w, h, PixelFormat.Format24bppRgb);
+					Bitmap work = new Bitmap(w, h, PixelFormat.Format32bppArgb);
 					using (Graphics g = Graphics.FromImage(work))
 					{
 						g.InterpolationMode = InterpolationMode.HighQualityBicubic;
@@ -1190,16 +1186,11 @@ namespace MimeVia
 					return null;
 				try
 				{
+					// w x h is in the photo's own orientation: the caller swaps them for 90 and 270 and rotates the result
 					Rectangle crop = SourceCrop(source.Size);
-					// the box is in the photo's own orientation: swap back for 90 and 270
-					SizeF img = crop.Size;
-					if (mRotation == 90 || mRotation == 270)
-						img = new SizeF(crop.Height, crop.Width);
-					RectangleF place = PlaceImage(img, new RectangleF(-x, 0, full, h));
-					if (mRotation == 90 || mRotation == 270)
-						place = new RectangleF(place.Left, place.Top, place.Height, place.Width);
+					RectangleF place = PlaceImage(crop.Size, new RectangleF(-x, 0, full, h));
 
-					Bitmap bmp = new Bitmap(w, h, PixelFormat.Format24bppRgb);
+					Bitmap bmp = new Bitmap(w, h, PixelFormat.Format32bppArgb);
 					bmp.SetResolution((float)((int)mImageResolution * mSubsampleRate), (float)((int)mImageResolution * mSubsampleRate));
 					using (Graphics g = Graphics.FromImage(bmp))
 					{
@@ -1234,8 +1225,7 @@ namespace MimeVia
 				float border = mShowPictureBorder ? (float)(mPictureBorderWidth * pixelsPerMM) : 0f;
 				float edge = mShowPictureEdge ? Math.Max(1f, (float)(PictureEdgeWidth * pixelsPerMM)) : 0f;
 
-				Bitmap bmp = new Bitmap(w, h, PixelFormat.Format24bppRgb);
-				bmp.SetResolution(img.HorizontalResolution, img.VerticalResolution);
+				Bitmap bmp = new Bitmap(w, h, PixelFormat.Format32bppArgb);
 				using (Graphics g = Graphics.FromImage(bmp))
 				{
 					g.InterpolationMode = InterpolationMode.HighQualityBicubic;

@@ -205,6 +205,8 @@ namespace MimeVia
 		//
 		private void cmdUpload_Click(object sender, System.EventArgs e)
 		{
+			// the job being uploaded (the upload progress asks for it before it lets the upload start)
+			FM.JobID = mUpload.JobID;
 			if (mUpload.UploadDocument())
 			{
 				mUpload.GoToOrderPage();

@@ -197,9 +197,10 @@ namespace MimeVia
 						// no photo of an earlier layout stays behind in a reused frame
 						frame.MasterFileLocation = null;
 					}
-					else if (frame.IsText && frame.DateIndex == 0 && texts.Count > 0)
+					else if (frame.IsText && frame.DateIndex == 0)
 					{
-						frame.SourceText = texts.Dequeue() as string;
+						// the texts in order; no text of an earlier layout stays behind in a reused frame
+						frame.SourceText = (texts.Count > 0) ? texts.Dequeue() as string : "";
 					}
 					frame.Editable = oldEditable;
 				}

@@ -148,22 +148,17 @@ namespace Crownwood.DotNetMagic.Docking
 			List.Add(c);
 			return c;
 		}
-
-		public Content this[int index]
-		{
-			get { return (Content)List[index]; }
-		}
 	}
 
 	// the window docked at an edge of the form that holds the contents
-	public class WindowContent : Panel
+	public abstract class WindowContent : Panel
 	{
 		internal DockingManager mManager;
 		internal ArrayList mContents = new ArrayList();
 		internal Splitter mResizeBar;
 		private Panel mCaption;
 		private Label mCaptionTitle;
-		private Button mCaptionClose;
+		private Label mCaptionClose;
 
 		internal WindowContent(DockingManager manager)
 		{
@@ -177,12 +172,12 @@ namespace Crownwood.DotNetMagic.Docking
 			mCaptionTitle.Dock = DockStyle.Fill;
 			mCaptionTitle.ForeColor = SystemColors.ActiveCaptionText;
 			mCaptionTitle.TextAlign = ContentAlignment.MiddleLeft;
-			mCaptionClose = new Button();
+			mCaptionClose = new Label();
 			mCaptionClose.Dock = DockStyle.Right;
 			mCaptionClose.Width = 18;
-			mCaptionClose.FlatStyle = FlatStyle.Flat;
-			mCaptionClose.BackColor = SystemColors.Control;
-			mCaptionClose.Text = "x";
+			mCaptionClose.ForeColor = SystemColors.ActiveCaptionText;
+			mCaptionClose.TextAlign = ContentAlignment.MiddleCenter;
+			mCaptionClose.Text = "X";
 			mCaptionClose.Click += new EventHandler(OnCaptionClose);
 			mCaption.Controls.Add(mCaptionTitle);
 			mCaption.Controls.Add(mCaptionClose);
@@ -209,14 +204,9 @@ namespace Crownwood.DotNetMagic.Docking
 			UpdateVisible();
 		}
 
-		public virtual void BringContentToFront(Content c)
-		{
-		}
+		public abstract void BringContentToFront(Content c);
 
-		internal virtual Content SelectedContent
-		{
-			get { return null; }
-		}
+		internal abstract Content SelectedContent { get; }
 
 		// the window and its resize bar are shown while it has a visible content
 		internal void UpdateVisible()
@@ -281,9 +271,11 @@ namespace Crownwood.DotNetMagic.Docking
 			c.mPage.BackColor = BackColor;
 		}
 
+		// Mono's tab control shows the wrong page when the selected tab is removed or a tab is inserted
+		// before it: the selection is moved off the tab to remove and put back after an insert
 		internal override void ShowContent(Content c)
 		{
-			if (!mTabControl.TabPages.Contains(c.mPage))
+			if (!c.mVisible)
 			{
 				// keep the tabs in the order the contents were added
 				int index = 0;
@@ -293,14 +285,13 @@ namespace Crownwood.DotNetMagic.Docking
 					{
 						break;
 					}
-					if (mTabControl.TabPages.Contains(other.mPage))
+					if (other.mVisible)
 					{
 						index++;
 					}
 				}
 				TabPage selected = mTabControl.SelectedTab;
 				mTabControl.TabPages.Insert(index, c.mPage);
-				// the page shown stays the one that was selected
 				if (selected != null)
 				{
 					mTabControl.SelectedTab = selected;
@@ -311,13 +302,28 @@ namespace Crownwood.DotNetMagic.Docking
 
 		internal override void HideContent(Content c)
 		{
-			mTabControl.TabPages.Remove(c.mPage);
+			if (c.mVisible)
+			{
+				if (mTabControl.SelectedTab == c.mPage)
+				{
+					int index = mTabControl.TabPages.IndexOf(c.mPage);
+					if (mTabControl.TabPages.Count > 1)
+					{
+						mTabControl.SelectedIndex = (index == 0 ? 1 : index - 1);
+					}
+					else
+					{
+						mTabControl.SelectedIndex = -1;
+					}
+				}
+				mTabControl.TabPages.Remove(c.mPage);
+			}
 			base.HideContent(c);
 		}
 
 		public override void BringContentToFront(Content c)
 		{
-			if (mTabControl.TabPages.Contains(c.mPage))
+			if (c.mVisible)
 			{
 				mTabControl.SelectedTab = c.mPage;
 			}
@@ -343,7 +349,6 @@ namespace Crownwood.DotNetMagic.Docking
 		public event TabControlCreatedHandler TabControlCreated;
 
 		private ContainerControl mContainer;
-		private VisualStyle mStyle;
 		private ContentCollection mContents;
 		private Color mBackColor = SystemColors.Control;
 		private Color mResizeBarColor = SystemColors.Control;
@@ -352,10 +357,10 @@ namespace Crownwood.DotNetMagic.Docking
 		private bool mZoneMinMax = true;
 		private bool mPlainTabBorder = false;
 
+		// the windows are plain Windows Forms controls: the visual style is not used
 		public DockingManager(ContainerControl container, VisualStyle style)
 		{
 			mContainer = container;
-			mStyle = style;
 			mContents = new ContentCollection();
 		}
 

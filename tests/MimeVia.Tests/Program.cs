@@ -9,16 +9,29 @@ namespace MimeVia.Tests
 	/// </summary>
 	internal static class Program
 	{
-		/// <summary>Starts frmMain and creates a new document with the wizard choices made by choose.</summary>
-		internal static frmMain StartNew(Action<frmSelect> choose)
+		static frmMain sMain;
+
+		/// <summary>
+		/// A new document made with the wizard choices of choose: the first time through frmMain's start
+		/// dialog, afterwards through File > New, as a user does (one program a test run).
+		/// </summary>
+		internal static frmMain NewDocument(Action<frmSelect> choose)
 		{
-			frmMain fm = new frmMain(new string[0]);
-			Ui.When<frmDialog>(dialog => { Ui.Click(dialog, "optNew"); Ui.Click(dialog, "cmdOk"); });
 			Ui.When<frmSelect>(choose);
-			fm.Show();
+			if (sMain == null)
+			{
+				sMain = new frmMain(new string[0]);
+				Ui.When<frmDialog>(dialog => { Ui.Click(dialog, "optNew"); Ui.Click(dialog, "cmdOk"); });
+				sMain.Show();
+			}
+			else
+			{
+				sMain.Doc.NeedsSaving = false;
+				Ui.Call(sMain, "mnuNew_Click", sMain, EventArgs.Empty);
+			}
 			Ui.Pump(300);
-			Assert.NotNull(fm.Doc);
-			return fm;
+			Assert.NotNull(sMain.Doc);
+			return sMain;
 		}
 
 		/// <summary>The wizard's choices for a medium album of 30 pages.</summary>
@@ -29,16 +42,6 @@ namespace MimeVia.Tests
 			Ui.Click(select, "opt30");
 			Ui.Click(select, "cmdNext");
 			Ui.Click(select, "cmdOk");
-		}
-
-		/// <summary>Closes the program without the question to save.</summary>
-		internal static void Close(frmMain fm)
-		{
-			if (fm.Doc != null)
-				fm.Doc.NeedsSaving = false;
-			fm.Close();
-			fm.Dispose();
-			Ui.Pump(100);
 		}
 
 		/// <summary>The documents.xml entry of a document.</summary>
