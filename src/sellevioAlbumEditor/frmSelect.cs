@@ -1837,6 +1837,7 @@ namespace MimeVia
             this.AutoScaleBaseSize = new System.Drawing.Size(5, 13);
             this.BackColor = System.Drawing.SystemColors.Window;
             this.CausesValidation = false;
+            this.Text = "Select Album Type";
             this.ClientSize = new System.Drawing.Size(898, 472);
             this.ControlBox = false;
             this.Controls.Add(this.btnShowOnlineMovies);
@@ -1859,7 +1860,6 @@ namespace MimeVia
             this.Name = "frmSelect";
             this.ShowInTaskbar = false;
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
-            this.Text = "Select Album Type";
             this.TopMost = true;
             this.Load += new System.EventHandler(this.frmSelect_Load);
             this.pnlType.ResumeLayout(false);
@@ -2177,7 +2177,7 @@ namespace MimeVia
                     this.pnlPage.Show();
                 }
             }
-            if(this.pnlAlbumOptions.Visible || this.pnlCalendar.Visible || this.pnlCardPages.Visible)
+            if(this.pnlCoverCorners.Visible || this.pnlCalendar.Visible || this.pnlCardPages.Visible)
 			{
 				cmdNext.SendToBack();
 				cmdOk.BringToFront();

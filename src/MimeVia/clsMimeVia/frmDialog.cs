@@ -301,6 +301,7 @@ namespace MimeVia
             this.AutoScaleBaseSize = new System.Drawing.Size(5, 13);
             this.BackColor = System.Drawing.SystemColors.Window;
             this.CausesValidation = false;
+            this.Text = "Create/Open";
             this.ClientSize = new System.Drawing.Size(898, 472);
             this.ControlBox = false;
             this.Controls.Add(this.pictureBox2);
@@ -318,7 +319,6 @@ namespace MimeVia
             this.Name = "frmDialog";
             this.ShowInTaskbar = false;
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
-            this.Text = "Create/Open";
             this.TopMost = true;
             this.groupBoxStart.ResumeLayout(false);
             this.pnlBase.ResumeLayout(false);

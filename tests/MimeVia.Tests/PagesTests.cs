@@ -1,0 +1,192 @@
+using System;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Windows.Forms;
+using System.Xml;
+using Xunit;
+
+namespace MimeVia.Tests
+{
+	/// <summary>
+	/// The main window's pages: new documents of each family, the browse strip's page swap,
+	/// the status bar's counts and the document options' page count.
+	/// </summary>
+	public class PagesTests
+	{
+		/// <summary>Answers the next message box with the button whose text is answer (e.g. "Yes").</summary>
+		static void AnswerMessageBox(string answer)
+		{
+			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+			timer.Interval = 100;
+			timer.Tick += delegate
+			{
+				foreach (Form form in Application.OpenForms)
+				{
+					if (form.GetType().Name == "MessageBoxForm" && form.Visible)
+					{
+						foreach (Control c in form.Controls)
+						{
+							if (c is Button && c.Text.Replace("&", "") == answer)
+							{
+								timer.Stop();
+								((Button)c).PerformClick();
+								return;
+							}
+						}
+					}
+				}
+			};
+			timer.Start();
+		}
+
+		static void WallCalendar(frmSelect select)
+		{
+			Ui.Click(select, "optWallCal");
+			Ui.Click(select, "cmdNext");
+			Ui.Field<NumericUpDown>(select, "spnYear").Value = 2027;
+			Ui.Field<ComboBox>(select, "cboMonth").SelectedIndex = 2;
+			Ui.Click(select, "cmdOk");
+		}
+
+		static void FoldedCardLandscape(frmSelect select)
+		{
+			Ui.Click(select, "optFoldedCard");
+			Ui.Click(select, "cmdNext");
+			Ui.Click(select, "rdoLandscape");
+			Ui.Click(select, "cmdNext");
+			Ui.Click(select, "opt1Card");
+			Ui.Click(select, "cmdOk");
+		}
+
+		static void AssertPagesOfItsEntry(frmMain fm)
+		{
+			XmlNode entry = Program.DocumentEntry(fm);
+			Assert.Equal(int.Parse(entry.Attributes["pagecount"].Value), fm.Doc.Pages.Count);
+			XmlNodeList pages = entry.SelectNodes("page");
+			for (int i = 0; i < pages.Count && i < fm.Doc.Pages.Count; i++)
+				Assert.Equal(int.Parse(pages[i].Attributes["layout"].Value), ((Page)fm.Doc.Pages[i]).LayoutID);
+		}
+
+		[Fact]
+		public void NewDocumentsOfEachFamilyHaveThePagesAndLayoutsOfTheirEntry()
+		{
+			Ui.Run(() =>
+			{
+				frmMain fm = Program.NewDocument(Program.MediumAlbum);
+				AssertPagesOfItsEntry(fm);
+
+				fm = Program.NewDocument(WallCalendar);
+				Assert.Equal(DocIDIndex.WCAL, fm.Doc.DocID);
+				Assert.Equal(2027, fm.Doc.StartYear);
+				Assert.Equal(3, fm.Doc.StartMonth);
+				AssertPagesOfItsEntry(fm);
+
+				fm = Program.NewDocument(FoldedCardLandscape);
+				Assert.True(fm.Doc.IsCard);
+				Assert.Equal("FCL", fm.Doc.DocID.ToString().Substring(0, 3));
+				AssertPagesOfItsEntry(fm);
+			});
+		}
+
+		[Fact]
+		public void TheAlbumWizardReachesTheCoverCornersStepWithNext()
+		{
+			Ui.Run(() =>
+			{
+				frmMain fm = Program.NewDocument(select =>
+				{
+					Ui.Click(select, "optSmall");
+					Ui.Click(select, "cmdNext");
+					Ui.Click(select, "opt40");
+					Ui.Click(select, "cmdNext");
+					// the paper step: Next stands in front of OK and leads on to the cover corners
+					Button next = Ui.Field<Button>(select, "cmdNext");
+					Assert.Equal(0, select.Controls.GetChildIndex(next) < select.Controls.GetChildIndex(Ui.Field<Button>(select, "cmdOk")) ? 0 : 1);
+					Ui.Click(select, "cmdNext");
+					Assert.True(Ui.Field<Panel>(select, "pnlCoverCorners").Visible);
+					Ui.Click(select, "rdoSGoldCorners");
+					Ui.Click(select, "cmdOk");
+				});
+				Assert.Equal(DocIDIndex.S40, fm.Doc.DocID);
+				Assert.Equal(CoverCornersIndex.SquareGold, fm.Doc.CoverCorners);
+			});
+		}
+
+		[Fact]
+		public void DraggingAPageOntoAnotherSwapsThemAfterTheQuestion()
+		{
+			Ui.Run(() =>
+			{
+				frmMain fm = Program.NewDocument(Program.MediumAlbum);
+				Page one = (Page)fm.BrowseView.ControlsList[1];
+				Page three = (Page)fm.BrowseView.ControlsList[3];
+				int layoutOne = one.LayoutID, layoutThree = three.LayoutID;
+				Assert.NotEqual(layoutOne, layoutThree);
+
+				fm.SelectedPage = three;
+				AnswerMessageBox("Yes");
+				DataObject data = new DataObject(typeof(Page).FullName, one);
+				Ui.Call(three, "Page_Drop", three, new DragEventArgs(data, 0, -1000, -1000, DragDropEffects.Move, DragDropEffects.Move));
+				Ui.Pump(200);
+
+				Assert.Equal(layoutThree, ((Page)fm.BrowseView.ControlsList[1]).LayoutID);
+				Assert.Equal(layoutOne, ((Page)fm.BrowseView.ControlsList[3]).LayoutID);
+				Assert.Equal(2, ((Page)fm.BrowseView.ControlsList[1]).PageNo);
+			});
+		}
+
+		[Fact]
+		public void TheStatusBarCountsADocumentWithOnePhoto()
+		{
+			Ui.Run(() =>
+			{
+				frmMain fm = Program.NewDocument(Program.MediumAlbum);
+				string photo = Path.Combine(Path.GetTempPath(), "pages-photo.jpg");
+				using (Bitmap bmp = new Bitmap(3000, 2000))
+				{
+					using (Graphics g = Graphics.FromImage(bmp))
+						g.Clear(Color.SteelBlue);
+					bmp.Save(photo, ImageFormat.Jpeg);
+				}
+				Page page = fm.BrowseView.FirstNonCoverPage;
+				fm.SelectedPage = page;
+				page.SelectedFrameIndex = 0;
+				page.PlaceAPhoto(photo);
+				fm.UpdateStatusBar();
+
+				int frames = fm.BrowseView.PictureSpaceInAlbum;
+				Assert.EndsWith(": " + fm.Doc.PageCount, Ui.Field<StatusBarPanel>(fm, "stsBarPageCount").Text);
+				Assert.EndsWith(": 1", Ui.Field<StatusBarPanel>(fm, "stsBarFilledFrames").Text);
+				Assert.EndsWith(": " + (frames - 1), Ui.Field<StatusBarPanel>(fm, "stsBarEmptyFrames").Text);
+				Assert.EndsWith(": 1", Ui.Field<StatusBarPanel>(fm, "stsBarGoodPhotos").Text);
+				Assert.EndsWith(": 0", Ui.Field<StatusBarPanel>(fm, "stsBarBadPhotos").Text);
+			});
+		}
+
+		[Fact]
+		public void DocumentOptionsChangeThePageCountBothWays()
+		{
+			Ui.Run(() =>
+			{
+				frmMain fm = Program.NewDocument(Program.MediumAlbum);
+				int before = fm.Doc.Pages.Count;
+
+				Ui.When<frmDocOptions>(f => { Ui.Field<ComboBox>(f, "cboPages").SelectedIndex = 2; Ui.Click(f, "cmdOk"); });
+				Ui.Call(fm, "mnuDocument_Click", fm, EventArgs.Empty);
+				Assert.Equal(DocIDIndex.M50, fm.Doc.DocID);
+				int raised = int.Parse(Program.DocumentEntry(fm).Attributes["pagecount"].Value);
+				Assert.True(raised > before);
+				Assert.Equal(raised, fm.Doc.Pages.Count);
+				Assert.Equal(raised, fm.BrowseView.ControlsList.Count);
+
+				AnswerMessageBox("Yes");
+				Ui.When<frmDocOptions>(f => { Ui.Field<ComboBox>(f, "cboPages").SelectedIndex = 0; Ui.Click(f, "cmdOk"); });
+				Ui.Call(fm, "mnuDocument_Click", fm, EventArgs.Empty);
+				Assert.Equal(DocIDIndex.M30, fm.Doc.DocID);
+				Assert.Equal(before, fm.Doc.Pages.Count);
+				Assert.Equal(before, fm.BrowseView.ControlsList.Count);
+			});
+		}
+	}
+}
