@@ -14,22 +14,36 @@ namespace MimeVia.Tests
 	/// </summary>
 	public class PagesTests
 	{
-		/// <summary>Answers the next message box with the button whose text is answer (e.g. "Yes").</summary>
-		static void AnswerMessageBox(string answer)
+		/// <summary>
+		/// Answers, until stopped, the message boxes with the button whose text is answer (e.g. "Yes"),
+		/// and closes the program's information popups with their OK button.
+		/// </summary>
+		static System.Windows.Forms.Timer Answer(string answer)
 		{
 			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
 			timer.Interval = 100;
 			timer.Tick += delegate
 			{
-				foreach (Form form in Application.OpenForms)
+				foreach (Form form in new System.Collections.ArrayList(Application.OpenForms))
 				{
-					if (form.GetType().Name == "MessageBoxForm" && form.Visible)
+					if (!form.Visible)
+						continue;
+					if (form is frmNoBorder)
+					{
+						Ui.Click(form, "cmdYes");
+						return;
+					}
+					if (form is frmPictureMessage || form is frmCalendarPopup)
+					{
+						Ui.Click(form, "cmdOk");
+						return;
+					}
+					else if (form.GetType().Name == "MessageBoxForm")
 					{
 						foreach (Control c in form.Controls)
 						{
 							if (c is Button && c.Text.Replace("&", "") == answer)
 							{
-								timer.Stop();
 								((Button)c).PerformClick();
 								return;
 							}
@@ -38,6 +52,7 @@ namespace MimeVia.Tests
 				}
 			};
 			timer.Start();
+			return timer;
 		}
 
 		static void WallCalendar(frmSelect select)
@@ -73,6 +88,7 @@ namespace MimeVia.Tests
 		{
 			Ui.Run(() =>
 			{
+				System.Windows.Forms.Timer popups = Answer("No");
 				frmMain fm = Program.NewDocument(Program.MediumAlbum);
 				AssertPagesOfItsEntry(fm);
 
@@ -86,6 +102,7 @@ namespace MimeVia.Tests
 				Assert.True(fm.Doc.IsCard);
 				Assert.Equal("FCL", fm.Doc.DocID.ToString().Substring(0, 3));
 				AssertPagesOfItsEntry(fm);
+				popups.Stop();
 			});
 		}
 
@@ -102,7 +119,7 @@ namespace MimeVia.Tests
 					Ui.Click(select, "cmdNext");
 					// the paper step: Next stands in front of OK and leads on to the cover corners
 					Button next = Ui.Field<Button>(select, "cmdNext");
-					Assert.Equal(0, select.Controls.GetChildIndex(next) < select.Controls.GetChildIndex(Ui.Field<Button>(select, "cmdOk")) ? 0 : 1);
+					Assert.True(select.Controls.GetChildIndex(next) < select.Controls.GetChildIndex(Ui.Field<Button>(select, "cmdOk")));
 					Ui.Click(select, "cmdNext");
 					Assert.True(Ui.Field<Panel>(select, "pnlCoverCorners").Visible);
 					Ui.Click(select, "rdoSGoldCorners");
@@ -124,14 +141,15 @@ namespace MimeVia.Tests
 				int layoutOne = one.LayoutID, layoutThree = three.LayoutID;
 				Assert.NotEqual(layoutOne, layoutThree);
 
-				fm.SelectedPage = three;
-				AnswerMessageBox("Yes");
+				three.UpdatePageGotFocus();
+				System.Windows.Forms.Timer popups = Answer("Yes");
 				DataObject data = new DataObject(typeof(Page).FullName, one);
 				Ui.Call(three, "Page_Drop", three, new DragEventArgs(data, 0, -1000, -1000, DragDropEffects.Move, DragDropEffects.Move));
 				Ui.Pump(200);
 
 				Assert.Equal(layoutThree, ((Page)fm.BrowseView.ControlsList[1]).LayoutID);
 				Assert.Equal(layoutOne, ((Page)fm.BrowseView.ControlsList[3]).LayoutID);
+				popups.Stop();
 				Assert.Equal(2, ((Page)fm.BrowseView.ControlsList[1]).PageNo);
 			});
 		}
@@ -150,9 +168,11 @@ namespace MimeVia.Tests
 					bmp.Save(photo, ImageFormat.Jpeg);
 				}
 				Page page = fm.BrowseView.FirstNonCoverPage;
-				fm.SelectedPage = page;
+				page.UpdatePageGotFocus();
 				page.SelectedFrameIndex = 0;
+				System.Windows.Forms.Timer popups = Answer("OK");
 				page.PlaceAPhoto(photo);
+				popups.Stop();
 				fm.UpdateStatusBar();
 
 				int frames = fm.BrowseView.PictureSpaceInAlbum;
@@ -180,11 +200,12 @@ namespace MimeVia.Tests
 				Assert.Equal(raised, fm.Doc.Pages.Count);
 				Assert.Equal(raised, fm.BrowseView.ControlsList.Count);
 
-				AnswerMessageBox("Yes");
+				System.Windows.Forms.Timer popups = Answer("Yes");
 				Ui.When<frmDocOptions>(f => { Ui.Field<ComboBox>(f, "cboPages").SelectedIndex = 0; Ui.Click(f, "cmdOk"); });
 				Ui.Call(fm, "mnuDocument_Click", fm, EventArgs.Empty);
 				Assert.Equal(DocIDIndex.M30, fm.Doc.DocID);
 				Assert.Equal(before, fm.Doc.Pages.Count);
+				popups.Stop();
 				Assert.Equal(before, fm.BrowseView.ControlsList.Count);
 			});
 		}
