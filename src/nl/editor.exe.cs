@@ -685,7 +685,10 @@ namespace MimeVia
                     {
                         this.DocID = node.Attributes["type"].Value;
                         DocumentTypeIndex documentType = this.FM.DocumentType;
+                        frmSpread doc = this.FM.Doc;
+                        this.FM.Doc = null;
                         this.DocumentType = this.FM.SetDocumentType(node.Attributes["type"]);
+                        this.FM.Doc = doc;
                         this.FM.DocumentType = documentType;
                     }
                     if (node.Attributes["lang"] != null)
@@ -925,7 +928,7 @@ namespace MimeVia
                         }
                         else if (child.Name == "cover")
                         {
-                            this.CoverManifestName = child.Attributes["manifestname"].Value;
+                            this.CoverManifestName = (child.Attributes["manifestname"] == null) ? "" : child.Attributes["manifestname"].Value;
                             this.HasCoverText = false;
                             this.CoverCorners = CoverCornersIndex.None;
                             this.PaperBetweenPages = false;
@@ -1265,7 +1268,7 @@ namespace MimeVia
                                 }
                                 else if (child.Name == "cover")
                                 {
-                                    this.CoverManifestName = child.Attributes["manifestname"].Value;
+                                    this.CoverManifestName = (child.Attributes["manifestname"] == null) ? "" : child.Attributes["manifestname"].Value;
                                     this.HasCoverText = false;
                                     foreach (XmlNode coverLine in child.ChildNodes)
                                     {
@@ -1703,6 +1706,7 @@ namespace MimeVia
                     string[] strArray = text2.Split(new char[] { '|' });
                     if (strArray.Length > 1)
                     {
+                        CultureInfo culture = Application.CurrentCulture;
                         Application.CurrentCulture = new CultureInfo("en-US");
                         this.JobID = strArray[0];
                         this.TotalPrice = strArray[1];
@@ -1713,7 +1717,7 @@ namespace MimeVia
                             double num2 = ((double) this.TotalQuantity) * num;
                             this.TotalPrice = textArray3[0] + " " + num2.ToString("0.00");
                         }
-                        Application.CurrentCulture = new CultureInfo(Thread.CurrentThread.CurrentUICulture.Name);
+                        Application.CurrentCulture = culture;
                     }
                     else
                     {
@@ -1839,6 +1843,7 @@ namespace MimeVia
                     {
                         string[] strArray2;
                         double num2;
+                        CultureInfo culture = Application.CurrentCulture;
                         Application.CurrentCulture = new CultureInfo("en-US");
                         this.JobID = strArray[0];
                         this.TotalPrice = strArray[1];
@@ -1849,7 +1854,7 @@ namespace MimeVia
                             num2 = ((double) this.TotalQuantity) * num;
                             this.TotalPrice = strArray2[0] + " " + num2.ToString("0.00");
                         }
-                        Application.CurrentCulture = new CultureInfo(Thread.CurrentThread.CurrentUICulture.Name);
+                        Application.CurrentCulture = culture;
                         if (strArray.Length > 2)
                         {
                             response = text2;

@@ -30,7 +30,7 @@ import threading
 import time
 import xml.etree.ElementTree as ET
 from http.server import BaseHTTPRequestHandler, ThreadingHTTPServer
-from urllib.parse import unquote, urlsplit
+from urllib.parse import unquote, unquote_plus, urlsplit
 
 CURRENCY = "EUR"
 
@@ -105,12 +105,12 @@ class Store:
 
 
 def parse_fields(text):
-	# The client appends its values raw (the base64 xml too), so '+' stays '+'.
+	# Form-urlencoded: '+' is a space; the client percent-encodes the base64 xml's '+' '/' '='.
 	fields = {}
 	for part in text.split("&"):
 		if part:
 			key, _, value = part.partition("=")
-			fields[unquote(key)] = unquote(value)
+			fields[unquote_plus(key)] = unquote_plus(value)
 	return fields
 
 
@@ -167,7 +167,7 @@ def priced_order(root, jobid, unit, options):
 
 def multipart_file(body, content_type):
 	"""Name and content of the one file of the client's multipart body.
-	The client ends the body with CRLF--boundary CRLF (no closing "--")."""
+	The client ends the body with CRLF--boundary-- CRLF."""
 	boundary = content_type.split("boundary=", 1)[1].strip().strip('"').encode("ascii")
 	start = body.index(b"--" + boundary + b"\r\n") + len(boundary) + 4
 	head_end = body.index(b"\r\n\r\n", start)

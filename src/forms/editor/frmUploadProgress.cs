@@ -735,6 +735,7 @@ namespace MimeVia
 		{
 			// Get saved email address.
 			LoadAddressXMLEmail();
+			frmUploadProgress_Invalidated(this, null);
 		}
 
 		protected override void OnClosing(CancelEventArgs e)
