@@ -57,6 +57,7 @@ namespace MimeVia.Tests
 				Ui.When<frmOrder>(f => Ui.Click(f, "cmdOk"));
 				Ui.When<frmUploadProgress>(f => { Ui.Field<TextBox>(f, "tbxEmail").Text = "user@example.org"; Ui.Click(f, "cmdUpload"); });
 				Ui.Call(fm, "GetOrder");
+				Assert.True(fm.Enabled);
 
 				string xml = host.Files.Keys.Single(k => k.EndsWith("-album.xml"));
 				Assert.Equal(host.JobID + "-album.xml", xml);
