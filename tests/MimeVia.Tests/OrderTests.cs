@@ -109,7 +109,8 @@ namespace MimeVia.Tests
 				frmMain fm = AlbumWithPhotos(host);
 				DocIDIndex docID = fm.Doc.DocID;
 				string desktop = Path.Combine(Path.GetTempPath(), "order-tests-desktop");
-				Directory.CreateDirectory(desktop);
+				if (Directory.Exists(desktop))
+					Directory.Delete(desktop, true);	// a desktop folder not made yet
 				Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", desktop);
 				Ui.When<frmOrder>(f => Ui.Click(f, "cmdBurnCD"));
 				Ui.When<frmOfflineInstructions>(f => Ui.Click(f, "cmdOk"));

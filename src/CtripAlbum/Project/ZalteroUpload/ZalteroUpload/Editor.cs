@@ -1697,6 +1697,8 @@ namespace MimeVia
                             desktopPath = Application.StartupPath;
                         }
 
+                        Directory.CreateDirectory(desktopPath); // Mono names ~/Desktop even where there is none
+
                         string sourceFolder = $"{desktopPath}{Path.DirectorySeparatorChar}{Path.GetFileNameWithoutExtension(FilePath)}";
                         if (Directory.Exists(sourceFolder))
                         {
