@@ -912,6 +912,7 @@ namespace MimeVia
                                             , 1, string.Format(@"{0}...", RM.GetString("collectingfiles"))))
 				{
 					FileInfo[] files = dir.GetFiles();
+					Array.Sort(files, delegate(FileInfo a, FileInfo b) { return string.Compare(a.Name, b.Name, true); }); // in name order, as Windows lists them
 					if(files != null)
 					{
 						lock(files)
@@ -1439,7 +1440,7 @@ namespace MimeVia
 
 	private void cmdAddAll_Click(object sender, System.EventArgs e)
 	{
-		foreach(ListViewItem itm in lvwFrom.Items)
+		foreach(ListViewItem itm in new ArrayList(lvwFrom.Items))
 		{
 			if(lvwTo.Items.Count >= TotalFrames)
 			{
@@ -1555,7 +1556,7 @@ namespace MimeVia
 		for(int i = ins_mark_index; i < sz ; i++)
 			lvwTo.Items.RemoveAt(ins_mark_index);
 
-		foreach(ListViewItem i in lvwTo.SelectedItems)
+		foreach(ListViewItem i in new ArrayList(lvwTo.SelectedItems))
 			lvwTo.Items.Remove(i);
 		
 		//add the selected items
@@ -1644,7 +1645,7 @@ namespace MimeVia
 		for(int i = ins_mark_index; i < sz ; i++)
 			lvwTo.Items.RemoveAt(ins_mark_index);
 
-		foreach(ListViewItem i in lvwFrom.SelectedItems)
+		foreach(ListViewItem i in new ArrayList(lvwFrom.SelectedItems))
 			lvwFrom.Items.Remove(i);
 
 		//add the sel items
@@ -1677,7 +1678,7 @@ namespace MimeVia
 	{
 		if(lvwFrom.SelectedItems.Count > 0 && lvwTo.Items.Count < TotalFrames)
 		{
-			foreach(ListViewItem itm in lvwFrom.SelectedItems)
+			foreach(ListViewItem itm in new ArrayList(lvwFrom.SelectedItems))
 			{
 				lvwFrom.Items.Remove(itm);
 				lvwTo.Items.Add(itm);
@@ -1704,7 +1705,7 @@ namespace MimeVia
 
 	private void cmdRemoveAll_Click(object sender, System.EventArgs e)
 	{
-		foreach(ListViewItem itm in lvwTo.Items)
+		foreach(ListViewItem itm in new ArrayList(lvwTo.Items))
 		{
 			lvwTo.Items.Remove(itm);
 			AddIfNotExist(lvwFrom, itm);
@@ -1737,7 +1738,7 @@ namespace MimeVia
 	{
 		if(lvwTo.SelectedItems.Count > 0)
 		{
-			foreach(ListViewItem itm in lvwTo.SelectedItems)
+			foreach(ListViewItem itm in new ArrayList(lvwTo.SelectedItems))
 			{
 				if(lvwFrom.Items.Contains(itm))
 				{

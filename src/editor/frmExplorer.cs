@@ -235,7 +235,9 @@ namespace MimeVia {
 				if(FM.Doc != null && Visible) FM.Doc.Assistant.AssistantMode = AssistantModeIndex.AboutPhotos;
 				PhotosPath = selectionpath;
 				DirectoryFiles = new System.Collections.ArrayList();
-				DirectoryFiles.AddRange(DirInfo.GetFiles());
+				FileInfo[] files = DirInfo.GetFiles();
+				Array.Sort(files, delegate(FileInfo a, FileInfo b) { return string.Compare(a.Name, b.Name, true); }); // in name order, as Windows lists them
+				DirectoryFiles.AddRange(files);
 				KillDrawThread();
 				if(DirectoryFiles.Count > 0) {
 					UpdateThumbs = true;

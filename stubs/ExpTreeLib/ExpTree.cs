@@ -1,5 +1,5 @@
 // Stand-in for ExpTreeLib (the folder tree of the photo explorer), written from how src/ calls it.
-// A tree of the file system's folders from the start-up directory, filled in as nodes are expanded.
+// A tree of the file system's folders from the user's home folder, filled in as nodes are expanded.
 using System;
 using System.IO;
 using System.Windows.Forms;
@@ -51,12 +51,8 @@ namespace ExpTreeLib
 			set
 			{
 				mStartUpDirectory = value;
-				// the user's desktop folder, or the home folder where there is none
-				string root = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
-				if (root.Length == 0 || !Directory.Exists(root))
-				{
-					root = Environment.GetFolderPath(Environment.SpecialFolder.UserProfile);
-				}
+				// the home folder, which holds the desktop and pictures folders as the shell's desktop does
+				string root = Environment.GetFolderPath(Environment.SpecialFolder.UserProfile);
 				mTree.Nodes.Clear();
 				TreeNode node = NewNode(new DirectoryInfo(root));
 				node.Text = root;
