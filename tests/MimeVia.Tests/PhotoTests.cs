@@ -155,6 +155,32 @@ namespace MimeVia.Tests
 		}
 
 		[Fact]
+		public void FittingAPhotoTurnedAQuarterCropsItToTheFrameTurned()
+		{
+			Ui.Run(() =>
+			{
+				Ui.Pump(300); // the assistant of the last test done with its page
+				frmMain fm = Program.NewDocument(Program.MediumAlbum);
+				Page page = ShowPage(fm, 1);
+				Frame frame = (Frame)page.Frames[0];
+				string folder = NewFolder("turned");
+				MakePhoto(folder, "a.jpg", 900, (int)(900 * frame.FrameAspect));
+				ListView thumbs = ShowFolder(fm, folder);
+				AnswerPopups();
+				Drop(page, frame, new DataObject(thumbs.Items[0]));
+
+				Frame placed = (Frame)page.GetAsBrowsePage().Frames[0];
+				page.mnuRotateRight_Click(page, EventArgs.Empty);
+				page.mnuFitFrame_Click(page, EventArgs.Empty);
+				page.mnuFitFrame_Click(page, EventArgs.Empty);
+				Assert.Equal(90, placed.Rotation);
+				Assert.True(placed.FitFrame);
+				// the crop is of the photo as stored: the frame's aspect across it
+				Assert.InRange((double)placed.CropRect.Width / placed.CropRect.Height, placed.FrameAspect - 0.01, placed.FrameAspect + 0.01);
+			});
+		}
+
+		[Fact]
 		public void DoubleClickingAThumbnailPlacesItInTheSelectedFrame()
 		{
 			Ui.Run(() =>
