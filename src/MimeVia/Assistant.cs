@@ -54,6 +54,8 @@ namespace MimeVia
 			foreach(string file in Files)
 			{
 				Application.DoEvents();
+				if (!File.Exists(file))
+					continue;	// deleted meanwhile by the previous document's page load
 				File.SetAttributes(file, FileAttributes.Normal);
 				File.Delete(file);
 			}
