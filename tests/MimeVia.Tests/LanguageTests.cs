@@ -38,6 +38,34 @@ namespace MimeVia.Tests
 			}
 		}
 
+		/// <summary>
+		/// Runs a language switch with the assistant pane hidden: with it shown, the switch's Blank mode asks the
+		/// order host for a newer assistant.html, and an unreachable host answers with a modal error.
+		/// </summary>
+		static void WithoutAssistant(frmMain fm, Action act)
+		{
+			CultureInfo culture = Application.CurrentCulture, uiCulture = Thread.CurrentThread.CurrentUICulture;
+			using (new SavedRegValue(fm, "Language"))
+			using (new SavedRegValue(fm, "Assistant"))
+			{
+				bool shown = fm.Doc.Assistant.IsAssistantVisible;
+				if (shown)
+					Ui.Call(fm, "mnuShowHideAssistant_Click", fm, EventArgs.Empty);
+				try
+				{
+					act();
+				}
+				finally
+				{
+					Application.CurrentCulture = culture;
+					Thread.CurrentThread.CurrentUICulture = uiCulture;
+					Ui.Call(fm, "UpdateMenus");
+					if (shown)
+						Ui.Call(fm, "mnuShowHideAssistant_Click", fm, EventArgs.Empty);
+				}
+			}
+		}
+
 		static string AssistantText(frmMain fm)
 		{
 			return fm.Doc.WebAssistant.Controls[0].Text;
@@ -49,28 +77,19 @@ namespace MimeVia.Tests
 			Ui.Run(() =>
 			{
 				frmMain fm = Program.NewDocument(Program.MediumAlbum);
-				CultureInfo culture = Application.CurrentCulture, uiCulture = Thread.CurrentThread.CurrentUICulture;
-				using (new SavedRegValue(fm, "Language"))
+				WithoutAssistant(fm, () =>
 				{
-					try
-					{
-						Ui.Call(fm, "mnuLangFrench_Click", fm, EventArgs.Empty);
-						Assert.Equal("Fichier", Ui.Field<MenuItem>(fm, "mnuFile").Text);
-						Assert.Equal("Outils", Ui.Field<MenuItem>(fm, "mnuTools").Text);
-						Assert.True(Ui.Field<MenuItem>(fm, "mnuLangFrench").Checked);
-						Assert.Equal("fr-FR", fm.GetRegValue("Language"));
+					Ui.Call(fm, "mnuLangFrench_Click", fm, EventArgs.Empty);
+					Assert.Equal("Fichier", Ui.Field<MenuItem>(fm, "mnuFile").Text);
+					Assert.Equal("Outils", Ui.Field<MenuItem>(fm, "mnuTools").Text);
+					Assert.True(Ui.Field<MenuItem>(fm, "mnuLangFrench").Checked);
+					Assert.Equal("fr-FR", fm.GetRegValue("Language"));
 
-						Ui.Call(fm, "mnuLangEnglish_Click", fm, EventArgs.Empty);
-						Assert.Equal("File", Ui.Field<MenuItem>(fm, "mnuFile").Text);
-						Assert.False(Ui.Field<MenuItem>(fm, "mnuLangFrench").Checked);
-						Assert.Equal("en-US", fm.GetRegValue("Language"));
-					}
-					finally
-					{
-						Application.CurrentCulture = culture;
-						Thread.CurrentThread.CurrentUICulture = uiCulture;
-					}
-				}
+					Ui.Call(fm, "mnuLangEnglish_Click", fm, EventArgs.Empty);
+					Assert.Equal("File", Ui.Field<MenuItem>(fm, "mnuFile").Text);
+					Assert.False(Ui.Field<MenuItem>(fm, "mnuLangFrench").Checked);
+					Assert.Equal("en-US", fm.GetRegValue("Language"));
+				});
 			});
 		}
 
@@ -80,28 +99,18 @@ namespace MimeVia.Tests
 			Ui.Run(() =>
 			{
 				frmMain fm = Program.NewDocument(Program.MediumAlbum);
-				CultureInfo culture = Application.CurrentCulture, uiCulture = Thread.CurrentThread.CurrentUICulture;
-				using (new SavedRegValue(fm, "Language"))
+				WithoutAssistant(fm, () =>
 				{
-					try
+					foreach (string language in new[] { "Danish", "Dutch", "English", "French", "German", "Italian", "Norwegian", "Polish", "Portuguese", "Spanish" })
 					{
-						foreach (string language in new[] { "Danish", "Dutch", "English", "French", "German", "Italian", "Norwegian", "Polish", "Portuguese", "Spanish" })
-						{
-							Ui.Call(fm, "mnuLang" + language + "_Click", fm, EventArgs.Empty);
-							CultureInfo set = Thread.CurrentThread.CurrentUICulture;
-							Assert.Equal(set.Name, fm.GetRegValue("Language"));
-							Assert.Contains(set, CultureInfo.GetCultures(CultureTypes.SpecificCultures));
-							Assert.Equal(language, set.EnglishName.Split(' ')[0]);
-							Assert.True(Ui.Field<MenuItem>(fm, "mnuLang" + language).Checked, language + " is not ticked");
-						}
+						Ui.Call(fm, "mnuLang" + language + "_Click", fm, EventArgs.Empty);
+						CultureInfo set = Thread.CurrentThread.CurrentUICulture;
+						Assert.Equal(set.Name, fm.GetRegValue("Language"));
+						Assert.Contains(set, CultureInfo.GetCultures(CultureTypes.SpecificCultures));
+						Assert.Equal(language, set.EnglishName.Split(' ')[0]);
+						Assert.True(Ui.Field<MenuItem>(fm, "mnuLang" + language).Checked, language + " is not ticked");
 					}
-					finally
-					{
-						Application.CurrentCulture = culture;
-						Thread.CurrentThread.CurrentUICulture = uiCulture;
-						Ui.Call(fm, "UpdateMenus");
-					}
-				}
+				});
 			});
 		}
 
