@@ -1703,7 +1703,7 @@ namespace MimeVia
                     string[] strArray = text2.Split(new char[] { '|' });
                     if (strArray.Length > 1)
                     {
-                        Application.CurrentCulture = new CultureInfo("en-US");
+                        Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
                         this.JobID = strArray[0];
                         this.TotalPrice = strArray[1];
                         textArray3 = this.TotalPrice.Split(new char[] { ' ' });
@@ -1713,7 +1713,7 @@ namespace MimeVia
                             double num2 = ((double) this.TotalQuantity) * num;
                             this.TotalPrice = textArray3[0] + " " + num2.ToString("0.00");
                         }
-                        Application.CurrentCulture = new CultureInfo(Thread.CurrentThread.CurrentUICulture.Name);
+                        Thread.CurrentThread.CurrentCulture = new CultureInfo(Thread.CurrentThread.CurrentUICulture.Name);
                     }
                     else
                     {
@@ -1839,7 +1839,7 @@ namespace MimeVia
                     {
                         string[] strArray2;
                         double num2;
-                        Application.CurrentCulture = new CultureInfo("en-US");
+                        Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
                         this.JobID = strArray[0];
                         this.TotalPrice = strArray[1];
                         strArray2 = this.TotalPrice.Split(new char[] { ' ' });
@@ -1849,7 +1849,7 @@ namespace MimeVia
                             num2 = ((double) this.TotalQuantity) * num;
                             this.TotalPrice = strArray2[0] + " " + num2.ToString("0.00");
                         }
-                        Application.CurrentCulture = new CultureInfo(Thread.CurrentThread.CurrentUICulture.Name);
+                        Thread.CurrentThread.CurrentCulture = new CultureInfo(Thread.CurrentThread.CurrentUICulture.Name);
                         if (strArray.Length > 2)
                         {
                             response = text2;
