@@ -5,6 +5,8 @@ cd "$(dirname "$0")"
 dotnet build tests/MimeVia.Tests/MimeVia.Tests.csproj -nologo -v q
 cd tests/MimeVia.Tests/bin/Debug/net48
 rm -f results.xml
+# the tests keep the program's registry (HKLM\Software\MimeVia) in a fresh folder of their own
+export MONO_REGISTRY_PATH="$(mktemp -d)"
 status=0
 xvfb-run -a -s "-screen 0 1280x1024x24" mono xunit.console.exe MimeVia.Tests.dll -parallel none -noshadow -xml results.xml || status=$?
 python3 - <<'PY'

@@ -289,7 +289,9 @@ namespace MimeVia.Tests
 				{
 					answer = "*" + ex.Message;
 				}
-				byte[] data = Encoding.ASCII.GetBytes(answer);
+				if (answer == null)
+					context.Response.StatusCode = 404;	// like the stand-in: no such page (e.g. assistant updates)
+				byte[] data = Encoding.ASCII.GetBytes(answer ?? "");
 				context.Response.ContentLength64 = data.Length;
 				context.Response.OutputStream.Write(data, 0, data.Length);
 				context.Response.Close();
@@ -340,7 +342,7 @@ namespace MimeVia.Tests
 							Log.Add(Fields(Encoding.ASCII.GetString(body))["msg"]);
 						return "1";
 					default:
-						return "*no such page";
+						return null;
 				}
 			}
 
