@@ -40,6 +40,7 @@ namespace MimeVia
                     {
                         withBlock.UploadInformationText = RM.GetString("uploadstaketime");
                         withBlock.ShowDialog();
+                        FM.Enabled = true; // Mono leaves the window disabled when a dialog ends by Hide
                         withBlock.ProgressLabel = "" + RM.GetString("uploading") + "...";
                         if (withBlock.OkToUpload)
                         {
@@ -1695,6 +1696,8 @@ namespace MimeVia
                         {
                             desktopPath = Application.StartupPath;
                         }
+
+                        Directory.CreateDirectory(desktopPath); // Mono names ~/Desktop even where there is none
 
                         string sourceFolder = $"{desktopPath}{Path.DirectorySeparatorChar}{Path.GetFileNameWithoutExtension(FilePath)}";
                         if (Directory.Exists(sourceFolder))
