@@ -315,6 +315,7 @@ namespace MimeVia
 
 			// Disable frame wall calendar options show/hide buttons
 			this.EnableCalendarFrameButtons(false);
+			Dock = DockStyle.Fill;	// fills the MDI area in place of Maximized (see the constructor), once the panels above are set
 		}
 
 		private void frmSpread_Closing(object sender, System.ComponentModel.CancelEventArgs e)

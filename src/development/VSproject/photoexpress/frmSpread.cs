@@ -143,7 +143,9 @@ namespace MimeVia
 			SetStyle( System.Windows.Forms.ControlStyles.AllPaintingInWmPaint, true ) ;
 			SetStyle( System.Windows.Forms.ControlStyles.UserPaint, true ) ;
 			
-			WindowState = FormWindowState.Maximized ;
+			// filled (Dock in frmSpread_Load), not maximized: Mono shows a maximized MDI child's parent menu
+			// as a copy made once (MdiWindowManager.MaximizedMenu) that never follows EnableMenus/UpdateMenus
+			FormBorderStyle = FormBorderStyle.None ;
     		ControlBox = false ;
     		
     		saveDialog.AddExtension = true ;
