@@ -86,7 +86,7 @@ namespace MimeVia
         {
             get 
             { 
-                return (Process.GetCurrentProcess().MainModule.FileVersionInfo.FileBuildPart);
+                return (FileVersionInfo.GetVersionInfo(GetType().Assembly.Location).FileBuildPart);
             }
         }
         double SpreadMargin { get { return (8); } }

@@ -1,0 +1,123 @@
+using System;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using Xunit;
+
+namespace MimeVia.Tests
+{
+	/// <summary>Save, Save As and Open of an album (.abm): what is saved comes back when opened.</summary>
+	public class AlbumTests
+	{
+		static string TempFolder()
+		{
+			string folder = Path.Combine(Path.GetTempPath(), "mimevia-album-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(folder);
+			return folder;
+		}
+
+		static string WritePhoto(string folder)
+		{
+			string path = Path.Combine(folder, "photo.jpg");
+			using (Bitmap bmp = new Bitmap(120, 80))
+			{
+				using (Graphics g = Graphics.FromImage(bmp))
+				{
+					g.Clear(Color.SteelBlue);
+					g.FillEllipse(Brushes.Orange, 20, 10, 60, 50);
+				}
+				bmp.Save(path, ImageFormat.Jpeg);
+			}
+			return path;
+		}
+
+		/// <summary>Opens the .abm as the program does with it as its first argument (LoadFromAssociation).</summary>
+		static void Open(frmMain fm, string path)
+		{
+			fm.Doc.NeedsSaving = false;
+			typeof(frmMain).GetProperty("StartupAlbum", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(fm, path, null);
+			Ui.Call(fm, "LoadFromAssociation");
+			Ui.Pump(300);
+		}
+
+		/// <summary>What the album keeps of a frame: its kind, geometry and look, then its photo or its text.</summary>
+		static string Describe(Frame f)
+		{
+			string common = string.Join("|", new object[] { f.IsPicture, f.FrameRect, f.BuiltInCrop, f.Fill, f.FillColor.Name, f.Stroke, f.StrokeWidth, f.StrokeColor.Name, f.Editable, f.Moveable });
+			if (f.IsText)
+				return common + "|" + string.Join("|", new object[] { f.SourceText, f.HAlign, f.TextFont, f.TextSize, f.TextLead, f.TextColor.Name, f.TextBold, f.TextItalic, f.TextEncoding });
+			return common + "|" + string.Join("|", new object[] {
+				f.MasterFileLocation, f.FileLocation, f.CropRect, f.Rotation, f.FitFrame, f.HAlign, f.VAlign,
+				f.ShowPictureBorder, f.ShowPictureEdge, f.PictureBorderWidth, f.PictureBorderColor.Name,
+				f.ImageResolution, f.SubsampleRate, f.JPEGQuality, f.RenderingIntent, f.EnhanceImage });
+		}
+
+		[Fact]
+		public void SavedAlbumOpensTheSame()
+		{
+			Ui.Run(() =>
+			{
+				string folder = TempFolder();
+				string photo = WritePhoto(folder);
+				frmMain fm = Program.NewDocument(Program.MediumAlbum);
+				frmSpread doc = fm.Doc;
+				Page page = doc.Pages[1] as Page;
+				int pageIndex = 1;
+				Ui.When<frmNoBorder>(f => Ui.Click(f, "cmdNo"));
+				Assert.True(page.PlaceALayout(104));
+				Ui.When<frmNoBorder>(f => Ui.Click(f, "cmdNo"));
+				Ui.When<frmNoBorder>(f => Ui.Click(f, "cmdNo"));
+				Ui.Call(fm.BrowseView.CoverPage, "Page_Drop", fm.BrowseView.CoverPage, new DragEventArgs(new DataObject(new CoverItem("Leather Black", "covers/LeatherBlack.jpg", "Case", "Leather Black")), 0, -9999, -9999, DragDropEffects.Move, DragDropEffects.Move));
+				Ui.Pump(300);
+				Frame picture = page.Frames[0] as Frame;
+				Frame text = page.Frames[page.Frames.Count - 1] as Frame;
+				picture.MasterFileLocation = photo;
+				picture.FileLocation = photo;
+				picture.CropRect = new Rectangle(10, 5, 90, 60);
+				picture.Rotation = 90;
+				picture.ShowPictureBorder = true;
+				picture.PictureBorderWidth = 2.0;
+				picture.PictureBorderColor = Color.Navy;
+				picture.HAlign = Frame.HorizontalAlignmentIndex.Left;
+				picture.VAlign = Frame.VerticalAlignmentIndex.Bottom;
+				picture.BuiltInCrop = BuiltInCropIndex.RoundedCorners;
+				picture.ImageResolution = Frame.ImageResolutionIndex.Professional;
+				picture.JPEGQuality = 70;
+				picture.RenderingIntent = Frame.RenderingIntentIndex.Saturation;
+				picture.EnhanceImage = Frame.ImageEnhanceIndex.NotEnhanced;
+				text.SourceText = "Summer\r\nat the sea";
+				text.TextFont = "Times New Roman";
+				text.TextSize = 18.5f;
+				text.TextColor = Color.Navy;
+				text.TextBold = true;
+				text.TextEncoding = 238;
+				text.HAlign = Frame.HorizontalAlignmentIndex.Right;
+				page.BackgroundColor = Color.Khaki.ToArgb();
+				doc.CoverFoil = CoverFoilIndex.Silver;
+				doc.CoverCorners = CoverCornersIndex.RoundGold;
+				doc.CoverLine1 = "Holidays";
+				doc.CoverLine1Encoding = 238;
+				doc.CoverLine2 = "2026";
+				doc.SpineLine = "Sea";
+				string[] before = new string[page.Frames.Count];
+				for (int i = 0; i < before.Length; i++)
+					before[i] = Describe(page.Frames[i] as Frame);
+				string cover = string.Join("|", new object[] { doc.CoverBinding, doc.CoverFoil, doc.CoverCorners, doc.CoverLine1, doc.CoverLine1Encoding, doc.CoverLine2, doc.SpineLine, page.BackgroundColor, page.LayoutID, doc.Pages.Count });
+
+				doc.FilePath = Path.Combine(folder, "album.abm");
+				Ui.Call(fm, "mnuSave_Click", fm, EventArgs.Empty);
+				File.Copy(doc.FilePath, "/tmp/album-last.abm", true);
+				Open(fm, Path.Combine(folder, "album.abm"));
+
+				doc = fm.Doc;
+				page = doc.Pages[pageIndex] as Page;
+				Assert.Equal(cover, string.Join("|", new object[] { doc.CoverBinding, doc.CoverFoil, doc.CoverCorners, doc.CoverLine1, doc.CoverLine1Encoding, doc.CoverLine2, doc.SpineLine, page.BackgroundColor, page.LayoutID, doc.Pages.Count }));
+				Assert.Equal(before.Length, page.Frames.Count);
+				for (int i = 0; i < before.Length; i++)
+					Assert.Equal(before[i], Describe(page.Frames[i] as Frame));
+			});
+		}
+	}
+}
