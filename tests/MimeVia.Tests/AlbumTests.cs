@@ -64,7 +64,7 @@ namespace MimeVia.Tests
 				frmMain fm = Program.NewDocument(Program.MediumAlbum);
 				frmSpread doc = fm.Doc;
 				Page page = doc.Pages[1] as Page;
-				int pageIndex = 1;
+				// a layout with a photo and a text frame on the first page, a cover dropped from the Covers view
 				Ui.When<frmNoBorder>(f => Ui.Click(f, "cmdNo"));
 				Assert.True(page.PlaceALayout(104));
 				Ui.When<frmNoBorder>(f => Ui.Click(f, "cmdNo"));
@@ -106,17 +106,42 @@ namespace MimeVia.Tests
 					before[i] = Describe(page.Frames[i] as Frame);
 				string cover = string.Join("|", new object[] { doc.CoverBinding, doc.CoverFoil, doc.CoverCorners, doc.CoverLine1, doc.CoverLine1Encoding, doc.CoverLine2, doc.SpineLine, page.BackgroundColor, page.LayoutID, doc.Pages.Count });
 
+				// File > Save to a name already chosen, then the .abm opened as the program's first argument
 				doc.FilePath = Path.Combine(folder, "album.abm");
 				Ui.Call(fm, "mnuSave_Click", fm, EventArgs.Empty);
-				File.Copy(doc.FilePath, "/tmp/album-last.abm", true);
 				Open(fm, Path.Combine(folder, "album.abm"));
 
 				doc = fm.Doc;
-				page = doc.Pages[pageIndex] as Page;
+				page = doc.Pages[1] as Page;
 				Assert.Equal(cover, string.Join("|", new object[] { doc.CoverBinding, doc.CoverFoil, doc.CoverCorners, doc.CoverLine1, doc.CoverLine1Encoding, doc.CoverLine2, doc.SpineLine, page.BackgroundColor, page.LayoutID, doc.Pages.Count }));
 				Assert.Equal(before.Length, page.Frames.Count);
 				for (int i = 0; i < before.Length; i++)
 					Assert.Equal(before[i], Describe(page.Frames[i] as Frame));
+			});
+		}
+
+		/// <summary>Answers Mono's file dialog (the form a SaveFileDialog or OpenFileDialog shows) once.</summary>
+		static void WhenFileDialog(Action<Form> act)
+		{
+			Type dialogForm = typeof(CommonDialog).GetNestedType("DialogForm", BindingFlags.NonPublic);
+			typeof(AlbumTests).GetMethod("WhenForm", BindingFlags.Static | BindingFlags.NonPublic).MakeGenericMethod(dialogForm).Invoke(null, new object[] { act });
+		}
+
+		static void WhenForm<T>(Action<Form> act) where T : Form
+		{
+			Ui.When<T>(f => act(f));
+		}
+
+		[Fact]
+		public void SaveWithTheFileDialogCancelledAnswersFalse()
+		{
+			Ui.Run(() =>
+			{
+				frmMain fm = Program.NewDocument(Program.MediumAlbum);
+				fm.Doc.FilePath = null;
+				WhenFileDialog(f => f.DialogResult = DialogResult.Cancel);
+				Assert.False(fm.Doc.Save());
+				Assert.Null(fm.Doc.FilePath);
 			});
 		}
 	}
