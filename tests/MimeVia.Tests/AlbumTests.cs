@@ -144,5 +144,28 @@ namespace MimeVia.Tests
 				Assert.Null(fm.Doc.FilePath);
 			});
 		}
+
+		[Fact]
+		public void FileOpenLoadsTheAlbumChosenInTheFileDialog()
+		{
+			Ui.Run(() =>
+			{
+				string path = Path.Combine(TempFolder(), "open.abm");
+				frmMain fm = Program.NewDocument(Program.MediumAlbum);
+				frmSpread saved = fm.Doc;
+				saved.FilePath = path;
+				Assert.True(saved.Save());
+				WhenFileDialog(f =>
+				{
+					foreach (FieldInfo field in f.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public))
+						if (field.GetValue(f) is FileDialog)
+							((FileDialog)field.GetValue(f)).FileName = path;
+					f.DialogResult = DialogResult.OK;
+				});
+				Ui.Call(fm, "mnuOpen_Click", fm, EventArgs.Empty);
+				Assert.NotSame(saved, fm.Doc);
+				Assert.Equal(path, fm.Doc.FilePath);
+			});
+		}
 	}
 }
