@@ -127,6 +127,19 @@ namespace MimeVia.Tests
 			typeof(AlbumTests).GetMethod("WhenForm", BindingFlags.Static | BindingFlags.NonPublic).MakeGenericMethod(dialogForm).Invoke(null, new object[] { act });
 		}
 
+		/// <summary>Types a file name in Mono's file dialog and presses its Open/Save button.</summary>
+		static void TypeFileName(Control dialog, string fileName)
+		{
+			foreach (Control control in dialog.Controls)
+			{
+				if (control is ComboBox && ((ComboBox)control).DropDownStyle == ComboBoxStyle.DropDown)
+					control.Text = fileName;
+				TypeFileName(control, fileName);
+			}
+			if (dialog is Form)
+				((Form)dialog).AcceptButton.PerformClick();
+		}
+
 		static void WhenForm<T>(Action<Form> act) where T : Form
 		{
 			Ui.When<T>(f => act(f));
@@ -139,7 +152,7 @@ namespace MimeVia.Tests
 			{
 				frmMain fm = Program.NewDocument(Program.MediumAlbum);
 				fm.Doc.FilePath = null;
-				WhenFileDialog(f => f.DialogResult = DialogResult.Cancel);
+				WhenFileDialog(f => f.CancelButton.PerformClick());
 				Assert.False(fm.Doc.Save());
 				Assert.Null(fm.Doc.FilePath);
 			});
@@ -155,16 +168,29 @@ namespace MimeVia.Tests
 				frmSpread saved = fm.Doc;
 				saved.FilePath = path;
 				Assert.True(saved.Save());
-				WhenFileDialog(f =>
-				{
-					foreach (FieldInfo field in f.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public))
-						if (field.GetValue(f) is FileDialog)
-							((FileDialog)field.GetValue(f)).FileName = path;
-					f.DialogResult = DialogResult.OK;
-				});
+				WhenFileDialog(f => TypeFileName(f, path));
 				Ui.Call(fm, "mnuOpen_Click", fm, EventArgs.Empty);
 				Assert.NotSame(saved, fm.Doc);
 				Assert.Equal(path, fm.Doc.FilePath);
+			});
+		}
+
+		[Fact]
+		public void SaveAsWritesTheAlbumUnderTheNameGivenWithTheAbmExtension()
+		{
+			Ui.Run(() =>
+			{
+				string folder = TempFolder();
+				string first = Path.Combine(folder, "first.abm");
+				frmMain fm = Program.NewDocument(Program.MediumAlbum);
+				fm.Doc.FilePath = first;
+				Assert.True(fm.Doc.Save());
+				WhenFileDialog(f => TypeFileName(f, Path.Combine(folder, "copy")));
+				Ui.Call(fm, "mnuSaveAs_Click", fm, EventArgs.Empty);
+				Assert.Equal(Path.Combine(folder, "copy.abm"), fm.Doc.FilePath);
+				Assert.True(File.Exists(first));
+				Open(fm, Path.Combine(folder, "copy.abm"));
+				Assert.Equal(Path.Combine(folder, "copy.abm"), fm.Doc.FilePath);
 			});
 		}
 	}
