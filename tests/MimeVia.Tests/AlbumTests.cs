@@ -193,5 +193,36 @@ namespace MimeVia.Tests
 				Assert.Equal(Path.Combine(folder, "copy.abm"), fm.Doc.FilePath);
 			});
 		}
+
+		[Fact]
+		public void AnEditedPhotoIsKeptUnderTheAlbumsNameAndOpensAgain()
+		{
+			Ui.Run(() =>
+			{
+				string folder = TempFolder();
+				string photo = WritePhoto(folder);
+				frmMain fm = Program.NewDocument(Program.MediumAlbum);
+				// the image editor leaves its result in the shoebox as _E_<ticks>.bmp, deleted at the next start unless saved
+				string edited = Path.Combine(fm.ShoeBoxPath, "_E_1A2B.bmp");
+				using (Image image = Image.FromFile(photo))
+					image.Save(edited, ImageFormat.Bmp);
+				Frame frame = (fm.Doc.Pages[1] as Page).Frames[0] as Frame;
+				frame.MasterFileLocation = photo;
+				frame.FileLocation = edited;
+
+				fm.Doc.FilePath = Path.Combine(folder, "trip.abm");
+				Assert.True(fm.Doc.Save());
+				string kept = Path.Combine(fm.ShoeBoxPath, "trip_1A2B.BMP");
+				Assert.False(File.Exists(edited));
+				Assert.True(File.Exists(kept));
+
+				Open(fm, Path.Combine(folder, "trip.abm"));
+				frame = (fm.Doc.Pages[1] as Page).Frames[0] as Frame;
+				Assert.Equal(kept, frame.FileLocation);
+				Assert.Equal(photo, frame.MasterFileLocation);
+				fm.Doc.NeedsSaving = false;
+				File.Delete(kept);
+			});
+		}
 	}
 }
