@@ -210,13 +210,14 @@ namespace MimeVia.Tests
 				frame.MasterFileLocation = photo;
 				frame.FileLocation = edited;
 
-				fm.Doc.FilePath = Path.Combine(folder, "trip.abm");
+				string name = Path.GetFileName(folder);
+				fm.Doc.FilePath = Path.Combine(folder, name + ".abm");
 				Assert.True(fm.Doc.Save());
-				string kept = Path.Combine(fm.ShoeBoxPath, "trip_1A2B.BMP");
+				string kept = Path.Combine(fm.ShoeBoxPath, name + "_1A2B.BMP");
 				Assert.False(File.Exists(edited));
 				Assert.True(File.Exists(kept));
 
-				Open(fm, Path.Combine(folder, "trip.abm"));
+				Open(fm, Path.Combine(folder, name + ".abm"));
 				frame = (fm.Doc.Pages[1] as Page).Frames[0] as Frame;
 				Assert.Equal(kept, frame.FileLocation);
 				Assert.Equal(photo, frame.MasterFileLocation);
