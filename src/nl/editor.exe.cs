@@ -771,7 +771,7 @@ namespace MimeVia
             };
             writer.WriteStartDocument();
             writer.WriteStartElement("pflorder", "");
-            writer.WriteAttributeString("build", Process.GetCurrentProcess().MainModule.FileVersionInfo.FileBuildPart.ToString());
+            writer.WriteAttributeString("build", FileVersionInfo.GetVersionInfo(GetType().Assembly.Location).FileBuildPart.ToString());
             writer.WriteAttributeString("type", string.Format("{0:D}", this.DocID));
             writer.WriteAttributeString("jobid", "99999");
             string text1 = (this.FM.Email != null) ? this.FM.Email : "";
