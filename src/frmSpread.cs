@@ -457,9 +457,16 @@ namespace MimeVia
 
 		internal void GetCoverText(int tab)
 		{
+            double line1FontHeight = this.CoverLine1FontHeight, line2FontHeight = this.CoverLine2FontHeight;
             using (frmCoverEdit CoverEditor = new frmCoverEdit(FM, tab))
             {
                 DialogResult result = CoverEditor.ShowDialog();
+                if (result != System.Windows.Forms.DialogResult.OK)
+                {
+                    // the editor sets the font heights for its preview: Cancel leaves the document's
+                    this.CoverLine1FontHeight = line1FontHeight;
+                    this.CoverLine2FontHeight = line2FontHeight;
+                }
                 if (result == System.Windows.Forms.DialogResult.OK)
                 {
                     // Get the values back from the editor.

@@ -131,7 +131,7 @@ namespace MimeVia {
 					mCoverLine1Font = null;
 					mCoverLine2Font = null;
 					CoverFont = FM.Doc.CoverFont;
-					FM.Doc.CoverFont = CoverLine1Font.FontFamily.Name;
+					CoverFont = CoverLine1Font.FontFamily.Name;
 					HideFontSelect();
 				}
 				CoverCorners = FM.Doc.CoverCorners;
@@ -332,7 +332,7 @@ namespace MimeVia {
 			// 
 			// cmdCancel
 			// 
-			this.cmdCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+			this.cmdCancel.DialogResult = System.Windows.Forms.DialogResult.None; // set in cmdCancel_Click: under Mono a button's DialogResult closes the dialog before its Click can keep it open
 			this.cmdCancel.Location = new System.Drawing.Point(745, 380);
 			this.cmdCancel.Name = "cmdCancel";
 			this.cmdCancel.Size = new System.Drawing.Size(80, 24);
@@ -342,7 +342,7 @@ namespace MimeVia {
 			// 
 			// cmdOk
 			// 
-			this.cmdOk.DialogResult = System.Windows.Forms.DialogResult.OK;
+			this.cmdOk.DialogResult = System.Windows.Forms.DialogResult.None; // set in cmdOk_Click (see cmdCancel)
 			this.cmdOk.Location = new System.Drawing.Point(645, 380);
 			this.cmdOk.Name = "cmdOk";
 			this.cmdOk.Size = new System.Drawing.Size(80, 24);
@@ -1050,6 +1050,7 @@ namespace MimeVia {
 			if (this.mCoverCornersPage != null) {
 				this.mCoverCornersPage.Dispose();
 			}
+			this.DialogResult = DialogResult.Cancel;
 		}
 
 		private void cmdOk_Click(System.Object sender, System.EventArgs e) {
@@ -1141,6 +1142,7 @@ namespace MimeVia {
 				if (this.mCoverCornersPage != null) {
 					this.mCoverCornersPage.Dispose();
 				}
+				this.DialogResult = DialogResult.OK;
 			}
 		}
 
@@ -1474,6 +1476,7 @@ namespace MimeVia {
 						}
 					}
 				}
+				if (cboTextFont.Items.Count == 0) HideFontSelect(); else
 				this.cboTextFont.SelectedIndex = 0;
 			}
 			lock (this.cboTextFont.Items) {
