@@ -1,0 +1,172 @@
+using System;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+namespace MimeVia.Tests
+{
+	/// <summary>Layouts, backgrounds and the cover (jobs J7, J8, J9).</summary>
+	public class DesignTests
+	{
+		/// <summary>Answers the next message box (MessageBox.Show) with the button of that text.</summary>
+		static void AnswerMessageBox(string button)
+		{
+			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+			timer.Interval = 100;
+			timer.Tick += delegate
+			{
+				foreach (Form form in Application.OpenForms)
+				{
+					if (form.Visible && form.GetType().Name.Contains("MessageBox"))
+					{
+						foreach (Control c in form.Controls)
+						{
+							if (c is Button && c.Text.Replace("&", "") == button)
+							{
+								timer.Stop();
+								((Button)c).PerformClick();
+								return;
+							}
+						}
+					}
+				}
+			};
+			timer.Start();
+		}
+
+		/// <summary>The first album page (after the cover), selected.</summary>
+		static Page FirstPage(frmMain fm)
+		{
+			Page page = fm.Doc.Pages.Cast<Page>().First(p => !p.IsCoverPage);
+			fm.Doc.GetType().GetProperty("SelectedPage", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(fm.Doc, page);
+			Ui.Pump(100);
+			return page;
+		}
+
+		[Fact]
+		public void PlacingAnotherLayoutKeepsThePagesPhotos()
+		{
+			Ui.Run(() =>
+			{
+				frmMain fm = Program.NewDocument(Program.MediumAlbum);
+				Page page = FirstPage(fm);
+				int picture = page.Frames.Cast<Frame>().ToList().FindIndex(f => f.IsPicture);
+				Frame frame = page.Frames[picture] as Frame;
+				string photo = Path.Combine(Path.GetTempPath(), "design-photo.jpg");
+				using (Bitmap b = new Bitmap(400, Math.Max(1, (int)(400 * frame.FrameAspect))))
+				{
+					using (Graphics g = Graphics.FromImage(b)) g.Clear(Color.SteelBlue);
+					b.Save(photo, ImageFormat.Jpeg);
+				}
+				page.SelectedFrameIndex = picture;
+				page.PlaceAPhoto(photo);
+
+				// double-click another layout of the Layouts view
+				fm.LayoutsView.LoadLayouts();
+				PictureBox other = Ui.Field<Panel>(fm.LayoutsView, "mThumbView").Controls.OfType<PictureBox>()
+					.First(pb => int.Parse(pb.Tag.ToString()) != page.LayoutID);
+				Ui.Call(fm.LayoutsView, "Layout_DoubleClick", other, EventArgs.Empty);
+				Ui.Pump(200);
+
+				Assert.Equal(int.Parse(other.Tag.ToString()), page.LayoutID);
+				Assert.Contains(page.Frames.Cast<Frame>(), f => f.IsPicture && f.MasterFileLocation == photo);
+			});
+		}
+
+		[Fact]
+		public void BackgroundSetOnOnePageThenOnAllPages()
+		{
+			Ui.Run(() =>
+			{
+				frmMain fm = Program.NewDocument(Program.MediumAlbum);
+				Page page = FirstPage(fm);
+				fm.SelectBackgroundsTab();
+				Ui.Pump(300);
+				ListView list = Ui.Field<ListView>(fm.BackgroundsView, "mBackgroundsList");
+				Assert.True(list.Items.Count >= 2);
+
+				// one page
+				BackgroundItem first = list.Items[0] as BackgroundItem;
+				list.Items[0].Selected = true;
+				AnswerMessageBox("No");
+				Ui.Call(fm.BackgroundsView, "lvwBackground_DoubleClick", list, EventArgs.Empty);
+				Ui.Pump(200);
+				Assert.Equal(first.Proxy, page.BackgroundProxyString);
+				Page other = fm.Doc.Pages.Cast<Page>().Last();
+				Assert.NotEqual(first.Proxy, other.BackgroundProxyString);
+
+				// all pages
+				BackgroundItem second = list.Items[1] as BackgroundItem;
+				list.Items[1].Selected = true;
+				AnswerMessageBox("Yes");
+				Ui.Call(fm.BackgroundsView, "lvwBackground_DoubleClick", list, EventArgs.Empty);
+				Ui.Pump(200);
+				Assert.All(fm.Doc.Pages.Cast<Page>().Where(p => p.AllowsBackgroundChange && !p.IsCoverPage),
+					p => Assert.Equal(second.Proxy, p.BackgroundProxyString));
+			});
+		}
+
+		/// <summary>A new album with the first cover of the Covers view dropped on its cover page (no text, no corners asked).</summary>
+		static frmMain AlbumWithCover()
+		{
+			frmMain fm = Program.NewDocument(Program.MediumAlbum);
+			ListView covers = Ui.Field<Control>(fm.CoversView, "mCoversList") as ListView;
+			CoverItem cover = covers.Items.OfType<CoverItem>().First(c => fm.CoversView.CoverTextAllowedByFilename(c.Proxy));
+			Page coverPage = fm.BrowseView.CoverPage;
+			Ui.When<frmNoBorder>(f => Ui.Click(f, "cmdNo"));
+			Ui.When<frmNoBorder>(f => Ui.Click(f, "cmdNo"));
+			Point at = coverPage.PointToScreen(new Point(2, 2));
+			Ui.Call(coverPage, "Page_Drop", coverPage,
+				new DragEventArgs(new DataObject(cover), 0, at.X, at.Y, DragDropEffects.Move, DragDropEffects.Move));
+			Ui.Pump(200);
+			Assert.Equal(cover.Proxy, fm.Doc.CoverProxy);
+			return fm;
+		}
+
+		[Fact]
+		public void CoverTextAndCornersOfCoverOptionsReachTheDocumentAndCancelLeavesIt()
+		{
+			Ui.Run(() =>
+			{
+				frmMain fm = AlbumWithCover();
+
+				// OK path: lines, spine, silver foil and square gold corners
+				Ui.When<frmCoverEdit>(f =>
+				{
+					Ui.Field<TextBox>(f, "txtCoverLine1").Text = "OUR HOLIDAY";
+					Ui.Field<TextBox>(f, "txtCoverLine2").Text = "Summer";
+					Ui.Click(f, "rdoSilver");
+					Ui.Click(f, "rdoSGoldCorners");
+					for (int i = 0; i < 3 && f.Visible; i++)
+						Ui.Click(f, "cmdOk");
+				});
+				fm.Doc.GetCoverText(0);
+				Assert.Equal("OUR HOLIDAY", fm.Doc.CoverLine1);
+				Assert.Equal("Summer", fm.Doc.CoverLine2);
+				Assert.Equal(CoverFoilIndex.Silver, fm.Doc.CoverFoil);
+				Assert.Equal(CoverCornersIndex.SquareGold, fm.Doc.CoverCorners);
+
+				// Cancel: nothing of the document changes
+				string font = fm.Doc.CoverFont;
+				double height1 = fm.Doc.CoverLine1FontHeight, height2 = fm.Doc.CoverLine2FontHeight;
+				fm.Doc.CoverLine1FontHeight = 3.0;
+				fm.Doc.CoverLine2FontHeight = 2.0;
+				Ui.When<frmCoverEdit>(f =>
+				{
+					Ui.Field<TextBox>(f, "txtCoverLine1").Text = "OTHER";
+					Ui.Click(f, "rdoNoCorners");
+					Ui.Click(f, "cmdCancel");
+				});
+				fm.Doc.GetCoverText(0);
+				Assert.Equal("OUR HOLIDAY", fm.Doc.CoverLine1);
+				Assert.Equal(CoverCornersIndex.SquareGold, fm.Doc.CoverCorners);
+				Assert.Equal(font, fm.Doc.CoverFont);
+				Assert.Equal(3.0, fm.Doc.CoverLine1FontHeight);
+				Assert.Equal(2.0, fm.Doc.CoverLine2FontHeight);
+			});
+		}
+	}
+}
