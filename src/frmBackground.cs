@@ -644,7 +644,7 @@ namespace MimeVia
 		//
 		// Constructor from the attributes of a backgrounds.xml item
 		//
-		internal BackgroundItem( string left, string top, string width, string height, string name, string type, string luminance, string proxy )
+		internal BackgroundItem( string left, string top, string width, string height, string name, string type, string luminance, string proxy ) : base( " " )	// Mono lays an item with no text across the whole list
 		{
 			mBoundingBox = new Rectangle( XmlConvert.ToInt32( left ), XmlConvert.ToInt32( top ), XmlConvert.ToInt32( width ), XmlConvert.ToInt32( height ) );
 			mName = name;
