@@ -14,23 +14,29 @@ namespace MimeVia.Tests
 		/// <summary>Answers the next message box (MessageBox.Show) with the button of that text.</summary>
 		static void AnswerMessageBox(string button)
 		{
+			Answer<Form>(form => form.GetType().Name.Contains("MessageBox"), form =>
+			{
+				foreach (Control c in form.Controls)
+					if (c is Button && c.Text.Replace("&", "") == button)
+						((Button)c).PerformClick();
+			});
+		}
+
+		/// <summary>Acts once on the next visible form of type T that matches, from a timer of its own
+		/// (it also ticks while Ui.When's handler has a dialog open).</summary>
+		static void Answer<T>(Func<T, bool> matches, Action<T> act) where T : Form
+		{
 			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
 			timer.Interval = 100;
 			timer.Tick += delegate
 			{
 				foreach (Form form in Application.OpenForms)
 				{
-					if (form.Visible && form.GetType().Name.Contains("MessageBox"))
+					if (form.Visible && form is T && matches((T)form))
 					{
-						foreach (Control c in form.Controls)
-						{
-							if (c is Button && c.Text.Replace("&", "") == button)
-							{
-								timer.Stop();
-								((Button)c).PerformClick();
-								return;
-							}
-						}
+						timer.Stop();
+						act((T)form);
+						return;
 					}
 				}
 			};
@@ -166,6 +172,31 @@ namespace MimeVia.Tests
 				Assert.Equal(font, fm.Doc.CoverFont);
 				Assert.Equal(3.0, fm.Doc.CoverLine1FontHeight);
 				Assert.Equal(2.0, fm.Doc.CoverLine2FontHeight);
+			});
+		}
+
+		[Fact]
+		public void CancelOfCoverOptionsOffersCornersAndYesKeepsTheDialogOpenOnTheCorners()
+		{
+			Ui.Run(() =>
+			{
+				frmMain fm = AlbumWithCover();
+				Assert.Equal(CoverCornersIndex.None, fm.Doc.CoverCorners);
+				string tab = null;
+				Ui.When<frmCoverEdit>(f =>
+				{
+					Answer<frmNoBorder>(ask => true, ask => Ui.Click(ask, "cmdYes"));
+					Ui.Click(f, "cmdCancel");
+					// still open afterwards: OK on the corners tab
+					Ui.When<frmCoverEdit>(g =>
+					{
+						tab = Ui.Field<TabControl>(g, "tabControlCovers").SelectedTab.Name;
+						Ui.Click(g, "cmdOk");
+					});
+				});
+				fm.Doc.GetCoverText(0);
+				Assert.Equal("tabPage3", tab);
+				Assert.Equal(CoverCornersIndex.RoundGold, fm.Doc.CoverCorners);
 			});
 		}
 	}
