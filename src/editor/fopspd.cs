@@ -198,6 +198,9 @@ namespace MimeVia
 			double dimensionConversionmultiplier = PFLToInchMultiplier * ((int)frame.ImageResolution * frame.SubsampleRate);
 			int temp1 = (int)Math.Round(frame.FrameRect.Width * dimensionConversionmultiplier, 0);
 			int temp2 = (int)Math.Round(frame.FrameRect.Height * dimensionConversionmultiplier, 0);
+			if (frame.Rotation == 90 || frame.Rotation == 270) {
+				int swap = temp1; temp1 = temp2; temp2 = swap;
+			}
 			Image img = frame.CreatePrintableImage(temp1, temp2);
 
 			if (img != null) {
