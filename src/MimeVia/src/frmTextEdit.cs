@@ -168,6 +168,7 @@ namespace MimeVia
 							}
 						}
 					}
+					if (cboTextFont.Items.Count == 0) cboTextFont.Items.AddRange(new object[]{"Arial", "Century Gothic", "Garamond", "Georgia", "Tahoma", "Times New Roman", "Trebuchet", "Verdana"}); // none installed (Mono/Linux): fontconfig draws a substitute
 					cboTextFont.SelectedIndex = 0;
 				}
 				nGraphics.Dispose();//dispose of resources used by this graphic
@@ -561,6 +562,7 @@ namespace MimeVia
 			this.AutoScroll = true;
 			this.CancelButton = this.cmdCancel;
 			this.CausesValidation = false;
+			this.Text = "Text Editor";
 			this.ClientSize = new System.Drawing.Size(514, 647);
 			this.ControlBox = false;
 			this.Controls.Add(this.cbApplyAll);
@@ -586,7 +588,6 @@ namespace MimeVia
 			this.Name = "frmTextEdit";
 			this.ShowInTaskbar = false;
 			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
-			this.Text = "Text Editor";
 			this.Load += new System.EventHandler(this.frmTextEdit_Load);
 			this.pnlTextJustification.ResumeLayout(false);
 			this.ResumeLayout(false);

@@ -1057,6 +1057,7 @@ namespace MimeVia
 			this.AutoScale = false;
 			this.AutoScaleBaseSize = new System.Drawing.Size(5, 13);
 			this.CausesValidation = false;
+			this.Text = "Edit Image";
 			this.ClientSize = new System.Drawing.Size(994, 635);
 			this.ControlBox = false;
 			this.Controls.Add(this.lblQuality);
@@ -1087,7 +1088,6 @@ namespace MimeVia
 			this.Name = "frmEditImage";
 			this.ShowInTaskbar = false;
 			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
-			this.Text = "Edit Image";
 			this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.frmEditImage_KeyDown);
 			this.Load += new System.EventHandler(this.frmEditImage_Load);
 			this.MouseMove += new System.Windows.Forms.MouseEventHandler(this.frmEditImage_MouseMove);
