@@ -553,6 +553,7 @@ namespace MimeVia
 				ht.Add("sv", 11);
 				
 				string twoletter = InputLanguage.CurrentInputLanguage.Culture.TwoLetterISOLanguageName;
+				if (twoletter == "iv") twoletter = Application.CurrentCulture.TwoLetterISOLanguageName; // Mono/X11 reports no keyboard language
 				object val = ht[twoletter];
 
 				if (val !=null)

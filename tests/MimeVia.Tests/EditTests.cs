@@ -1,0 +1,419 @@
+using System;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using CSharpFilters;
+using Xunit;
+
+namespace MimeVia.Tests
+{
+	/// <summary>
+	/// Editing a photo (frmEditImage) and a text (frmTextEdit), the Frame and Photo menu commands on a
+	/// frame of a new album, and the BitmapFilter effects the image editor applies.
+	/// </summary>
+	public class EditTests
+	{
+		/// <summary>Answers the next message box with the button whose text is answer (e.g. "No").</summary>
+		static void AnswerMessageBox(string answer)
+		{
+			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+			timer.Interval = 100;
+			timer.Tick += delegate
+			{
+				foreach (Form form in Application.OpenForms)
+				{
+					if (form.GetType().Name == "MessageBoxForm" && form.Visible)
+					{
+						foreach (Control c in form.Controls)
+						{
+							if (c is Button && c.Text.Replace("&", "") == answer)
+							{
+								timer.Stop();
+								((Button)c).PerformClick();
+								return;
+							}
+						}
+					}
+				}
+			};
+			timer.Start();
+		}
+
+		static object Property(object owner, string name)
+		{
+			return owner.GetType().GetProperty(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner, null);
+		}
+
+		/// <summary>A 1200x800 photo of four coloured quarters under the temp folder.</summary>
+		static string TestPhoto()
+		{
+			string path = Path.Combine(Path.GetTempPath(), "mimevia-edittests-photo.jpg");
+			if (!File.Exists(path))
+			{
+				using (Bitmap b = new Bitmap(1200, 800))
+				using (Graphics g = Graphics.FromImage(b))
+				{
+					g.FillRectangle(Brushes.Red, 0, 0, 600, 400);
+					g.FillRectangle(Brushes.Lime, 600, 0, 600, 400);
+					g.FillRectangle(Brushes.Blue, 0, 400, 600, 400);
+					g.FillRectangle(Brushes.Yellow, 600, 400, 600, 400);
+					b.Save(path, ImageFormat.Jpeg);
+				}
+			}
+			return path;
+		}
+
+		/// <summary>A new medium album, moved on with the spread's Next button nextClicks times.</summary>
+		static frmMain NewAlbumAt(int nextClicks)
+		{
+			frmMain fm = Program.NewDocument(Program.MediumAlbum);
+			for (int i = 0; i < nextClicks; i++)
+				Ui.Call(fm.Doc, "cmdNext_Click", fm.Doc, EventArgs.Empty);
+			Ui.Pump(200);
+			return fm;
+		}
+
+		/// <summary>A new album whose page 1 frame holds the test photo, selected as a user does before the Photo menu.</summary>
+		static Frame AlbumPhotoFrame(out frmMain fm)
+		{
+			fm = NewAlbumAt(1);
+			Page page = fm.BrowseView.SelectPage;
+			page.SelectedFrameIndex = 0;
+			page.PlaceAPhoto(TestPhoto());
+			Ui.Pump(200);
+			Frame frame = fm.BrowseView.SelectPage.SelectedFrame;
+			Assert.True(frame.IsPicture && frame.HasFileLocation);
+			return frame;
+		}
+
+		/// <summary>A new album on the spread of its first text frame (pages 4|5), that frame selected as a click does.</summary>
+		static Frame AlbumTextFrame(out frmMain fm)
+		{
+			fm = NewAlbumAt(2);
+			foreach (Page page in fm.Doc.Pages)
+			{
+				for (int i = 0; i < page.Frames.Count; i++)
+				{
+					if (((Frame)page.Frames[i]).IsText)
+					{
+						fm.BrowseView.SelectPage = page;
+						page.SelectedFrameIndex = i;
+						return fm.BrowseView.SelectPage.SelectedFrame;
+					}
+				}
+			}
+			throw new Exception("no page with a text frame");
+		}
+
+		static void Menu(frmMain fm, string item)
+		{
+			fm.UpdateMenus();
+			Ui.Field<MenuItem>(fm, item).PerformClick();
+			Ui.Pump(100);
+			fm.UpdateMenus();
+		}
+
+		[Fact]
+		public void EditImageOkAfterGreyScaleAndACropWritesAGreyPhotoAndTheCropInFullResolution()
+		{
+			Ui.Run(() =>
+			{
+				frmMain fm;
+				Frame frame = AlbumPhotoFrame(out fm);
+				Size expected = Size.Empty;
+				Ui.When<frmEditImage>(f =>
+				{
+					Ui.Call(f, "btnResetCrop_Click", f, EventArgs.Empty);
+					int x = (int)Property(f, "Xoffset") + 20, y = (int)Property(f, "Yoffset") + 20;
+					Ui.Call(f, "pnlImgMouseDown", f, new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
+					Ui.Call(f, "pnlImgMouseMove", f, new MouseEventArgs(MouseButtons.Left, 0, x + 150, y + 90, 0));
+					Ui.Call(f, "pnlImgMouseUp", f, new MouseEventArgs(MouseButtons.Left, 1, x + 150, y + 90, 0));
+					double scale = (double)Property(f, "ProxyToHiResScale");
+					Rectangle crop = (Rectangle)Property(f, "CropRect");
+					Assert.Equal(new Size(150, 90), crop.Size);
+					expected = new Size((int)Math.Round(crop.Width * scale), (int)Math.Round(crop.Height * scale));
+					Ui.Call(f, "cmdGrayscale_Click", f, EventArgs.Empty);
+					Ui.Click(f, "cmdOk");
+				});
+				Ui.Call(fm, "mnuEditImage_Click", fm, EventArgs.Empty);
+
+				Assert.StartsWith(Path.Combine(fm.ShoeBoxPath, "_E_"), frame.FileLocation);
+				using (Bitmap edited = new Bitmap(frame.FileLocation))
+				{
+					Assert.Equal(new Size(1200, 800), edited.Size);
+					foreach (Point p in new[] { new Point(300, 200), new Point(900, 200), new Point(300, 600), new Point(900, 600) })
+					{
+						Color c = edited.GetPixel(p.X, p.Y);
+						Assert.True(c.R == c.G && c.G == c.B, "not grey at " + p + ": " + c);
+					}
+				}
+				Assert.Equal(expected, frame.CropRect.Size);
+			});
+		}
+
+		[Fact]
+		public void TextEditOkSetsTheFramesTextAndFontAndRemoveContentClearsIt()
+		{
+			Ui.Run(() =>
+			{
+				frmMain fm;
+				Frame frame = AlbumTextFrame(out fm);
+				bool opened = false;
+
+				Ui.When<frmTextEdit>(f =>
+				{
+					opened = true;
+					Assert.Equal(frame.SourceText ?? "", Ui.Field<TextBox>(f, "txtTextData").Text);
+					Ui.Field<TextBox>(f, "txtTextData").Text = "Hello album";
+					AnswerMessageBox("No");
+					ComboBox font = Ui.Field<ComboBox>(f, "cboTextFont");
+					font.SelectedIndex = font.Items.IndexOf("Times New Roman");
+					Ui.Click(f, "chkTextBold");
+					Ui.Field<ComboBox>(f, "cboTextColor").SelectedItem = "Red";
+					Assert.True(Ui.Field<Button>(f, "cmdOk").Enabled);
+					Ui.Click(f, "cmdOk");
+				});
+				Menu(fm, "mnuEditText");
+
+				Assert.True(opened);
+				Assert.Equal("Hello album", frame.SourceText);
+				Assert.Equal("Times New Roman", frame.TextFont);
+				Assert.True(frame.TextBold);
+				Assert.Equal(Color.Red, frame.TextColor);
+				Assert.True(Ui.Field<MenuItem>(fm, "mnuRemove").Enabled);
+
+				Menu(fm, "mnuRemove");
+				Assert.False(frame.HasSourceText);
+			});
+		}
+
+		[Fact]
+		public void TooWideTextIsWarnedAboutAndCannotBeAccepted()
+		{
+			Ui.Run(() =>
+			{
+				frmMain fm;
+				AlbumTextFrame(out fm);
+				bool opened = false;
+				Ui.When<frmTextEdit>(f =>
+				{
+					opened = true;
+					Ui.Field<TextBox>(f, "txtTextData").Text = new string('W', 400);
+					Label warning = Ui.Field<Label>(f, "lblTextFitWarning");
+					Assert.True(warning.Visible);
+					Assert.False(Ui.Field<Button>(f, "cmdOk").Enabled);
+					Ui.Click(f, "cmdCancel");
+				});
+				Menu(fm, "mnuEditText");
+				Assert.True(opened);
+			});
+		}
+
+		[Fact]
+		public void FillColourMenusSetTheirOwnColour()
+		{
+			Ui.Run(() =>
+			{
+				frmMain fm;
+				Frame frame = AlbumPhotoFrame(out fm);
+				Menu(fm, "mnuFillColorBlue");
+				Assert.Equal(Color.Blue, frame.FillColor);
+				Assert.True(Ui.Field<MenuItem>(fm, "mnuFillColorBlue").Checked);
+				Menu(fm, "mnuFillColorLightGray");
+				Assert.Equal(Color.LightGray, frame.FillColor);
+				Menu(fm, "mnuStrokeColorLightGray");
+				Assert.Equal(Color.LightGray, frame.StrokeColor);
+				bool fill = frame.Fill;
+				Menu(fm, "mnuFrameFill");
+				Assert.Equal(!fill, frame.Fill);
+			});
+		}
+
+		[Fact]
+		public void StrokeWidthMenusSetTheWidthAndItsCheck()
+		{
+			Ui.Run(() =>
+			{
+				frmMain fm;
+				Frame frame = AlbumPhotoFrame(out fm);
+				Menu(fm, "mnuStrokeWidth2");
+				Assert.Equal(2.0, frame.StrokeWidth);
+				Assert.True(Ui.Field<MenuItem>(fm, "mnuStrokeWidth2").Checked);
+				Menu(fm, "mnuStrokeWidthHair");
+				Assert.Equal(0.25, frame.StrokeWidth);
+				Assert.False(Ui.Field<MenuItem>(fm, "mnuStrokeWidth2").Checked);
+			});
+		}
+
+		[Fact]
+		public void ZOrderMenusMoveTheSelectedFrameInExpertMode()
+		{
+			Ui.Run(() =>
+			{
+				frmMain fm = NewAlbumAt(2);
+				fm.Doc.ExpertMode = true;
+				try
+				{
+					Page page = fm.BrowseView.SelectPage;
+					if (page.Frames.Count < 2)
+					{
+						Ui.Call(fm.Doc, "cmdNext_Click", fm.Doc, EventArgs.Empty);
+						page = fm.BrowseView.SelectPage;
+					}
+					Assert.True(page.Frames.Count > 1);
+					page.SelectedFrameIndex = 0;
+					Frame frame = page.SelectedFrame;
+					fm.UpdateMenus();
+					Assert.True(Ui.Field<MenuItem>(fm, "mnuMoveToFront").Enabled);
+					Assert.False(Ui.Field<MenuItem>(fm, "mnuMoveToBack").Enabled);
+					Menu(fm, "mnuMoveToFront");
+					Assert.Equal(page.Frames.Count - 1, fm.BrowseView.SelectPage.Frames.IndexOf(fm.BrowseView.SelectPage.SelectedFrame));
+					Menu(fm, "mnuMoveBackOne");
+					Assert.Equal(page.Frames.Count - 2, fm.BrowseView.SelectPage.SelectedFrameIndex);
+				}
+				finally
+				{
+					fm.Doc.ExpertMode = false;
+				}
+			});
+		}
+
+		[Fact]
+		public void RotateMenusTurnThePhotoByQuarters()
+		{
+			Ui.Run(() =>
+			{
+				frmMain fm;
+				Frame frame = AlbumPhotoFrame(out fm);
+				Menu(fm, "mnuRotateLeft");
+				Assert.Equal(270, frame.Rotation);
+				Menu(fm, "mnuRotateRight");
+				Menu(fm, "mnuRotateRight");
+				Assert.Equal(90, frame.Rotation);
+			});
+		}
+
+		[Fact]
+		public void AlignMenusSetTheAlignmentAndTheChecksFollow()
+		{
+			Ui.Run(() =>
+			{
+				frmMain fm;
+				Frame frame = AlbumPhotoFrame(out fm);
+				Menu(fm, "mnuLeft");
+				Assert.Equal(Frame.HorizontalAlignmentIndex.Left, frame.HAlign);
+				Assert.True(Ui.Field<MenuItem>(fm, "mnuLeft").Checked);
+				Assert.False(Ui.Field<MenuItem>(fm, "mnuLeft").Enabled);
+				Menu(fm, "mnuBottom");
+				Assert.Equal(Frame.VerticalAlignmentIndex.Bottom, frame.VAlign);
+				Assert.True(Ui.Field<MenuItem>(fm, "mnuBottom").Checked);
+			});
+		}
+
+		[Fact]
+		public void BorderMenusSetTheBorderAndTheChecksFollow()
+		{
+			Ui.Run(() =>
+			{
+				frmMain fm;
+				Frame frame = AlbumPhotoFrame(out fm);
+				AnswerMessageBox("No");
+				Menu(fm, "mnuBorderEdge");
+				Assert.True(frame.ShowPictureBorder && frame.ShowPictureEdge);
+				Assert.Equal(2.0, frame.PictureBorderWidth);
+				Assert.True(Ui.Field<MenuItem>(fm, "mnuBorderEdge").Checked);
+				AnswerMessageBox("No");
+				Menu(fm, "mnuBorderSmall");
+				Assert.Equal(0.5, frame.PictureBorderWidth);
+				Assert.False(frame.ShowPictureEdge);
+				Assert.True(Ui.Field<MenuItem>(fm, "mnuBorderSmall").Checked);
+				Assert.False(Ui.Field<MenuItem>(fm, "mnuBorderEdge").Checked);
+			});
+		}
+
+		// BitmapFilter: a 3x3 bitmap all (100,150,200) except the centre (200,100,50) and (0,0) (10,20,30)
+
+		static Bitmap Sample()
+		{
+			Bitmap b = new Bitmap(3, 3, PixelFormat.Format24bppRgb);
+			for (int y = 0; y < 3; y++)
+				for (int x = 0; x < 3; x++)
+					b.SetPixel(x, y, Color.FromArgb(100, 150, 200));
+			b.SetPixel(1, 1, Color.FromArgb(200, 100, 50));
+			b.SetPixel(0, 0, Color.FromArgb(10, 20, 30));
+			return b;
+		}
+
+		static void AssertPixel(Bitmap b, int x, int y, int r, int g, int bl)
+		{
+			Color c = b.GetPixel(x, y);
+			Assert.Equal(Color.FromArgb(r, g, bl).ToArgb(), Color.FromArgb(c.R, c.G, c.B).ToArgb());
+		}
+
+		static void AssertUnchanged(Action<Bitmap> filter)
+		{
+			using (Bitmap b = Sample())
+			using (Bitmap original = Sample())
+			{
+				filter(b);
+				for (int y = 0; y < 3; y++)
+					for (int x = 0; x < 3; x++)
+						Assert.Equal(original.GetPixel(x, y).ToArgb(), b.GetPixel(x, y).ToArgb());
+			}
+		}
+
+		static Bitmap Filtered(Action<Bitmap> filter)
+		{
+			Bitmap b = Sample();
+			filter(b);
+			return b;
+		}
+
+		[Fact]
+		public void ChannelMapFiltersShiftTheChannelsAndLeaveThemAtNeutral()
+		{
+			using (Bitmap b = Filtered(x => BitmapFilter.Brightness(x, 50))) AssertPixel(b, 2, 2, 150, 200, 250);
+			using (Bitmap b = Filtered(x => BitmapFilter.Contrast(x, -100))) AssertPixel(b, 2, 2, 128, 128, 128);
+			using (Bitmap b = Filtered(x => BitmapFilter.Gamma(x, 2, 1, 0.5))) AssertPixel(b, 2, 2, 160, 150, 157);
+			using (Bitmap b = Filtered(x => BitmapFilter.Color(x, 10, -20, 60))) AssertPixel(b, 2, 2, 110, 130, 255);
+			AssertUnchanged(x => BitmapFilter.Brightness(x, 0));
+			AssertUnchanged(x => BitmapFilter.Contrast(x, 0));
+			AssertUnchanged(x => BitmapFilter.Gamma(x, 1, 1, 1));
+			AssertUnchanged(x => BitmapFilter.Color(x, 0, 0, 0));
+		}
+
+		[Fact]
+		public void ConvolutionFiltersWeighTheNeighboursAndLeaveThemAtNeutral()
+		{
+			using (Bitmap b = Filtered(x => BitmapFilter.Sharpen(x, 20))) AssertPixel(b, 1, 1, 255, 0, 0);
+			using (Bitmap b = Filtered(x => BitmapFilter.Smooth(x, 20))) AssertPixel(b, 1, 1, 101, 130, 164);
+			using (Bitmap b = Filtered(x => BitmapFilter.GaussianBlur(x, 20))) AssertPixel(b, 1, 1, 119, 129, 152);
+			AssertUnchanged(x => BitmapFilter.Sharpen(x, 11));
+			AssertUnchanged(x => BitmapFilter.Smooth(x, 1));
+			AssertUnchanged(x => BitmapFilter.GaussianBlur(x, 4));
+		}
+
+		[Fact]
+		public void PixelFiltersMirrorGreyAndTone()
+		{
+			using (Bitmap b = Filtered(x => BitmapFilter.Flip(x, true, false))) AssertPixel(b, 2, 0, 10, 20, 30);
+			using (Bitmap b = Filtered(x => BitmapFilter.GrayScale(x))) AssertPixel(b, 2, 2, 141, 141, 141);
+			using (Bitmap b = Filtered(x => BitmapFilter.Sepia(x))) AssertPixel(b, 2, 2, 192, 171, 134);
+		}
+
+		[Fact]
+		public void RedEyeRemovalDarkensRedPupilsOnly()
+		{
+			using (Bitmap b = new Bitmap(2, 1, PixelFormat.Format24bppRgb))
+			{
+				b.SetPixel(0, 0, Color.FromArgb(200, 40, 40));
+				b.SetPixel(1, 0, Color.FromArgb(220, 170, 140));
+				BitmapFilter.RedEyeRemove(b);
+				AssertPixel(b, 0, 0, 43, 40, 40);
+				AssertPixel(b, 1, 0, 220, 170, 140);
+			}
+		}
+	}
+}
