@@ -333,6 +333,41 @@ namespace MimeVia.Tests
 			});
 		}
 
+		[Fact]
+		public void ExpertModeKeysEditCropInAndOutAndDeleteTheFrame()
+		{
+			Ui.Run(() =>
+			{
+				frmMain fm;
+				Frame frame = AlbumPhotoFrame(out fm);
+				fm.Doc.ExpertMode = true;
+				try
+				{
+					Page page = fm.BrowseView.SelectPage.GetAsSpreadPage();
+					MethodInfo key = typeof(Control).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic);
+					frame = page.SelectedFrame;
+					// Enter opens the image editor, whose OK sets the crop that + and - work on
+					bool opened = false;
+					Ui.When<frmEditImage>(f => { opened = true; Ui.Click(f, "cmdOk"); });
+					key.Invoke(page, new object[] { new KeyEventArgs(Keys.Enter) });
+					Assert.True(opened);
+					Rectangle crop = frame.CropRect;
+					key.Invoke(page, new object[] { new KeyEventArgs(Keys.Add) });
+					Assert.True(frame.CropRect.Width < crop.Width, "+ " + crop + " -> " + frame.CropRect);
+					key.Invoke(page, new object[] { new KeyEventArgs(Keys.Subtract) });
+					Assert.Equal(crop.Width, frame.CropRect.Width);
+					int frames = page.Frames.Count;
+					key.Invoke(page, new object[] { new KeyEventArgs(Keys.Delete) });
+					Ui.Pump(100);
+					Assert.True(page.Frames.Count < frames || !page.Frames.Contains(frame) || !frame.HasFileLocation, "Delete left " + page.Frames.Count + " frames, in edit mode " + page.InFrameEditMode + ", moveable " + frame.Moveable);
+				}
+				finally
+				{
+					fm.Doc.ExpertMode = false;
+				}
+			});
+		}
+
 		// BitmapFilter: a 3x3 bitmap all (100,150,200) except the centre (200,100,50) and (0,0) (10,20,30)
 
 		static Bitmap Sample()
