@@ -78,6 +78,8 @@ namespace MimeVia
 				case 4: 
 					{
 						left = numLines * EditGridSize;
+						if (left < 0 && CreateSplitFrame(true))
+							return;
 						if (left > this.PageEdgeOffset) 
 							width += (oleft - left);
 						if (width < EditGridSize)
@@ -88,6 +90,8 @@ namespace MimeVia
 					{
 						if (numLines * EditGridSize + width < page_width) 
 							width = this.mFrameEditW - (left - numLines * EditGridSize);	
+						else if (CreateSplitFrame(false))
+							return;
 						if (width < EditGridSize)
 							width = EditGridSize;
 					}
