@@ -368,6 +368,36 @@ namespace MimeVia.Tests
 			});
 		}
 
+		[Fact]
+		public void DraggingAFramesInnerEdgePastTheSpineSplitsItAcrossTheSpread()
+		{
+			Ui.Run(() =>
+			{
+				frmMain fm = NewAlbumAt(2);
+				fm.Doc.ExpertMode = true;
+				try
+				{
+					// the right page of the spread (its top-left frame touches the spine), through the mouse as a user drags
+					Page page = fm.BrowseView.SelectPage.GetAsSpreadPage();
+					Assert.True(page.PageNo % 2 == 0, "page " + page.PageNo + " is not a right page");
+					page.SelectedFrameIndex = 0;
+					Frame frame = (Frame)page.Frames[0];
+					int x = frame.pbLeft + 2, y = frame.pbTop + frame.pbHeight / 2;
+					Ui.Call(page, "Page_MouseDown", page, new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
+					for (int dx = 10; dx <= 80; dx += 10)
+						Ui.Call(page, "Page_MouseMove", page, new MouseEventArgs(MouseButtons.Left, 0, x - dx, y, 0));
+					Ui.Call(page, "Page_MouseUp", page, new MouseEventArgs(MouseButtons.Left, 1, x - 80, y, 0));
+					Ui.Pump(100);
+					Assert.True(frame.IsSplit, "not split: " + frame.FrameRect);
+					Assert.NotSame(frame.LeftHalf.Parent, frame.RightHalf.Parent);
+				}
+				finally
+				{
+					fm.Doc.ExpertMode = false;
+				}
+			});
+		}
+
 		// BitmapFilter: a 3x3 bitmap all (100,150,200) except the centre (200,100,50) and (0,0) (10,20,30)
 
 		static Bitmap Sample()
