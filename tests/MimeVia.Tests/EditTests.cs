@@ -81,6 +81,8 @@ namespace MimeVia.Tests
 			fm = NewAlbumAt(1);
 			Page page = fm.BrowseView.SelectPage;
 			page.SelectedFrameIndex = 0;
+			Ui.When<frmNoBorder>(f => f.Close()); // the expert-mode and photo-quality popups, when shown
+			Ui.When<frmPictureMessage>(f => Ui.Click(f, "cmdOk"));
 			page.PlaceAPhoto(TestPhoto());
 			Ui.Pump(200);
 			Frame frame = fm.BrowseView.SelectPage.SelectedFrame;

@@ -553,7 +553,7 @@ namespace MimeVia
 				ht.Add("sv", 11);
 				
 				string twoletter = InputLanguage.CurrentInputLanguage.Culture.TwoLetterISOLanguageName;
-				if (twoletter == "iv") twoletter = Application.CurrentCulture.TwoLetterISOLanguageName; // Mono/X11 reports no keyboard language
+				if (twoletter == "iv") twoletter = (Application.CurrentCulture.Name == "") ? "en" : Application.CurrentCulture.TwoLetterISOLanguageName; // Mono/X11 reports no keyboard language: the program's language (English when none is set)
 				object val = ht[twoletter];
 
 				if (val !=null)
