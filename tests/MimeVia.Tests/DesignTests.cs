@@ -22,9 +22,9 @@ namespace MimeVia.Tests
 			});
 		}
 
-		/// <summary>Acts once on the next visible form of type T that matches, from a timer of its own
-		/// (it also ticks while Ui.When's handler has a dialog open).</summary>
-		static void Answer<T>(Func<T, bool> matches, Action<T> act) where T : Form
+		/// <summary>Acts once (or on each, until the timer returned is stopped) on the next visible form of type T
+		/// that matches, from a timer of its own (it also ticks while Ui.When's handler has a dialog open).</summary>
+		static System.Windows.Forms.Timer Answer<T>(Func<T, bool> matches, Action<T> act, bool once = true) where T : Form
 		{
 			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
 			timer.Interval = 100;
@@ -34,13 +34,14 @@ namespace MimeVia.Tests
 				{
 					if (form.Visible && form is T && matches((T)form))
 					{
-						timer.Stop();
+						if (once) timer.Stop();
 						act((T)form);
 						return;
 					}
 				}
 			};
 			timer.Start();
+			return timer;
 		}
 
 		/// <summary>The first album page (after the cover), selected.</summary>
@@ -67,6 +68,9 @@ namespace MimeVia.Tests
 					using (Graphics g = Graphics.FromImage(b)) g.Clear(Color.SteelBlue);
 					b.Save(photo, ImageFormat.Jpeg);
 				}
+				// the notes a new document shows (expert mode photo and layout, photo quality): OK
+				System.Windows.Forms.Timer notes = Answer<frmNoBorder>(f => f.ShowOKButton, f => Ui.Click(f, "cmdYes"), false);
+				System.Windows.Forms.Timer quality = Answer<frmPictureMessage>(f => true, f => Ui.Click(f, "cmdOk"), false);
 				page.SelectedFrameIndex = picture;
 				page.PlaceAPhoto(photo);
 
@@ -76,6 +80,8 @@ namespace MimeVia.Tests
 					.First(pb => int.Parse(pb.Tag.ToString()) != page.LayoutID);
 				Ui.Call(fm.LayoutsView, "Layout_DoubleClick", other, EventArgs.Empty);
 				Ui.Pump(200);
+				notes.Stop();
+				quality.Stop();
 
 				Assert.Equal(int.Parse(other.Tag.ToString()), page.LayoutID);
 				Assert.Contains(page.Frames.Cast<Frame>(), f => f.IsPicture && f.MasterFileLocation == photo);
