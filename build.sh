@@ -7,8 +7,17 @@ cd tests/MimeVia.Tests/bin/Debug/net48
 rm -f results.xml
 # the tests keep the program's registry (HKLM\Software\MimeVia) in a fresh folder of their own
 export MONO_REGISTRY_PATH="$(mktemp -d)"
-status=0
-xvfb-run -a -s "-screen 0 1280x1024x24" mono xunit.console.exe MimeVia.Tests.dll -parallel none -noshadow -xml results.xml || status=$?
+run_tests() {
+	status=0
+	xvfb-run -a -s "-screen 0 1280x1024x24" mono xunit.console.exe MimeVia.Tests.dll -parallel none -noshadow -xml results.xml || status=$?
+}
+run_tests
+# libgdiplus may crash natively (Mono's GDI+ with the program's drawing thread): then the run leaves no results; run once more
+if [ ! -f results.xml ]; then
+	echo "the test run ended without results (status $status): running the tests again"
+	export MONO_REGISTRY_PATH="$(mktemp -d)"
+	run_tests
+fi
 python3 - <<'PY'
 import xml.etree.ElementTree as ET
 a = ET.parse("results.xml").getroot().find("assembly")
