@@ -20,7 +20,7 @@ namespace MimeVia.Tests
 		/// </summary>
 		static System.Windows.Forms.Timer Answer(string answer)
 		{
-			return Ui.Answer<Form>(form => form is frmNoBorder || form is frmPictureMessage || form is frmCalendarPopup || Ui.IsMessageBox(form), form =>
+			return Ui.Answer<Form>(form => true, form =>
 			{
 				if (form is frmNoBorder)
 					Ui.Click(form, "cmdYes");
