@@ -11,6 +11,39 @@ namespace MimeVia.Tests
 	/// <summary>Layouts, backgrounds and the cover (jobs J7, J8, J9).</summary>
 	public class DesignTests
 	{
+		/// <summary>Answers the next message box (MessageBox.Show) with the button of that text.</summary>
+		static void AnswerMessageBox(string button)
+		{
+			Answer<Form>(form => form.GetType().Name.Contains("MessageBox"), form =>
+			{
+				foreach (Control c in form.Controls)
+					if (c is Button && c.Text.Replace("&", "") == button)
+						((Button)c).PerformClick();
+			});
+		}
+
+		/// <summary>Acts once (or on each, until the timer returned is stopped) on the next visible form of type T
+		/// that matches, from a timer of its own (it also ticks while Ui.When's handler has a dialog open).</summary>
+		static System.Windows.Forms.Timer Answer<T>(Func<T, bool> matches, Action<T> act, bool once = true) where T : Form
+		{
+			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+			timer.Interval = 100;
+			timer.Tick += delegate
+			{
+				foreach (Form form in Application.OpenForms)
+				{
+					if (form.Visible && form is T && matches((T)form))
+					{
+						if (once) timer.Stop();
+						act((T)form);
+						return;
+					}
+				}
+			};
+			timer.Start();
+			return timer;
+		}
+
 		/// <summary>The first album page (after the cover), selected.</summary>
 		static Page FirstPage(frmMain fm)
 		{
@@ -36,8 +69,8 @@ namespace MimeVia.Tests
 					b.Save(photo, ImageFormat.Jpeg);
 				}
 				// the notes a new document shows (expert mode photo and layout, photo quality): OK
-				System.Windows.Forms.Timer notes = Ui.Answer<frmNoBorder>(f => f.ShowOKButton, f => Ui.Click(f, "cmdYes"), false);
-				System.Windows.Forms.Timer quality = Ui.Answer<frmPictureMessage>(f => true, f => Ui.Click(f, "cmdOk"), false);
+				System.Windows.Forms.Timer notes = Answer<frmNoBorder>(f => f.ShowOKButton, f => Ui.Click(f, "cmdYes"), false);
+				System.Windows.Forms.Timer quality = Answer<frmPictureMessage>(f => true, f => Ui.Click(f, "cmdOk"), false);
 				page.SelectedFrameIndex = picture;
 				page.PlaceAPhoto(photo);
 
@@ -70,7 +103,7 @@ namespace MimeVia.Tests
 				// one page
 				BackgroundItem first = list.Items[0] as BackgroundItem;
 				list.Items[0].Selected = true;
-				Ui.AnswerMessageBox("No");
+				AnswerMessageBox("No");
 				Ui.Call(fm.BackgroundsView, "lvwBackground_DoubleClick", list, EventArgs.Empty);
 				Ui.Pump(200);
 				Assert.Equal(first.Proxy, page.BackgroundProxyString);
@@ -80,7 +113,7 @@ namespace MimeVia.Tests
 				// all pages
 				BackgroundItem second = list.Items[1] as BackgroundItem;
 				list.Items[1].Selected = true;
-				Ui.AnswerMessageBox("Yes");
+				AnswerMessageBox("Yes");
 				Ui.Call(fm.BackgroundsView, "lvwBackground_DoubleClick", list, EventArgs.Empty);
 				Ui.Pump(200);
 				Assert.All(fm.Doc.Pages.Cast<Page>().Where(p => p.AllowsBackgroundChange && !p.IsCoverPage),
@@ -158,7 +191,7 @@ namespace MimeVia.Tests
 				string tab = null;
 				Ui.When<frmCoverEdit>(f =>
 				{
-					Ui.Answer<frmNoBorder>(ask => true, ask => Ui.Click(ask, "cmdYes"));
+					Answer<frmNoBorder>(ask => true, ask => Ui.Click(ask, "cmdYes"));
 					Ui.Click(f, "cmdCancel");
 					// still open afterwards: OK on the corners tab
 					Ui.When<frmCoverEdit>(g =>

@@ -20,15 +20,39 @@ namespace MimeVia.Tests
 		/// </summary>
 		static System.Windows.Forms.Timer Answer(string answer)
 		{
-			return Ui.Answer<Form>(form => true, form =>
+			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+			timer.Interval = 100;
+			timer.Tick += delegate
 			{
-				if (form is frmNoBorder)
-					Ui.Click(form, "cmdYes");
-				else if (form is frmPictureMessage || form is frmCalendarPopup)
-					Ui.Click(form, "cmdOk");
-				else if (Ui.IsMessageBox(form))
-					Ui.Press(form, answer);
-			}, false);
+				foreach (Form form in new System.Collections.ArrayList(Application.OpenForms))
+				{
+					if (!form.Visible)
+						continue;
+					if (form is frmNoBorder)
+					{
+						Ui.Click(form, "cmdYes");
+						return;
+					}
+					if (form is frmPictureMessage || form is frmCalendarPopup)
+					{
+						Ui.Click(form, "cmdOk");
+						return;
+					}
+					else if (form.GetType().Name == "MessageBoxForm")
+					{
+						foreach (Control c in form.Controls)
+						{
+							if (c is Button && c.Text.Replace("&", "") == answer)
+							{
+								((Button)c).PerformClick();
+								return;
+							}
+						}
+					}
+				}
+			};
+			timer.Start();
+			return timer;
 		}
 
 		static void WallCalendar(frmSelect select)

@@ -83,14 +83,43 @@ namespace MimeVia.Tests
 		static Func<bool> AnswerMessageBox()
 		{
 			bool shown = false;
-			System.Windows.Forms.Timer timer = Ui.Answer<Form>(Ui.IsMessageBox, form => { shown = true; form.Close(); });
+			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+			timer.Interval = 100;
+			timer.Tick += delegate
+			{
+				foreach (Form form in Application.OpenForms)
+				{
+					if (form.GetType().Name == "MessageBoxForm" && form.Visible)
+					{
+						timer.Stop();
+						shown = true;
+						form.Close();
+						return;
+					}
+				}
+			};
+			timer.Start();
 			return () => { timer.Stop(); return shown; };
 		}
 
 		/// <summary>Answers the next folder dialog with OK (its folder preset in SelectedPath).</summary>
 		static void AnswerFolderDialog()
 		{
-			Ui.Answer<Form>(form => form.GetType().Name == "DialogForm" && form.AcceptButton != null, form => form.AcceptButton.PerformClick());
+			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+			timer.Interval = 100;
+			timer.Tick += delegate
+			{
+				foreach (Form form in Application.OpenForms)
+				{
+					if (form.GetType().Name == "DialogForm" && form.Visible && form.AcceptButton != null)
+					{
+						timer.Stop();
+						form.AcceptButton.PerformClick();
+						return;
+					}
+				}
+			};
+			timer.Start();
 		}
 
 		[Fact]

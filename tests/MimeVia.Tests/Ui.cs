@@ -89,50 +89,6 @@ namespace MimeVia.Tests
 			}
 		}
 
-		/// <summary>
-		/// Acts on the next visible form of type T that matches (once, or on each until the timer returned is stopped),
-		/// from a timer of its own, which also ticks while a dialog that When's handler opened is shown.
-		/// </summary>
-		internal static System.Windows.Forms.Timer Answer<T>(Func<T, bool> matches, Action<T> act, bool once = true) where T : Form
-		{
-			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
-			timer.Interval = 100;
-			timer.Tick += delegate
-			{
-				foreach (Form form in new System.Collections.ArrayList(Application.OpenForms))
-				{
-					if (form.Visible && form is T && matches((T)form))
-					{
-						if (once) timer.Stop();
-						act((T)form);
-						return;
-					}
-				}
-			};
-			timer.Start();
-			return timer;
-		}
-
-		/// <summary>Whether a form is a message box (MessageBox.Show).</summary>
-		internal static bool IsMessageBox(Form form)
-		{
-			return form.GetType().Name == "MessageBoxForm";
-		}
-
-		/// <summary>Presses the button of a message box whose text is button (e.g. "Yes").</summary>
-		internal static void Press(Form messageBox, string button)
-		{
-			foreach (Control c in messageBox.Controls)
-				if (c is Button && c.Text.Replace("&", "") == button)
-					((Button)c).PerformClick();
-		}
-
-		/// <summary>Answers the next message box with the button whose text is button (e.g. "No").</summary>
-		internal static System.Windows.Forms.Timer AnswerMessageBox(string button)
-		{
-			return Answer<Form>(IsMessageBox, form => Press(form, button));
-		}
-
 		/// <summary>Lets the forms handle their messages for a while.</summary>
 		internal static void Pump(int milliseconds)
 		{
