@@ -7,6 +7,9 @@ cd tests/MimeVia.Tests/bin/Debug/net48
 rm -f results.xml
 # the tests keep the program's registry (HKLM\Software\MimeVia) in a fresh folder of their own
 export MONO_REGISTRY_PATH="$(mktemp -d)"
+# and their own home: Mono's file dialog opens at ~/Desktop (or the last folder kept in ~/.mono) and refuses a folder that does not exist
+export HOME="$(mktemp -d)"
+mkdir -p "$HOME/Desktop"
 run_tests() {
 	status=0
 	xvfb-run -a -s "-screen 0 1280x1024x24" mono xunit.console.exe MimeVia.Tests.dll -parallel none -noshadow -xml results.xml || status=$?

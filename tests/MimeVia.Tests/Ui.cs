@@ -21,6 +21,7 @@ namespace MimeVia.Tests
 		static readonly AutoResetEvent WorkDone = new AutoResetEvent(false);
 		static readonly List<KeyValuePair<Type, Action<Form>>> Handlers = new List<KeyValuePair<Type, Action<Form>>>();
 		static System.Windows.Forms.Timer sTimer;
+		static Control sInvoker;
 
 		/// <summary>Runs the action on the UI thread and rethrows what it throws.</summary>
 		internal static void Run(Action action)
@@ -37,8 +38,21 @@ namespace MimeVia.Tests
 				sWork = action;
 				sError = null;
 				WorkReady.Set();
-				if (!WorkDone.WaitOne(TimeSpan.FromMinutes(3)))
-					throw new TimeoutException("the UI did not finish");
+				if (!WorkDone.WaitOne(TimeSpan.FromMinutes(1)))
+				{
+					// a dialog no handler answered: close the open dialogs, the last first, so that the next tests can run
+					string open = null;
+					for (int i = 0; i < 5; i++)
+					{
+						IAsyncResult closing = sInvoker.BeginInvoke(new Func<string>(CloseDialog));
+						if (!closing.AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(10)))
+							break;
+						open = open ?? (string)sInvoker.EndInvoke(closing);
+						if (WorkDone.WaitOne(TimeSpan.FromSeconds(3)))
+							break;
+					}
+					throw new TimeoutException("the UI did not finish; open: " + (open ?? "(the UI thread is stuck)"));
+				}
 				if (sError != null)
 					throw new Exception("on the UI thread: " + sError.Message, sError);
 			}
@@ -46,6 +60,8 @@ namespace MimeVia.Tests
 
 		static void Loop()
 		{
+			sInvoker = new Control();
+			sInvoker.CreateControl();
 			sTimer = new System.Windows.Forms.Timer();
 			sTimer.Interval = 100;
 			sTimer.Tick += delegate { Answer(); };
@@ -70,6 +86,22 @@ namespace MimeVia.Tests
 		internal static void When<T>(Action<T> act) where T : Form
 		{
 			Handlers.Add(new KeyValuePair<Type, Action<Form>>(typeof(T), f => act((T)f)));
+		}
+
+		static string CloseDialog()
+		{
+			string open = "";
+			Form last = null;
+			foreach (Form form in Application.OpenForms)
+			{
+				FieldInfo message = form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
+				open += form.GetType().Name + " '" + form.Text + "' " + (message != null ? message.GetValue(form) + " " : "");
+				if (form.Modal)
+					last = form;
+			}
+			if (last != null)
+				last.Close();
+			return open;
 		}
 
 		static void Answer()
