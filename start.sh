@@ -9,6 +9,8 @@ mkdir -p "${MIMEVIA_STORE:=/tmp/mimevia-orderhost}"
 python3 stubs/orderhost/orderhost.py 8642 "$MIMEVIA_STORE" >"$MIMEVIA_STORE/server.log" 2>&1 &
 server=$!
 trap 'kill $server 2>/dev/null' EXIT
+# Mono's file dialog opens at ~/Desktop and refuses to open or save while that folder is missing
+mkdir -p "$HOME/Desktop"
 export BROWSER="$root/stubs/browser/browser.sh"
 export MONO_HELP_VIEWER="$root/stubs/browser/helpviewer.sh"
 cd src/bin/Debug/net48

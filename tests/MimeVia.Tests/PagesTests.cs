@@ -18,7 +18,7 @@ namespace MimeVia.Tests
 		/// Answers, until stopped, the message boxes with the button whose text is answer (e.g. "Yes"),
 		/// and closes the program's information popups with their OK button.
 		/// </summary>
-		static System.Windows.Forms.Timer Answer(string answer)
+		internal static System.Windows.Forms.Timer Answer(string answer)
 		{
 			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
 			timer.Interval = 100;
