@@ -220,13 +220,11 @@ namespace MimeVia
 
 		internal string WindowTitle
 		{
-			get { return this.lblTitle.Text; }
 			set { this.lblTitle.Text = value; }
 		}
 
 		internal string WindowText
 		{
-			get { return this.lblText.Text; }
 			set { this.lblText.Text = value; }
 		}
 
@@ -245,28 +243,24 @@ namespace MimeVia
 
 		internal bool HideImage
 		{
-			get { return !this.pbImage.Visible; }
 			set { this.pbImage.Visible = !value; }
 		}
 
 		// Shows the names of the corner kinds under the picture
 		internal bool ShowCornersText
 		{
-			get { return mShowCornersText; }
 			set { mShowCornersText = value; }
 		}
 
 		// Only an OK button instead of Yes and No
 		internal bool ShowOKButton
 		{
-			get { return mShowOKButton; }
 			set { mShowOKButton = value; }
 		}
 
 		// Bit of Doc.HidePopupValue set when the user chooses not to see this popup again
 		internal int HideValue
 		{
-			get { return mHideValue; }
 			set { mHideValue = value; }
 		}
 

@@ -145,31 +145,26 @@ namespace MimeVia
 
 		internal string Instructions
 		{
-			get { return this.txtInstructions.Text; }
 			set { this.txtInstructions.Text = value; }
 		}
 
 		internal string OkButtonText
 		{
-			get { return this.cmdOk.Text; }
 			set { this.cmdOk.Text = value; }
 		}
 
 		internal string CancelButtonText
 		{
-			get { return this.cmdCancel.Text; }
 			set { this.cmdCancel.Text = value; }
 		}
 
 		internal bool CancelEnabled
 		{
-			get { return this.cmdCancel.Enabled; }
 			set { this.cmdCancel.Enabled = value; }
 		}
 
 		internal bool AskAgainVisible
 		{
-			get { return this.chkDontAskAgain.Visible; }
 			set { this.chkDontAskAgain.Visible = value; }
 		}
 

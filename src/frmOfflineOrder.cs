@@ -354,7 +354,6 @@ namespace MimeVia
 		//
 		internal string Instructions
 		{
-			get { return lblInstructions.Text; }
 			set { lblInstructions.Text = value; }
 		}
 

@@ -248,49 +248,41 @@ namespace MimeVia
 
 		internal string MessageTitle
 		{
-			get { return this.lblTitle.Text; }
 			set { this.lblTitle.Text = value; }
 		}
 
 		internal string MessageTop
 		{
-			get { return this.lblTop.Text; }
 			set { this.lblTop.Text = value; }
 		}
 
 		internal string MessageBottom
 		{
-			get { return this.lblBottom.Text; }
 			set { this.lblBottom.Text = value; }
 		}
 
 		internal string MessageSideTop
 		{
-			get { return this.lblSideTop.Text; }
 			set { this.lblSideTop.Text = value; }
 		}
 
 		internal string MessageSideMiddleTop
 		{
-			get { return this.lblSideMiddleTop.Text; }
 			set { this.lblSideMiddleTop.Text = value; }
 		}
 
 		internal string MessageSideMiddleMiddle
 		{
-			get { return this.lblSideMiddleMiddle.Text; }
 			set { this.lblSideMiddleMiddle.Text = value; }
 		}
 
 		internal string MessageSideMiddleBottom
 		{
-			get { return this.lblSideMiddleBottom.Text; }
 			set { this.lblSideMiddleBottom.Text = value; }
 		}
 
 		internal string MessageSideBottom
 		{
-			get { return this.lblSideBottom.Text; }
 			set { this.lblSideBottom.Text = value; }
 		}
 

@@ -26,7 +26,6 @@ namespace AxSHDocVw
 
 		private TextBox mText;
 		private AxHost.State mOcxState;
-		private ContainerControl mContainingControl;
 
 		public AxWebBrowser()
 		{
@@ -47,10 +46,10 @@ namespace AxSHDocVw
 			set { mOcxState = value; }
 		}
 
+		// the hosting form of the ActiveX control: not used here
 		public ContainerControl ContainingControl
 		{
-			get { return mContainingControl; }
-			set { mContainingControl = value; }
+			set { }
 		}
 
 		void ISupportInitialize.BeginInit()

@@ -42,7 +42,6 @@ namespace Crownwood.DotNetMagic.Docking
 		private Control mControl;
 		private string mTitle;
 		private Size mDisplaySize = new Size(150, 150);
-		private Point mDisplayLocation;
 		private bool mCaptionBar = true;
 		private bool mCloseButton = true;
 		internal WindowContent mParentWindowContent;
@@ -93,10 +92,10 @@ namespace Crownwood.DotNetMagic.Docking
 			set { mDisplaySize = value; }
 		}
 
+		// contents stay docked: there is no floating window to place
 		public Point DisplayLocation
 		{
-			get { return mDisplayLocation; }
-			set { mDisplayLocation = value; }
+			set { }
 		}
 
 		public bool CaptionBar
@@ -352,8 +351,6 @@ namespace Crownwood.DotNetMagic.Docking
 		private ContentCollection mContents;
 		private Color mBackColor = SystemColors.Control;
 		private Color mResizeBarColor = SystemColors.Control;
-		private bool mAllowFloating = true;
-		private bool mAllowRedocking = true;
 		private bool mZoneMinMax = true;
 		private bool mPlainTabBorder = false;
 
@@ -377,21 +374,18 @@ namespace Crownwood.DotNetMagic.Docking
 
 		public Color ResizeBarColor
 		{
-			get { return mResizeBarColor; }
 			set { mResizeBarColor = value; }
 		}
 
 		// contents stay docked: there are no floating windows
 		public bool AllowFloating
 		{
-			get { return mAllowFloating; }
-			set { mAllowFloating = value; }
+			set { }
 		}
 
 		public bool AllowRedocking
 		{
-			get { return mAllowRedocking; }
-			set { mAllowRedocking = value; }
+			set { }
 		}
 
 		public bool ZoneMinMax

@@ -32,7 +32,6 @@ namespace ExpTreeLib
 		public event ExpTreeNodeSelectedEventHandler ExpTreeNodeSelected;
 
 		private TreeView mTree;
-		private StartDir mStartUpDirectory;
 
 		public ExpTree()
 		{
@@ -47,10 +46,8 @@ namespace ExpTreeLib
 
 		public StartDir StartUpDirectory
 		{
-			get { return mStartUpDirectory; }
 			set
 			{
-				mStartUpDirectory = value;
 				// the home folder, which holds the desktop and pictures folders as the shell's desktop does
 				string root = Environment.GetFolderPath(Environment.SpecialFolder.UserProfile);
 				mTree.Nodes.Clear();

@@ -12,7 +12,7 @@ namespace MimeVia.Tests
 	public class DesignTests
 	{
 		/// <summary>Answers the next message box (MessageBox.Show) with the button of that text.</summary>
-		static void AnswerMessageBox(string button)
+		internal static void AnswerMessageBox(string button)
 		{
 			Answer<Form>(form => form.GetType().Name.Contains("MessageBox"), form =>
 			{
@@ -69,7 +69,7 @@ namespace MimeVia.Tests
 					b.Save(photo, ImageFormat.Jpeg);
 				}
 				// the notes a new document shows (expert mode photo and layout, photo quality): OK
-				System.Windows.Forms.Timer notes = Answer<frmNoBorder>(f => f.ShowOKButton, f => Ui.Click(f, "cmdYes"), false);
+				System.Windows.Forms.Timer notes = Answer<frmNoBorder>(f => !Ui.Field<Button>(f, "cmdNo").Visible, f => Ui.Click(f, "cmdYes"), false);
 				System.Windows.Forms.Timer quality = Answer<frmPictureMessage>(f => true, f => Ui.Click(f, "cmdOk"), false);
 				page.SelectedFrameIndex = picture;
 				page.PlaceAPhoto(photo);

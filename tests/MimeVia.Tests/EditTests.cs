@@ -15,32 +15,6 @@ namespace MimeVia.Tests
 	/// </summary>
 	public class EditTests
 	{
-		/// <summary>Answers the next message box with the button whose text is answer (e.g. "No").</summary>
-		static void AnswerMessageBox(string answer)
-		{
-			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
-			timer.Interval = 100;
-			timer.Tick += delegate
-			{
-				foreach (Form form in Application.OpenForms)
-				{
-					if (form.GetType().Name == "MessageBoxForm" && form.Visible)
-					{
-						foreach (Control c in form.Controls)
-						{
-							if (c is Button && c.Text.Replace("&", "") == answer)
-							{
-								timer.Stop();
-								((Button)c).PerformClick();
-								return;
-							}
-						}
-					}
-				}
-			};
-			timer.Start();
-		}
-
 		static object Property(object owner, string name)
 		{
 			return owner.GetType().GetProperty(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner, null);
@@ -169,7 +143,7 @@ namespace MimeVia.Tests
 					opened = true;
 					Assert.Equal(frame.SourceText ?? "", Ui.Field<TextBox>(f, "txtTextData").Text);
 					Ui.Field<TextBox>(f, "txtTextData").Text = "Hello album";
-					AnswerMessageBox("No");
+					DesignTests.AnswerMessageBox("No");
 					ComboBox font = Ui.Field<ComboBox>(f, "cboTextFont");
 					font.SelectedIndex = font.Items.IndexOf("Times New Roman");
 					Ui.Click(f, "chkTextBold");
@@ -321,12 +295,12 @@ namespace MimeVia.Tests
 			{
 				frmMain fm;
 				Frame frame = AlbumPhotoFrame(out fm);
-				AnswerMessageBox("No");
+				DesignTests.AnswerMessageBox("No");
 				Menu(fm, "mnuBorderEdge");
 				Assert.True(frame.ShowPictureBorder && frame.ShowPictureEdge);
 				Assert.Equal(2.0, frame.PictureBorderWidth);
 				Assert.True(Ui.Field<MenuItem>(fm, "mnuBorderEdge").Checked);
-				AnswerMessageBox("No");
+				DesignTests.AnswerMessageBox("No");
 				Menu(fm, "mnuBorderSmall");
 				Assert.Equal(0.5, frame.PictureBorderWidth);
 				Assert.False(frame.ShowPictureEdge);
