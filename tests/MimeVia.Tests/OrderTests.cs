@@ -309,6 +309,7 @@ namespace MimeVia.Tests
 				switch (request.Url.AbsolutePath.TrimStart('/'))
 				{
 					case "get_price.php":
+						Assert.Equal("2600", query["build"]);	// the build of the program's product version
 						return PriceAnswer ?? string.Format("{0}|EUR 26.45", query["display"] == "1" ? "0" : JobID);
 					case "get_offline_price.php":
 						var form = Fields(Encoding.ASCII.GetString(body));
