@@ -130,8 +130,8 @@ namespace MimeVia
 
 		//
 		// Puts the kept photos and texts back into the frames of the layout the page holds now:
-		// everything kept with this layout if it was placed on the page before, otherwise
-		// the photos and texts of the layout just left, in order, into its picture and text frames
+		// the photos and texts of the layout just left, in order, into its picture and text frames,
+		// and, where those run out, what was kept with this layout if it was placed on the page before
 		//
 		internal void RestorePageFrames(Page page)
 		{
@@ -142,7 +142,8 @@ namespace MimeVia
 					return;
 
 				ArrayList frames = layouts[page.LayoutID] as ArrayList;
-				if (frames != null && frames.Count == page.Frames.Count)
+				bool kept = frames != null && frames.Count == page.Frames.Count;
+				if (kept)
 				{
 					// the same layout: the frames match one by one
 					for (int i = 0; i < frames.Count; i++)
@@ -151,7 +152,6 @@ namespace MimeVia
 						frame.CopyFrameFrom(frames[i] as Frame);
 						frame.Parent = page;
 					}
-					return;
 				}
 
 				if (mLastLayouts[page] == null)
@@ -200,7 +200,7 @@ namespace MimeVia
 					else if (frame.IsText && frame.DateIndex == 0)
 					{
 						// the texts in order; no text of an earlier layout stays behind in a reused frame
-						frame.SourceText = (texts.Count > 0) ? texts.Dequeue() as string : "";
+						frame.SourceText = (texts.Count > 0) ? texts.Dequeue() as string : (kept ? frame.SourceText : "");
 					}
 					frame.Editable = oldEditable;
 				}

@@ -53,38 +53,72 @@ namespace MimeVia.Tests
 			return page;
 		}
 
-		[Fact]
-		public void PlacingAnotherLayoutKeepsThePagesPhotos()
+		/// <summary>Places a new photo of the frame's shape, saved under that name in the temp folder, into the page's frame; its path.</summary>
+		static string PlacePhoto(Page page, int index, string name)
+		{
+			Frame frame = page.Frames[index] as Frame;
+			string photo = Path.Combine(Path.GetTempPath(), name);
+			using (Bitmap b = new Bitmap(400, Math.Max(1, (int)(400 * frame.FrameAspect))))
+			{
+				using (Graphics g = Graphics.FromImage(b)) g.Clear(Color.SteelBlue);
+				b.Save(photo, ImageFormat.Jpeg);
+			}
+			page.SelectedFrameIndex = index;
+			page.PlaceAPhoto(photo);
+			return photo;
+		}
+
+		/// <summary>Double-clicks the first layout of the Layouts view that matches; its id.</summary>
+		static int PlaceLayout(frmMain fm, Func<int, bool> matches)
+		{
+			fm.LayoutsView.LoadLayouts();
+			PictureBox layout = Ui.Field<Panel>(fm.LayoutsView, "mThumbView").Controls.OfType<PictureBox>()
+				.First(pb => matches(int.Parse(pb.Tag.ToString())));
+			Ui.Call(fm.LayoutsView, "Layout_DoubleClick", layout, EventArgs.Empty);
+			Ui.Pump(200);
+			return int.Parse(layout.Tag.ToString());
+		}
+
+		/// <summary>The first album page of a new album, the notes that placing photos and layouts shows answered OK while act runs.</summary>
+		static void OnNewAlbumPage(Action<frmMain, Page> act)
 		{
 			Ui.Run(() =>
 			{
 				frmMain fm = Program.NewDocument(Program.MediumAlbum);
 				Page page = FirstPage(fm);
-				int picture = page.Frames.Cast<Frame>().ToList().FindIndex(f => f.IsPicture);
-				Frame frame = page.Frames[picture] as Frame;
-				string photo = Path.Combine(Path.GetTempPath(), "design-photo.jpg");
-				using (Bitmap b = new Bitmap(400, Math.Max(1, (int)(400 * frame.FrameAspect))))
-				{
-					using (Graphics g = Graphics.FromImage(b)) g.Clear(Color.SteelBlue);
-					b.Save(photo, ImageFormat.Jpeg);
-				}
 				// the notes a new document shows (expert mode photo and layout, photo quality): OK
 				System.Windows.Forms.Timer notes = Answer<frmNoBorder>(f => !Ui.Field<Button>(f, "cmdNo").Visible, f => Ui.Click(f, "cmdYes"), false);
 				System.Windows.Forms.Timer quality = Answer<frmPictureMessage>(f => true, f => Ui.Click(f, "cmdOk"), false);
-				page.SelectedFrameIndex = picture;
-				page.PlaceAPhoto(photo);
+				try { act(fm, page); }
+				finally { notes.Stop(); quality.Stop(); }
+			});
+		}
 
-				// double-click another layout of the Layouts view
-				fm.LayoutsView.LoadLayouts();
-				PictureBox other = Ui.Field<Panel>(fm.LayoutsView, "mThumbView").Controls.OfType<PictureBox>()
-					.First(pb => int.Parse(pb.Tag.ToString()) != page.LayoutID);
-				Ui.Call(fm.LayoutsView, "Layout_DoubleClick", other, EventArgs.Empty);
-				Ui.Pump(200);
-				notes.Stop();
-				quality.Stop();
-
-				Assert.Equal(int.Parse(other.Tag.ToString()), page.LayoutID);
+		[Fact]
+		public void PlacingAnotherLayoutKeepsThePagesPhotos()
+		{
+			OnNewAlbumPage((fm, page) =>
+			{
+				string photo = PlacePhoto(page, page.Frames.Cast<Frame>().ToList().FindIndex(f => f.IsPicture), "design-photo.jpg");
+				int other = PlaceLayout(fm, id => id != page.LayoutID);
+				Assert.Equal(other, page.LayoutID);
 				Assert.Contains(page.Frames.Cast<Frame>(), f => f.IsPicture && f.MasterFileLocation == photo);
+			});
+		}
+
+		[Fact]
+		public void PlacingAgainALayoutThePageHeldKeepsThePhotoPlacedSince()
+		{
+			OnNewAlbumPage((fm, page) =>
+			{
+				int one = page.LayoutID;
+				Assert.Equal(1, page.Frames.Count);
+				PlacePhoto(page, 0, "design-a.jpg");
+				PlaceLayout(fm, id => id == 102);
+				string b = PlacePhoto(page, 0, "design-b.jpg");
+				PlaceLayout(fm, id => id == one);
+				Assert.Equal(one, page.LayoutID);
+				Assert.Equal(b, ((Frame)page.Frames[0]).MasterFileLocation);
 			});
 		}
 
