@@ -117,7 +117,7 @@ namespace MimeVia
 				if (!Equals(field, value))
 				{
 					field = value;
-					mIsDirty = true;
+					IsDirty = true;
 				}
 			}
 		}
@@ -215,7 +215,8 @@ namespace MimeVia
 			get { return IsPicture ? !HasFileLocation : !HasSourceText; }
 		}
 
-		internal bool IsDirty { get { return mIsDirty; } }
+		// a change is passed on to the page, which passes it on to the document
+		internal bool IsDirty { get { return mIsDirty; } set { mIsDirty = value; if (mParent != null) mParent.IsDirty = value; } }
 
 		internal void ForceDirty(bool state)
 		{
@@ -732,7 +733,7 @@ namespace MimeVia
 			lock (this)
 			{
 				ClearTextFields();
-				mIsDirty = true;
+				IsDirty = true;
 			}
 		}
 

@@ -912,6 +912,7 @@ namespace MimeVia
 					DocHasMissingFiles();
 				}
 
+				Doc.ForceDirty(false);		// as opened
 				EnableMenus();
 				Cursor = Cursors.Default;
 			}

@@ -195,6 +195,30 @@ namespace MimeVia.Tests
 		}
 
 		[Fact]
+		public void APhotoDroppedOnAnOpenedAlbumEnablesSaveWhichWritesIt()
+		{
+			Ui.Run(() =>
+			{
+				string folder = TempFolder();
+				string path = Path.Combine(folder, "opened.abm");
+				frmMain fm = Program.NewDocument(Program.MediumAlbum);
+				fm.Doc.FilePath = path;
+				Assert.True(fm.Doc.Save());
+				Open(fm, path);
+				Page page = PhotoTests.ShowPage(fm, 1);
+				Frame frame = (Frame)page.Frames[0];
+				string photo = PhotoTests.MakePhoto(folder, "a.jpg", 800, (int)(800 * frame.FrameAspect));
+				PhotoTests.AnswerPopups();
+				PhotoTests.Drop(page, frame, new DataObject(DataFormats.FileDrop, new string[] { photo }));
+				fm.UpdateMenus();
+				Assert.True(Ui.Field<MenuItem>(fm, "mnuSave").Enabled);
+				EditTests.Menu(fm, "mnuSave");
+				Assert.Contains(photo, File.ReadAllText(path));
+				Assert.False(fm.Doc.NeedsSaving);
+			});
+		}
+
+		[Fact]
 		public void AnEditedPhotoIsKeptUnderTheAlbumsNameAndOpensAgain()
 		{
 			Ui.Run(() =>

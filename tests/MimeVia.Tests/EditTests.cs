@@ -83,7 +83,7 @@ namespace MimeVia.Tests
 			throw new Exception("no page with a text frame");
 		}
 
-		static void Menu(frmMain fm, string item)
+		internal static void Menu(frmMain fm, string item)
 		{
 			fm.UpdateMenus();
 			Ui.Field<MenuItem>(fm, item).PerformClick();

@@ -24,7 +24,7 @@ namespace MimeVia.Tests
 		}
 
 		/// <summary>A JPEG photo of the given size.</summary>
-		static string MakePhoto(string folder, string name, int width, int height)
+		internal static string MakePhoto(string folder, string name, int width, int height)
 		{
 			string path = Path.Combine(folder, name);
 			using (Bitmap bmp = new Bitmap(width, height))
@@ -37,7 +37,7 @@ namespace MimeVia.Tests
 		}
 
 		/// <summary>The page shown in the main view for album page n (browse page PageNo n + 1), selected as a click in the browse strip does.</summary>
-		static Page ShowPage(frmMain fm, int n)
+		internal static Page ShowPage(frmMain fm, int n)
 		{
 			foreach (Page page in fm.Doc.Pages)
 			{
@@ -53,14 +53,14 @@ namespace MimeVia.Tests
 		}
 
 		/// <summary>Closes the popups placing a photo may show (expert-mode tip, photo-quality warning).</summary>
-		static void AnswerPopups()
+		internal static void AnswerPopups()
 		{
 			Ui.When<frmNoBorder>(f => f.Close());
 			Ui.When<frmPictureMessage>(f => Ui.Click(f, "cmdOk"));
 		}
 
 		/// <summary>Drags data over the middle of a frame of a page and drops it, as the mouse does; the drag's effect.</summary>
-		static DragDropEffects Drop(Page page, Frame frame, IDataObject data)
+		internal static DragDropEffects Drop(Page page, Frame frame, IDataObject data)
 		{
 			Point pt = page.PointToScreen(new Point(frame.pbLeft + frame.pbWidth / 2, frame.pbTop + frame.pbHeight / 2));
 			DragEventArgs e = new DragEventArgs(data, 0, pt.X, pt.Y, DragDropEffects.All, DragDropEffects.None);

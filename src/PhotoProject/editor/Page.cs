@@ -1130,6 +1130,10 @@ namespace MimeVia
 						mIsDirty = value;
 						FM.Doc.NeedsSaving = value ;
 					} // End if
+					if (FM.Doc != null && FM.Doc.Pages.Contains(this))
+					{
+						FM.Doc.IsDirty = value ;
+					} // End if
 				} // End lock
 			} // End set
 		} // End property set
