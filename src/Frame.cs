@@ -436,7 +436,7 @@ namespace MimeVia
 
 		internal string SourceText
 		{
-			get { return mSourceText; }
+			get { return (mDateIndex > 0 && Doc != null) ? DateText : mSourceText; }
 			set { Set(ref mSourceText, (value == null) ? "" : value); }
 		}
 
@@ -498,6 +498,31 @@ namespace MimeVia
 		{
 			get { return mDateAction; }
 			set { Set(ref mDateAction, value); }
+		}
+
+		// The text of a calendar's date frame, from the document's start and the page's place:
+		// the first page holds the year, the next pages one month each.
+		private string DateText
+		{
+			get
+			{
+				frmSpread doc = Doc;
+				int months = doc.StartMonth - 1 + Math.Max(0, mParent.GetAsBrowsePage().PageNo - 2);
+				int month = months % 12 + 1, year = doc.StartYear + months / 12;
+				int day = mDateIndex - (mParent.GetFirstDayOfMonthOffset(month, year) - doc.StartWeekday + 7) % 7;
+				switch (mDateAction)
+				{
+					case "year":
+						return year.ToString();
+					case "month":
+						return mParent.GetMonthName(month);
+					case "weekday":
+						return mParent.GetWeekdayName((doc.StartWeekday + mDateIndex - 1) % 7 + 1);
+					case "day":
+						return (day < 1) ? "" : mParent.GetDayDate(day, month, year).ToString();
+				}
+				return mSourceText;
+			}
 		}
 
 		internal Color FillColor
@@ -1056,9 +1081,9 @@ namespace MimeVia
 								g.ResetClip();
 							}
 						}
-						else
+						else if (mGroupType == GroupTypeIndex.None)
 						{
-							// an empty picture frame
+							// an empty picture frame (a calendar square's stays clear, so that its day's number shows)
 							using (SolidBrush brush = new SolidBrush(mFill ? mFillColor : Color.FromArgb(224, 224, 224)))
 								g.FillRectangle(brush, all);
 						}
@@ -1075,7 +1100,7 @@ namespace MimeVia
 							using (SolidBrush brush = new SolidBrush(mTextBackgroundColor))
 								g.FillRectangle(brush, all);
 						}
-						if (HasSourceText)
+						if (SourceText.Trim().Length > 0)
 						{
 							DrawText(g, all, scale);
 						}
@@ -1149,7 +1174,7 @@ namespace MimeVia
 				}
 				format.LineAlignment = StringAlignment.Near;
 				g.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
-				g.DrawString(mSourceText.Replace("\r\n", "\n"), font, brush, rect, format);
+				g.DrawString(SourceText.Replace("\r\n", "\n"), font, brush, rect, format);
 			}
 		}
 

@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
 using Xunit;
@@ -59,8 +60,9 @@ namespace MimeVia.Tests
 		{
 			Ui.Click(select, "optWallCal");
 			Ui.Click(select, "cmdNext");
-			Ui.Field<NumericUpDown>(select, "spnYear").Value = 2027;
+			Ui.Field<NumericUpDown>(select, "spnYear").Value = 2028;
 			Ui.Field<ComboBox>(select, "cboMonth").SelectedIndex = 2;
+			Ui.Field<ComboBox>(select, "cboWeekStart").SelectedIndex = 0;
 			Ui.Click(select, "cmdOk");
 		}
 
@@ -94,7 +96,7 @@ namespace MimeVia.Tests
 
 				fm = Program.NewDocument(WallCalendar);
 				Assert.Equal(DocIDIndex.WCAL, fm.Doc.DocID);
-				Assert.Equal(2027, fm.Doc.StartYear);
+				Assert.Equal(2028, fm.Doc.StartYear);
 				Assert.Equal(3, fm.Doc.StartMonth);
 				AssertPagesOfItsEntry(fm);
 
@@ -102,6 +104,28 @@ namespace MimeVia.Tests
 				Assert.True(fm.Doc.IsCard);
 				Assert.Equal("FCL", fm.Doc.DocID.ToString().Substring(0, 3));
 				AssertPagesOfItsEntry(fm);
+				popups.Stop();
+			});
+		}
+
+		[Fact]
+		public void AWallCalendarShowsItsDatesAndEditDesignMovesThem()
+		{
+			Ui.Run(() =>
+			{
+				System.Windows.Forms.Timer popups = Answer("No");
+				frmMain fm = Program.NewDocument(WallCalendar);
+				Func<int, string, int, string> text = (page, action, index) => ((Page)fm.Doc.Pages[page]).Frames.Cast<Frame>()
+					.First(f => f.DateAction == action && f.DateIndex == index).SourceText;
+				Assert.Equal("2028", text(0, "year", 1));
+				Assert.Equal("March", text(1, "month", 1));
+				// the 1st of March 2028, a Wednesday, in the fourth cell of a week from Sunday
+				Assert.Equal("", text(1, "day", 3));
+				Assert.Equal("1", text(1, "day", 4));
+
+				Ui.When<frmDocOptions>(f => { Ui.Field<ComboBox>(f, "cboMonth").SelectedIndex = 5; Ui.Click(f, "cmdOk"); });
+				Ui.Call(fm, "mnuDocument_Click", fm, EventArgs.Empty);
+				Assert.Equal("June", text(1, "month", 1));
 				popups.Stop();
 			});
 		}
