@@ -837,7 +837,8 @@ namespace MimeVia
             string directoryName = Path.GetDirectoryName(filename);
             string str6 = directoryName + Path.DirectorySeparatorChar;
             filename = string.Format("{0}document.xml", str6);
-            if (File.Exists(filename))
+            flag = File.Exists(filename);
+            if (flag)
             {
                 string getPriceParams = "";
                 this.GetPriceParams = getPriceParams;

@@ -1917,7 +1917,7 @@ namespace MimeVia
 			this.FM.Cursor = Cursors.Default;
 			if(this.pnlType.Visible)
 			{
-				cmdBack.DialogResult = DialogResult.Cancel;
+				cmdBack.DialogResult = DialogResult.Retry;	// back to the start dialog
 				this.DialogResult = cmdBack.DialogResult;
 			}
             else if (this.pnlCardPages.Visible && optFoldedCard.Checked)

@@ -121,14 +121,14 @@ namespace MimeVia.Tests
 		}
 
 		/// <summary>Answers Mono's file dialog (the form a SaveFileDialog or OpenFileDialog shows) once.</summary>
-		static void WhenFileDialog(Action<Form> act)
+		internal static void WhenFileDialog(Action<Form> act)
 		{
 			Type dialogForm = typeof(CommonDialog).GetNestedType("DialogForm", BindingFlags.NonPublic);
 			typeof(AlbumTests).GetMethod("WhenForm", BindingFlags.Static | BindingFlags.NonPublic).MakeGenericMethod(dialogForm).Invoke(null, new object[] { act });
 		}
 
 		/// <summary>Types a file name in Mono's file dialog and presses its Open/Save button.</summary>
-		static void TypeFileName(Control dialog, string fileName)
+		internal static void TypeFileName(Control dialog, string fileName)
 		{
 			foreach (Control control in dialog.Controls)
 			{

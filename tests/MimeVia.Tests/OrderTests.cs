@@ -53,10 +53,7 @@ namespace MimeVia.Tests
 			using (OrderHost host = new OrderHost())
 			Ui.Run(() =>
 			{
-				frmMain fm = AlbumWithPhotos(host);
-				Ui.When<frmOrder>(f => Ui.Click(f, "cmdOk"));
-				Ui.When<frmUploadProgress>(f => { Ui.Field<TextBox>(f, "tbxEmail").Text = "user@example.org"; Ui.Click(f, "cmdUpload"); });
-				Ui.Call(fm, "GetOrder");
+				frmMain fm = OrderOnline(host);
 				Assert.True(fm.Enabled);
 
 				string xml = host.Files.Keys.Single(k => k.EndsWith("-album.xml"));
@@ -71,6 +68,20 @@ namespace MimeVia.Tests
 				Assert.Contains("APPORDERBEGIN", host.Log);
 				Assert.Contains(string.Format("order.php?step=2&oid={0}&email=user@example.org", host.JobID), Browser.Last());
 				Assert.EndsWith("&pw=" + OrderHost.ConnectID, Browser.Last());
+			});
+		}
+
+		[Fact]
+		public void AfterAnOnlineOrderTheViewsAndTheirToolbarButtonsWork()
+		{
+			using (OrderHost host = new OrderHost())
+			Ui.Run(() =>
+			{
+				frmMain fm = OrderOnline(host);
+				Assert.Contains(host.JobID + "-album.xml", host.Files.Keys);
+				foreach (string button in new[] { "tlbCover", "tlbLayout", "tlbLayoutText", "tlbCoverText" })
+					Assert.True(Ui.Field<ToolBarButton>(fm, button).Visible, button);
+				Assert.True(Ui.Field<ToolBarButton>(fm, "tlbBackground").Enabled && Ui.Field<ToolBarButton>(fm, "tlbExplorer").Enabled);
 			});
 		}
 
@@ -149,6 +160,24 @@ namespace MimeVia.Tests
 			});
 		}
 
+		[Fact]
+		public void AnOrderFolderWithoutItsDocumentIsRefusedAndTheProgramStaysOpen()
+		{
+			using (OrderHost host = new OrderHost())
+			Ui.Run(() =>
+			{
+				frmMain fm = Program.NewDocument(Program.MediumAlbum);
+				string order = Path.Combine(Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "order-tests-nodocument")).FullName, "order.xml");
+				File.WriteAllText(order, "<order build=\"2600\" type=\"201\"/>");
+				AlbumTests.WhenFileDialog(f => AlbumTests.TypeFileName(f, order));
+				Ui.When<frmOfflineUpload>(f => Ui.Click(f, "cmdCancel"));
+				using (frmDialog start = new frmDialog(fm))
+					Ui.Call(start, "btnUploadOrderCD_Click", start, EventArgs.Empty);
+				Assert.Contains(host.Boxes, t => t.EndsWith(": This product cannot be ordered at the moment."));
+				Assert.False(fm.IsDisposed);
+			});
+		}
+
 		//
 		// An album of the wizard with a cover dropped on its cover page and two photos in the frames of its
 		// first page, the way auto-fill places them; saved under the temp folder (no save dialog).
@@ -182,6 +211,16 @@ namespace MimeVia.Tests
 			Assert.Equal(2, count);
 			fm.Doc.FilePath = Path.Combine(Path.GetTempPath(), "order-tests-album.abm");
 			fm.Doc.ComposeSpread();
+			return fm;
+		}
+
+		// the album ordered online with an e-mail address, through the order and upload dialogs
+		static frmMain OrderOnline(OrderHost host)
+		{
+			frmMain fm = AlbumWithPhotos(host);
+			Ui.When<frmOrder>(f => Ui.Click(f, "cmdOk"));
+			Ui.When<frmUploadProgress>(f => { Ui.Field<TextBox>(f, "tbxEmail").Text = "user@example.org"; Ui.Click(f, "cmdUpload"); });
+			Ui.Call(fm, "GetOrder");
 			return fm;
 		}
 

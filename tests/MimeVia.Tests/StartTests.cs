@@ -19,6 +19,23 @@ namespace MimeVia.Tests
 		}
 
 		[Fact]
+		public void BackOnTheWizardsFirstStepReturnsToTheStartDialog()
+		{
+			Ui.Run(() =>
+			{
+				bool started = false;
+				frmMain fm = Program.NewDocument(select =>
+				{
+					Ui.When<frmDialog>(dialog => { started = true; Ui.Click(dialog, "optNew"); Ui.Click(dialog, "cmdOk"); });
+					Ui.When<frmSelect>(Program.MediumAlbum);
+					Ui.Click(select, "cmdBack");
+				});
+				Assert.True(started);
+				Assert.Equal(DocIDIndex.M30, fm.Doc.DocID);
+			});
+		}
+
+		[Fact]
 		public void ExitWithAChangedAlbumAsksToSaveItAndCancelKeepsTheProgramOpen()
 		{
 			Ui.Run(() =>

@@ -740,7 +740,7 @@ namespace MimeVia
 
 		protected override void OnClosing(CancelEventArgs e)
 		{
-			e.Cancel=true;
+			e.Cancel=!Modal || DialogResult == DialogResult.None;	// the user may not close it; Upload and Abort end the dialog by its result
 			base.OnClosing (e);
 		}
 
@@ -752,7 +752,7 @@ namespace MimeVia
 			this.cmdUpload.Visible = false;
 			Application.DoEvents();
 
-			this.Hide();
+			this.DialogResult = DialogResult.OK;	// Mono enables the other forms again only when a dialog closes
 		}
 
 		private void frmUploadProgress_Invalidated(object sender, System.Windows.Forms.InvalidateEventArgs e)

@@ -40,7 +40,6 @@ namespace MimeVia
                     {
                         withBlock.UploadInformationText = RM.GetString("uploadstaketime");
                         withBlock.ShowDialog();
-                        FM.Enabled = true; // Mono leaves the window disabled when a dialog ends by Hide
                         withBlock.ProgressLabel = "" + RM.GetString("uploading") + "...";
                         if (withBlock.OkToUpload)
                         {
