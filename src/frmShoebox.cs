@@ -178,6 +178,10 @@ namespace MimeVia
 					}
 				}
 
+				ArrayList held = new ArrayList();
+				foreach (Frame saved in photos)
+					held.Add(saved.MasterFileLocation);
+
 				foreach (Frame frame in page.Frames)
 				{
 					bool oldEditable = frame.Editable;
@@ -191,6 +195,12 @@ namespace MimeVia
 						frame.MasterFileLocation = saved.MasterFileLocation;
 						frame.FileLocation = saved.MasterFileLocation;
 						frame.Rotation = saved.Rotation;
+					}
+					else if (frame.IsPicture && kept && held.Contains(frame.MasterFileLocation))
+					{
+						// a kept photo that the page holds now in another frame is not shown twice
+						frame.MasterFileLocation = null;
+						frame.NewImage();
 					}
 					else if (frame.IsPicture && !frame.HasFileLocation)
 					{

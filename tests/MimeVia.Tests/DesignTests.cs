@@ -119,6 +119,14 @@ namespace MimeVia.Tests
 				PlaceLayout(fm, id => id == one);
 				Assert.Equal(one, page.LayoutID);
 				Assert.Equal(b, ((Frame)page.Frames[0]).MasterFileLocation);
+
+				// a photo kept in the second frame and placed since in the first is not shown twice
+				PlaceLayout(fm, id => id == 102);
+				string c = PlacePhoto(page, 1, "design-c.jpg");
+				PlaceLayout(fm, id => id == one);
+				PlacePhoto(page, 0, "design-c.jpg");
+				PlaceLayout(fm, id => id == 102);
+				Assert.Equal(new[] { c, "" }, page.Frames.Cast<Frame>().Select(f => f.MasterFileLocation ?? ""));
 			});
 		}
 
