@@ -297,7 +297,7 @@ namespace MimeVia
 			set { Set(ref mFileLocation, (value == null) ? "" : value); }
 		}
 
-		internal bool HasFileLocation { get { return mFileLocation != null && mFileLocation.Length > 0; } }
+		internal bool HasFileLocation { get { return mFileLocation != null && mFileLocation.Length > 0 && File.Exists(mFileLocation); } }
 
 		internal string MasterFileLocation
 		{

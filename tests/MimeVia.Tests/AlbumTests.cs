@@ -195,6 +195,29 @@ namespace MimeVia.Tests
 		}
 
 		[Fact]
+		public void OpeningAnAlbumWhosePhotoWasRenamedNamesItInTheMissingFileMessage()
+		{
+			Ui.Run(() =>
+			{
+				string folder = TempFolder();
+				string photo = WritePhoto(folder);
+				frmMain fm = Program.NewDocument(Program.MediumAlbum);
+				Frame frame = (fm.Doc.Pages[1] as Page).Frames[0] as Frame;
+				frame.MasterFileLocation = photo;
+				frame.FileLocation = photo;
+				fm.Doc.FilePath = Path.Combine(folder, "album.abm");
+				Assert.True(fm.Doc.Save());
+				File.Move(photo, Path.Combine(folder, "renamed.jpg"));
+
+				string message = null;
+				DesignTests.Answer<Form>(f => f.GetType().Name.Contains("MessageBox"), f => { message = Ui.Field<string>(f, "msgbox_text"); f.Close(); });
+				Open(fm, Path.Combine(folder, "album.abm"));
+				Assert.Contains(photo, message);
+				fm.Doc.NeedsSaving = false;
+			});
+		}
+
+		[Fact]
 		public void AnEditedPhotoIsKeptUnderTheAlbumsNameAndOpensAgain()
 		{
 			Ui.Run(() =>

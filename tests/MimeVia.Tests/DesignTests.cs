@@ -24,7 +24,7 @@ namespace MimeVia.Tests
 
 		/// <summary>Acts once (or on each, until the timer returned is stopped) on the next visible form of type T
 		/// that matches, from a timer of its own (it also ticks while Ui.When's handler has a dialog open).</summary>
-		static System.Windows.Forms.Timer Answer<T>(Func<T, bool> matches, Action<T> act, bool once = true) where T : Form
+		internal static System.Windows.Forms.Timer Answer<T>(Func<T, bool> matches, Action<T> act, bool once = true) where T : Form
 		{
 			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
 			timer.Interval = 100;

@@ -272,6 +272,57 @@ namespace MimeVia.Tests
 		}
 
 		[Fact]
+		public void ATurnedPhotoKeepsItsCropWhenEdited()
+		{
+			Ui.Run(() =>
+			{
+				frmMain fm;
+				Frame frame = AlbumPhotoFrame(out fm);
+				// turned and fitted: cropped to the frame's shape turned
+				Menu(fm, "mnuRotateRight");
+				Menu(fm, "mnuFit");
+				Rectangle crop = frame.CropRect;
+				Assert.True(crop.Width > 0);
+				Ui.When<frmEditImage>(f => { Ui.Call(f, "cmdGrayscale_Click", f, EventArgs.Empty); Ui.Click(f, "cmdOk"); });
+				Menu(fm, "mnuEditImage");
+				Assert.InRange(frame.CropRect.Width, crop.Width - 3, crop.Width + 3);
+				Assert.InRange(frame.CropRect.Height, crop.Height - 3, crop.Height + 3);
+			});
+		}
+
+		[Fact]
+		public void TheFrameRightClickedAfterADialogIsTheOneItsContextMenuTurns()
+		{
+			Ui.Run(() =>
+			{
+				frmMain fm = NewAlbumAt(2);
+				Page left = null, right = null;
+				foreach (Page page in fm.Doc.Pages)
+				{
+					if (page.PageNo == 3) left = page;
+					if (page.PageNo == 4) right = page;
+				}
+				foreach (Page page in new[] { left, right })
+					((Frame)page.Frames[0]).FileLocation = ((Frame)page.Frames[0]).MasterFileLocation = TestPhoto();
+				// the right page's photo selected and its image editor cancelled
+				right.UpdatePageGotFocus();
+				right.SelectedFrameIndex = 0;
+				bool cancelled = false;
+				Ui.When<frmEditImage>(f => { cancelled = true; Ui.Click(f, "cmdCancel"); });
+				Menu(fm, "mnuEditImage");
+				Assert.True(cancelled);
+
+				// a right-click on the left page's photo, then Rotate right of its context menu
+				Page spread = left.GetAsSpreadPage();
+				Frame frame = (Frame)spread.Frames[0];
+				Ui.Call(spread, "Page_MouseDown", spread, new MouseEventArgs(MouseButtons.Right, 1, frame.pbLeft + frame.pbWidth / 2, frame.pbTop + frame.pbHeight / 2, 0));
+				Ui.Field<MenuItem>(spread, "mnuRotateRight").PerformClick();
+				Assert.Equal(90, ((Frame)left.Frames[0]).Rotation);
+				Assert.Equal(0, ((Frame)right.Frames[0]).Rotation);
+			});
+		}
+
+		[Fact]
 		public void AlignMenusSetTheAlignmentAndTheChecksFollow()
 		{
 			Ui.Run(() =>

@@ -475,6 +475,8 @@ namespace MimeVia
 		/// </summary>
 		private void Page_MouseDown(object sender, MouseEventArgs e)
 		{
+			// any button focuses the page, as a UserControl does under Windows: Mono does it for the left button alone, and not after a dialog left no window focused
+			this.Focus();
 			if (this.FM.Doc != null)
 			{
 				// disable interactive calendar buttons before anything is selected

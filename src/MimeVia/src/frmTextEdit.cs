@@ -513,7 +513,7 @@ namespace MimeVia
 			// cboTextSize
 			// 
 			this.cboTextSize.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
-			this.cboTextSize.DropDownWidth = 4;
+			this.cboTextSize.DropDownWidth = 60;
 			this.cboTextSize.Location = new System.Drawing.Point(230, 168);
 			this.cboTextSize.Name = "cboTextSize";
 			this.cboTextSize.Size = new System.Drawing.Size(60, 21);

@@ -1673,6 +1673,8 @@ namespace MimeVia
 			string newFileLocation;
 			string originalFile = SourceFrame.FileLocation;
 			string secondaryFile;
+			// the crop is read off the turned preview before the photo is turned back
+			Rectangle crop = HiResCrop();
 			
 			SourceFrame.ClearImage();
 
@@ -1748,7 +1750,7 @@ namespace MimeVia
 			}
 			
 			SourceFrame.FileLocation = originalFile;
-			SourceFrame.CropRect = HiResCrop();
+			SourceFrame.CropRect = crop;
 			SourceFrame.ShowPictureBorder = false;
 			SourceFrame.PictureBorderWidth = 0;
 			SourceFrame.ShowPictureEdge = false;
