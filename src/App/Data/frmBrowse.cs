@@ -1269,7 +1269,7 @@ namespace MimeVia
                     }
 
                     Page selectpage = SelectPage;
-                    if( cpt.X > selectpage.Location.X+selectpage.Size.Width/3 && cpt.X < selectpage.Location.X+selectpage.Size.Width-selectpage.Size.Width/3 )
+                    if( selectpage != null && cpt.X > selectpage.Location.X+selectpage.Size.Width/3 && cpt.X < selectpage.Location.X+selectpage.Size.Width-selectpage.Size.Width/3 )
                     {
                         mDragX = e.X;
                         mDragY = e.Y;
@@ -1307,7 +1307,7 @@ namespace MimeVia
         /// </summary>
         private void pnlBrowse_MouseMove(object sender, MouseEventArgs e)
         {
-            if ( e.Button == MouseButtons.Left && e.Clicks < 2 && FM.Doc.IsAlbum && SelectPage != CoverPage && mCanDrag )
+            if ( e.Button == MouseButtons.Left && e.Clicks < 2 && FM.Doc != null && FM.Doc.IsAlbum && SelectPage != CoverPage && mCanDrag )
             {                
                 //minimum drag distance is 5 pixels
                 if ( Math.Abs( e.X-mDragX ) > 5 || Math.Abs( e.Y-mDragY ) > 5 )
