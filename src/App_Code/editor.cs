@@ -706,6 +706,8 @@ namespace MimeVia
 
 			if (filePath != null && File.Exists(filePath))
 			{
+				try
+				{
 				XmlDocument doc = new XmlDocument();
 				doc.XmlResolver = null;
 				doc.Load(filePath);
@@ -749,6 +751,19 @@ namespace MimeVia
 					}
 				}
 				else
+				{
+					result = false;
+				}
+				}
+				catch (XmlException)
+				{
+					result = false;
+				}
+				catch (FormatException)
+				{
+					result = false;
+				}
+				catch (OverflowException)
 				{
 					result = false;
 				}

@@ -159,7 +159,7 @@ namespace MimeVia.Tests
 		}
 
 		[Fact]
-		public void FileOpenLoadsTheAlbumChosenInTheFileDialog()
+		public void FileOpenLoadsTheAlbumChosenInTheFileDialogAndRefusesAFileThatIsNoAlbum()
 		{
 			Ui.Run(() =>
 			{
@@ -168,6 +168,17 @@ namespace MimeVia.Tests
 				frmSpread saved = fm.Doc;
 				saved.FilePath = path;
 				Assert.True(saved.Save());
+
+				// not XML: the bad-version message, then the start dialog, cancelled, leave the album open
+				string broken = Path.Combine(Path.GetDirectoryName(path), "broken.abm");
+				File.WriteAllText(broken, "no album");
+				WhenFileDialog(f => TypeFileName(f, broken));
+				Ui.When<frmDialog>(dialog => Ui.Click(dialog, "cmdExit"));
+				System.Windows.Forms.Timer answers = PagesTests.Answer("OK");
+				Ui.Call(fm, "mnuOpen_Click", fm, EventArgs.Empty);
+				answers.Stop();
+				Assert.Same(saved, fm.Doc);
+
 				WhenFileDialog(f => TypeFileName(f, path));
 				Ui.Call(fm, "mnuOpen_Click", fm, EventArgs.Empty);
 				Assert.NotSame(saved, fm.Doc);
