@@ -1621,6 +1621,11 @@ namespace MimeVia
                     try
                     {
                         string checkProtocol = "http";
+                        if (useHTTPs)
+                        {
+                            checkProtocol = "https";
+                        }
+
                         string checkHost = ConfigurationSettings.AppSettings["orderhost"] != null ? ConfigurationSettings.AppSettings["orderhost"] : "secure.orders.example";
                         string checkPage = ConfigurationSettings.AppSettings["check_job"] != null ? ConfigurationSettings.AppSettings["check_job"] : "check_job.php";
                         string checkLanguage = Thread.CurrentThread.CurrentUICulture.Name;
