@@ -613,7 +613,6 @@ namespace MimeVia
 				return;
 			lock (this)
 			{
-				mParent = src.mParent;
 				mEditable = src.mEditable;
 				mMoveable = src.mMoveable;
 				mContainerType = src.mContainerType;
@@ -659,7 +658,7 @@ namespace MimeVia
 				mBleed = src.mBleed;
 				mGroupType = src.mGroupType;
 				mGroupID = src.mGroupID;
-				mIsDirty = true;
+				IsDirty = true;
 			}
 		}
 
@@ -713,7 +712,7 @@ namespace MimeVia
 				mBleed = 0.0;
 				mGroupType = GroupTypeIndex.None;
 				mGroupID = 0;
-				mIsDirty = true;
+				IsDirty = true;
 			}
 		}
 
@@ -726,7 +725,7 @@ namespace MimeVia
 				mFileLocation = "";
 				mImageRect = Rectangle.Empty;
 				mCropRect = Rectangle.Empty;
-				mIsDirty = true;
+				IsDirty = true;
 			}
 		}
 
