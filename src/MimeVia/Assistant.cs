@@ -315,6 +315,7 @@ namespace MimeVia
 				if(mUpdateCounter == nagThreshold)
 				{
 					mUpdateCounter=0;
+					FM.Invoke((MethodInvoker)delegate {
 					if(FM.Doc != null)
 					{
 						if (FM.Doc.IsAlbum == true)
@@ -382,6 +383,7 @@ namespace MimeVia
 						
 						} // not an album 
 					} // FM.Doc !null
+					});
 				} // reached our nag time
 			} // while
 		} // NagTheUsers
@@ -432,8 +434,10 @@ namespace MimeVia
 					try 
 					{   
 					// open the html helper file
+						string TempSysFile = Path.GetTempFileName();
+						File.Delete(TempSysFile);
 						TempFileName = string.Format("{0}{2}aide{2}{1}.html", Application.StartupPath,										
-															Path.GetFileNameWithoutExtension(Path.GetTempFileName()), Path.DirectorySeparatorChar);
+															Path.GetFileNameWithoutExtension(TempSysFile), Path.DirectorySeparatorChar);
 
 						StreamWriter objStreamWriter = new StreamWriter(File.Create(TempFileName), System.Text.Encoding.BigEndianUnicode);
 						objStreamWriter.AutoFlush = true;
