@@ -111,6 +111,10 @@ namespace MimeVia.Tests
 					Assert.Equal(new Size(150, 90), crop.Size);
 					expected = new Size((int)Math.Round(crop.Width * scale), (int)Math.Round(crop.Height * scale));
 					Ui.Call(f, "cmdGrayscale_Click", f, EventArgs.Empty);
+					// the red-eye cursor follows the mouse, made anew at each move
+					Ui.Click(f, "cmdRedEyeRemoval");
+					Ui.Call(f, "pnlImgMouseMove", f, new MouseEventArgs(MouseButtons.None, 0, x, y, 0));
+					Ui.Call(f, "pnlImgMouseMove", f, new MouseEventArgs(MouseButtons.None, 0, x + 10, y, 0));
 					Ui.Click(f, "cmdOk");
 				});
 				Ui.Call(fm, "mnuEditImage_Click", fm, EventArgs.Empty);

@@ -9,6 +9,7 @@ using System.Windows.Forms;
 using System.Resources;
 using System.Threading;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using CSharpFilters;
 
 namespace MimeVia
@@ -1204,6 +1205,9 @@ namespace MimeVia
 		private Cursor RedEyeCursor;
 		private Rectangle RedEyeCursorRect;
 		
+		[DllImport("user32.dll")]
+		private static extern bool DestroyIcon(IntPtr handle);
+		
 		private BuiltInCropIndex mBuiltInCrop;
 		private CSharpFilters.BitmapFilter.FilterIndex mEffect;
 		private double mAspectRatio;
@@ -2036,8 +2040,16 @@ namespace MimeVia
 					}
 					IntPtr handle;
 					handle = target.GetHicon();
+					Cursor oldCursor = RedEyeCursor;
 					RedEyeCursor = new Cursor(handle);
 					this.Cursor = RedEyeCursor;
+					if (oldCursor != null)
+					{
+						// the icon of GetHicon is ours to free on Windows; Mono has no user32
+						if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+							DestroyIcon(oldCursor.Handle);
+						oldCursor.Dispose();
+					}
 					target.Dispose();
 					target = null;
 					break;
@@ -3192,8 +3204,16 @@ namespace MimeVia
 			{
 				Effect = BitmapFilter.FilterIndex.Brightness;
 				mBrightnessValue = sbBrightness.Value;
+				if (mProxy != default(Image))
+				{
+					mProxy.Dispose();
+				}
 				mProxy = (mProxyClone.Clone()) as Image;
 				BitmapFilter.Brightness((Bitmap) mProxy, mBrightnessValue);
+				if (pnlImg.BackgroundImage != default(Image))
+				{
+					pnlImg.BackgroundImage.Dispose();
+				}
 				Image backGroundImage = new Bitmap(pnlImg.ClientSize.Width, pnlImg.ClientSize.Height);
 				using (Graphics graphics = Graphics.FromImage(backGroundImage))
 				{
@@ -3263,6 +3283,14 @@ namespace MimeVia
 				}
 				Effect = BitmapFilter.FilterIndex.Gamma;
 				mGammaRValue = sbGammaR.Value / 100d;
+				if (mProxy != default(Image))
+				{
+					mProxy.Dispose();
+				}
+				if (pnlImg.BackgroundImage != default(Image))
+				{
+					pnlImg.BackgroundImage.Dispose();
+				}
 				mProxy = (mProxyClone.Clone()) as Image;
 				BitmapFilter.Gamma((Bitmap) mProxy, mGammaRValue, mGammaGValue, mGammaBValue);
 				Image backGroundImage = new Bitmap(pnlImg.ClientSize.Width, pnlImg.ClientSize.Height);
@@ -3304,6 +3332,14 @@ namespace MimeVia
 				}
 				Effect = BitmapFilter.FilterIndex.Gamma;
 				mGammaGValue = sbGammaG.Value / 100d;
+				if (mProxy != default(Image))
+				{
+					mProxy.Dispose();
+				}
+				if (pnlImg.BackgroundImage != default(Image))
+				{
+					pnlImg.BackgroundImage.Dispose();
+				}
 				mProxy = (mProxyClone.Clone()) as Image;
 				BitmapFilter.Gamma((Bitmap) mProxy, mGammaRValue, mGammaGValue, mGammaBValue);
 				Image backGroundImage = new Bitmap(pnlImg.ClientSize.Width, pnlImg.ClientSize.Height);
@@ -3345,6 +3381,14 @@ namespace MimeVia
 				}
 				Effect = BitmapFilter.FilterIndex.Gamma;
 				mGammaBValue = sbGammaB.Value / 100d;
+				if (mProxy != default(Image))
+				{
+					mProxy.Dispose();
+				}
+				if (pnlImg.BackgroundImage != default(Image))
+				{
+					pnlImg.BackgroundImage.Dispose();
+				}
 				mProxy = (mProxyClone.Clone()) as Image;
 				BitmapFilter.Gamma((Bitmap) mProxy, mGammaRValue, mGammaGValue, mGammaBValue);
 				Image backGroundImage = new Bitmap(pnlImg.ClientSize.Width, pnlImg.ClientSize.Height);
