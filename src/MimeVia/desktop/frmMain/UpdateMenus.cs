@@ -152,7 +152,7 @@ namespace MimeVia
 			aboutText.Append("...");
 			mnuAbout.Text = aboutText.ToString();
 
-			mnuFile.Enabled = (Doc != null);
+			mnuFile.Enabled = true;
 			mnuEdit.Enabled = (Doc != null);
 			mnuOrder.Enabled = (Doc != null);
 			mnuTools.Enabled = (Doc != null);
