@@ -22,6 +22,7 @@ namespace MimeVia
 	private bool mAutoFillDone;
 	private int mChangeablePages = 0;
 	private Thread mThumbnailThread;
+	private object mThumbnailLock = new object();
 	
 	private int StartPage
 	{
@@ -126,8 +127,8 @@ namespace MimeVia
 
 		FromUpDown.Value = 1;
 		FromUpDown.Maximum	= mChangeablePages;
-		ToUpDown.Value   = mChangeablePages;
 		ToUpDown.Maximum  = mChangeablePages;	
+		ToUpDown.Value   = mChangeablePages;
 		if(mChangeablePages == 1)
 		{
 			ToUpDown.Enabled = false; 
@@ -982,8 +983,9 @@ namespace MimeVia
 	
 	private void ComposeAThumbnail(ListViewItem item)
 	{
-		if(mThumbnailThread != null && mThumbnailThread.IsAlive)
-			mThumbnailThread.Suspend();
+		Monitor.Enter(mThumbnailLock);
+		try
+		{
 		int w = imageFromList.ImageSize.Height;
 		Image image = new Bitmap(w, w);
 		Graphics graph = Graphics.FromImage(image);
@@ -1021,21 +1023,32 @@ namespace MimeVia
 		{
 			graph.Dispose();
 		}
-		if(mThumbnailThread != null && mThumbnailThread.IsAlive)
-			mThumbnailThread.Resume();
+		}
+		finally
+		{
+			Monitor.Exit(mThumbnailLock);
+		}
 	}
 	
 	private void ComposeThumbnails()
 	{
 		int w = imageFromList.ImageSize.Height;
 		
-		foreach(ListViewItem item in lvwFrom.Items)
+		ListViewItem[] items = null;
+		Invoke((MethodInvoker)delegate
+		{
+			items = new ListViewItem[lvwFrom.Items.Count];
+			lvwFrom.Items.CopyTo(items, 0);
+		});
+		foreach(ListViewItem item in items)
 		{
 			Image image = new Bitmap(w, w);
 			Graphics graph = Graphics.FromImage(image);
 			try
 			{
-				Image scaledImage = frmMain.CreateFittedImage(item.Tag.ToString(), w, w, InterpolationMode.Low);
+				Image scaledImage;
+				lock(mThumbnailLock)
+					scaledImage = frmMain.CreateFittedImage(item.Tag.ToString(), w, w, InterpolationMode.Low);
 				int x = (w - scaledImage.Width) / 2;
 				int y = (w - scaledImage.Height) / 2;
 
@@ -1045,6 +1058,8 @@ namespace MimeVia
 				scaledImage.Dispose();
 				scaledImage = null;
 
+				Invoke((MethodInvoker)delegate
+				{
 				if(lvwFrom.Items.Contains(item))
 				{
 					imageFromList.Images[item.ImageIndex] = image;
@@ -1062,6 +1077,7 @@ namespace MimeVia
 					image.Dispose();
 					image = null;
 				}
+				});
 			}
 			finally
 			{
@@ -1069,7 +1085,7 @@ namespace MimeVia
 			}
 		}
 		if(!this.Disposing)
-			UpdateNavButtons();
+			Invoke(new MethodInvoker(UpdateNavButtons));
 	}
 	#endregion
 
@@ -1330,7 +1346,7 @@ namespace MimeVia
 
 		using(frmProgressBar p = new frmProgressBar(0, lvwTo.Items.Count, 1, string.Format(@"{0}...", RM.GetString("finalizing"))))
 		{
-			if(rdoChangeLayout.Checked)
+			if(rdoChangeLayout.Checked && pctSelectedLayout.Tag.ToString().Length > 0)
 			{
 				p.Maximum += FM.Doc.Pages.Count;
 				foreach(Page g in FM.Doc.Pages)
@@ -1848,7 +1864,7 @@ namespace MimeVia
 	private void lvwTo_DragOver(object sender, System.Windows.Forms.DragEventArgs e)
 	{
 		ListViewItem lvitem = e.Data.GetData(typeof(ListViewItem)) as ListViewItem;
-		if(lvitem.ListView == lvwFrom)
+		if(lvitem != null && lvitem.ListView == lvwFrom)
 		{
 			e.Effect = DragDropEffects.Move;
 			return;

@@ -258,6 +258,32 @@ namespace MimeVia.Tests
 		}
 
 		[Fact]
+		public void AutoFillOfAnAlbumOfMoreThanAHundredPagesOffersThemAll()
+		{
+			Ui.Run(() =>
+			{
+				frmMain fm = Program.NewDocument(select =>
+				{
+					Ui.Click(select, "optMedium");
+					Ui.Click(select, "cmdNext");
+					Ui.Click(select, "opt120");
+					Ui.Click(select, "cmdNext");
+					Ui.Click(select, "cmdOk");
+				});
+				decimal last = 0;
+				Ui.When<frmPictureMessage>(f => Ui.Click(f, "cmdOk"));
+				Ui.When<frmAutoFill>(f =>
+				{
+					last = Ui.Field<NumericUpDown>(f, "ToUpDown").Value;
+					Ui.Click(f, "cmdCancel");
+				});
+				Ui.Call(fm, "mnuAutoFill_Click", fm, EventArgs.Empty);
+				Assert.True(last > 100);
+				Assert.Equal(fm.Doc.PageCount / fm.Doc.PagesPerUnit, (int)last);
+			});
+		}
+
+		[Fact]
 		public void AutoFillOfTwoPagesFillsTheirFramesWithTheFoldersPhotosInOrder()
 		{
 			Ui.Run(() =>
