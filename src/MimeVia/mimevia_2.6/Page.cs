@@ -534,7 +534,10 @@ namespace MimeVia
 					}
 
 					//attach a new copy of the background proxy the background image of the page
+					Image oldImage = BackgroundImage;
 					this.BackgroundImage = new Bitmap(BackgroundProxyImage);
+					if (oldImage != null)
+						oldImage.Dispose();
 				}
 			}
 		}
@@ -630,7 +633,10 @@ namespace MimeVia
 					}
 
 					//Now invoke and update what gets displayed
+					Image oldImage = BackgroundImage;
 					BackgroundImage = pictureBoxImage;
+					if (oldImage != null)
+						oldImage.Dispose();
 				}
 				else
 				{
@@ -784,7 +790,10 @@ namespace MimeVia
 					}
 
 					//Finally, Invoke with our visual changes so they appear on the PictureBox
+					Image oldImage = BackgroundImage;
 					BackgroundImage = pictureBoxImage;
+					if (oldImage != null)
+						oldImage.Dispose();
 				}
 			
 				Refresh();
