@@ -22,13 +22,8 @@ namespace MimeVia
 	{
 		public System.Object Clone()
 		{
-			// This is a Clone of the Clone example from MS
-            BinaryFormatter bFormatter = new BinaryFormatter();
-            MemoryStream stream = new MemoryStream();
-            bFormatter.Serialize(stream, this);
-            stream.Flush();
-            stream.Position = 0;
-            return bFormatter.Deserialize(stream);
+			// A new editor built on the same main form and source frame
+            return new frmTextEdit(mFormMain, mSourceFrame);
 		}
 
 		private frmMain mFormMain;
