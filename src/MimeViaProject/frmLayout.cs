@@ -252,9 +252,9 @@ namespace MimeVia
 					FM.Doc.Assistant.AssistantMode = WithText ? AssistantModeIndex.AboutTextLayouts : AssistantModeIndex.AboutLayoutProxies;
 
 					Page p = SelectedPage;
-					Frame selFrame = p.SelectedFrame;
+					Frame selFrame = p != null ? p.SelectedFrame : null;
 
-					if (this.DoDragDrop((Layout as PictureBox).Tag, DragDropEffects.Move) == DragDropEffects.None)
+					if (this.DoDragDrop((Layout as PictureBox).Tag, DragDropEffects.Move) == DragDropEffects.None && p != null)
 					{
 						p.SelectedFrameIndex = p.Frames.IndexOf(selFrame);
 					}
@@ -274,9 +274,21 @@ namespace MimeVia
 
 			lock(this)
 			{
+				this.tlTip.RemoveAll();
+				for (int c = ThumbView.Controls.Count - 1; c >= 0; c--)
+				{
+					Control old = ThumbView.Controls[c];
+					PictureBox oldBox = old as PictureBox;
+					if (oldBox != null && oldBox.Image != null)
+					{
+						oldBox.Image.Dispose();
+						oldBox.Image = null;
+					}
+					old.Dispose();
+				}
 				ThumbView.Controls.Clear();
 
-				if (!LoadImageList())
+				if (FM.Doc == null || !LoadImageList())
 				{
 					return false;
 				}
