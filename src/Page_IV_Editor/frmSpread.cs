@@ -125,7 +125,7 @@ namespace MimeVia{
 
 					FrameIndex = 0;
 					foreach (XmlNode Element in Entity.ChildNodes) {
-						if (Element.Attributes.Count > 0) {
+						if (Element.Attributes != null && Element.Attributes.Count > 0) {
 							switch (Element.Name) {
 							case "background" :
 								if (p.PageNo == 0) {
