@@ -996,7 +996,7 @@ namespace MimeVia
 					mSelectedFrameIndex = -1 ;					
 				}
 
-				if (IsSpreadPage)
+				if (IsSpreadPage && GetAsBrowsePage() != this)
 				{
 					GetAsBrowsePage().SelectedFrameIndexNoUpdate = mSelectedFrameIndex ;
 				}
@@ -1128,7 +1128,7 @@ namespace MimeVia
 					if (!mIsDirty)
 					{
 						mIsDirty = value;
-						FM.Doc.NeedsSaving = value ;
+						if (FM.Doc != null) FM.Doc.NeedsSaving = value ;
 					} // End if
 					if (FM.Doc != null && FM.Doc.Pages.Contains(this))
 					{
