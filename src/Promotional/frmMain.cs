@@ -295,7 +295,8 @@ namespace MimeVia
 			}
 			finally
 			{
-				key.Close();
+				if (key != null)
+					key.Close();
 			}
 
 			// Set language based on registry setting
