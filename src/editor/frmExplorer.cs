@@ -26,6 +26,7 @@ namespace MimeVia {
 		private bool mUpdateThumbs;
 		private string mPhotosPath;
 		private int mPhotosLoaded;
+		private readonly object mDrawLock = new object();
 
 		internal frmExplorer(Form main) {
 			InitializeComponent();
@@ -220,8 +221,8 @@ namespace MimeVia {
 
 		private void lvwImage_ItemDrag(object sender, ItemDragEventArgs e) {
 			Page p = SelectedPage;
-			Frame frm = p.SelectedFrame;
-			if(DoDragDrop(e.Item, DragDropEffects.Move) == DragDropEffects.None) {
+			Frame frm = p != null ? p.SelectedFrame : null;
+			if(DoDragDrop(e.Item, DragDropEffects.Move) == DragDropEffects.None && p != null) {
 				p.SelectedFrameIndex = p.Frames.IndexOf(frm);
 			}
 		}
@@ -348,7 +349,7 @@ namespace MimeVia {
 		}
 
 		private void ComposeAThumbnail(int index) {
-			if(mThumbnailThread != null && mThumbnailThread.IsAlive) mThumbnailThread.Suspend();
+			lock(mDrawLock) {
 
 			int size = mImageList.ImageSize.Height;
 			ListViewItem lvwItem = mThumbView.Items[index];
@@ -369,7 +370,7 @@ namespace MimeVia {
 			mImageList.Images[mThumbView.Items[index].ImageIndex] = thmb;
 			mThumbView.Invalidate(lvwItem.Bounds);
 			mThumbView.Update();
-			if(mThumbnailThread != null && mThumbnailThread.IsAlive) mThumbnailThread.Resume();
+			}
 		}
 
 		public void ThreadComposeThumbnails() {
@@ -390,29 +391,38 @@ namespace MimeVia {
 		}
 
 		private void ComposeThumbnails() {
-			int size = mImageList.ImageSize.Height;
-			for(int i = mPhotosLoaded;i < mThumbView.Items.Count;i++) {
-				mPhotosLoaded = i;
-				ListViewItem lvwItem = mThumbView.Items[i];
-				Image img = frmMain.CreateFittedImage(lvwItem.Tag.ToString(), size, size, System.Drawing.Drawing2D.InterpolationMode.Low);
-				int a = (size - img.Width) / 2;
-				int b = (size - img.Height) / 2;
-				Image thmb = new Bitmap(size, size);
-				Graphics g = Graphics.FromImage(thmb);
-				try {
-					g.Clear(Color.White);
-					g.DrawImage(img, a, b, img.Width, img.Height);
-					g.DrawRectangle(Pens.Gray, 0, 0, size - 1, size - 1);
-				} finally {
-					if(g != null) ((IDisposable)g).Dispose();
+			int size = 0;
+			int count = 0;
+			int start = 0;
+			Invoke((MethodInvoker)delegate { size = mImageList.ImageSize.Height; count = mThumbView.Items.Count; start = mPhotosLoaded; });
+			for(int i = start;i < count;i++) {
+				ListViewItem lvwItem = null;
+				string path = null;
+				Invoke((MethodInvoker)delegate { mPhotosLoaded = i; lvwItem = mThumbView.Items[i]; path = lvwItem.Tag.ToString(); });
+				Image thmb;
+				lock(mDrawLock) {
+					Image img = frmMain.CreateFittedImage(path, size, size, System.Drawing.Drawing2D.InterpolationMode.Low);
+					int a = (size - img.Width) / 2;
+					int b = (size - img.Height) / 2;
+					thmb = new Bitmap(size, size);
+					Graphics g = Graphics.FromImage(thmb);
+					try {
+						g.Clear(Color.White);
+						g.DrawImage(img, a, b, img.Width, img.Height);
+						g.DrawRectangle(Pens.Gray, 0, 0, size - 1, size - 1);
+					} finally {
+						if(g != null) ((IDisposable)g).Dispose();
+					}
+					img.Dispose();
+					img = null;
 				}
-				img.Dispose();
-				img = null;
-				mImageList.Images[mThumbView.Items[i].ImageIndex] = thmb;
-				mThumbView.Invalidate(lvwItem.Bounds);
-				mThumbView.Update();
+				Invoke((MethodInvoker)delegate {
+					mImageList.Images[mThumbView.Items[i].ImageIndex] = thmb;
+					mThumbView.Invalidate(lvwItem.Bounds);
+					mThumbView.Update();
+				});
 			}
-			mPhotosLoaded = mThumbView.Items.Count;
+			Invoke((MethodInvoker)delegate { mPhotosLoaded = mThumbView.Items.Count; });
 		}
 
 		public bool AbortProc() {
@@ -421,7 +431,7 @@ namespace MimeVia {
 
 		private void lvwImage_SelectedIndexChanged(object sender, EventArgs e) {
 			if(mThumbView.SelectedItems.Count < 1) return;
-			FM.Doc.Assistant.AssistantMode = AssistantModeIndex.AboutPhotos;
+			if(FM.Doc != null) FM.Doc.Assistant.AssistantMode = AssistantModeIndex.AboutPhotos;
 			ListViewItem lvi = mThumbView.SelectedItems[mThumbView.SelectedItems.Count - 1];
 			if(lvi != null) {
 				if(lvi.ImageIndex < mPhotosLoaded) return;
@@ -455,12 +465,12 @@ namespace MimeVia {
 					}
 					FM.OtherToolBar.Refresh();
 				}
-				FM.Doc.Assistant.AssistantMode = AssistantModeIndex.AboutMyPhotos;
+				if(FM.Doc != null) FM.Doc.Assistant.AssistantMode = AssistantModeIndex.AboutMyPhotos;
 			}
 		}
 
 		private void mThumbView_Enter(object sender, System.EventArgs e) {
-			FM.Doc.Assistant.AssistantMode = AssistantModeIndex.AboutPhotos;
+			if(FM.Doc != null) FM.Doc.Assistant.AssistantMode = AssistantModeIndex.AboutPhotos;
 		}
 
 		internal bool IsGoodFile(string filepath) {
