@@ -125,10 +125,10 @@ namespace MimeVia
 				// Enable preview menu and buttons
 				tlbexPreview.Enabled = WorkingLeft != null || WorkingRight != null;
 
-				cmdHome.Enabled = SelectedPage.PageNo > 1;
-				cmdBack.Enabled = SelectedPage.PageNo > 1;
-				cmdNext.Enabled = SelectedPage.PageNo < Pages.Count;
-				cmdEnd.Enabled = SelectedPage.PageNo < Pages.Count;
+				cmdHome.Enabled = SelectedPage != null && SelectedPage.PageNo > 1;
+				cmdBack.Enabled = SelectedPage != null && SelectedPage.PageNo > 1;
+				cmdNext.Enabled = SelectedPage != null && SelectedPage.PageNo < Pages.Count;
+				cmdEnd.Enabled = SelectedPage != null && SelectedPage.PageNo < Pages.Count;
 
 				// Set button background colors
 				cmdHome.BackColor = frmMain.VendorColorLightLight;
