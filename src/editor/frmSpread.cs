@@ -1258,7 +1258,7 @@ namespace MimeVia
                         return ("eu");
                 }
 
-                return ("Windows-1252");
+                return ("us");
             }
         }
 
