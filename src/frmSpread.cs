@@ -655,7 +655,7 @@ namespace MimeVia
 						ProgressBar.Dispose();
 					}
 
-					this.ForceDirty(false);		// It has been saved!
+					if (result) this.ForceDirty(false);		// It has been saved!
 				}
 				catch(Exception e)
 				{
