@@ -1326,6 +1326,7 @@ namespace MimeVia
                 catch (Exception exception)
                 {
                     MessageBox.Show(exception.Message, this.RM.GetString("error") + " OU-UD1004");
+                    flag = true;
                 }
                 finally
                 {
