@@ -302,7 +302,7 @@ namespace MimeVia
 								if (f.IsText)
 								{
 									f.TextFont = xmlFrame.Attributes["font"].Value;
-									f.TextSize = float.Parse(xmlFrame.Attributes["size"].Value);
+									f.TextSize = float.Parse(xmlFrame.Attributes["size"].Value, System.Globalization.CultureInfo.InvariantCulture);
 									f.TextColor = Color.FromName(xmlFrame.Attributes["color"].Value);
 									switch (f.TextColor.Name)
 									{
