@@ -339,7 +339,7 @@ namespace MimeVia
 													builder.Replace("&lt;","<");
 													builder.Replace("&gt;",">");
 
-													if (nLines < paranode.ChildNodes.Count)
+													if (nLines < paranode.ChildNodes.Count && run == node.LastChild)
 														builder.Append("\r\n");
 
 													frame.SourceText = builder.ToString();
