@@ -946,7 +946,7 @@ namespace MimeVia
 			{
 				foreach (Frame frm in pg.Frames)
 				{
-					if (frm.FileLocation.StartsWith(this.ShoeBoxPath))
+					if ((frm.FileLocation != null) && frm.FileLocation.StartsWith(this.ShoeBoxPath))
 					{
 						string renamedFile = Path.GetFileName(frm.FileLocation).ToUpper();
 						if (renamedFile.StartsWith("_E_"))
