@@ -418,8 +418,8 @@ namespace MimeVia
         public bool LoadOrderWebPage()
         {
             this.UpdateCulture();
-            bool flag = false;
-            string str = "";
+            bool hasPrimaryAddress = false;
+            string addressLine = "";
             string price = "";
             string serverOrderXMLFile = this.ServerOrderXMLFile;
             string path = string.Format("{0}order.html", Path.GetTempPath());
@@ -433,7 +433,7 @@ namespace MimeVia
                     File.Delete(path);
                 }
                 StreamWriter stream2 = new StreamWriter(File.Create(path), Encoding.BigEndianUnicode);
-                int num = 0;
+                int deliveryCount = 0;
                 XmlDocument document = new XmlDocument();
                 document.Load(serverOrderXMLFile);
                 XmlNode element = document.DocumentElement;
@@ -445,14 +445,14 @@ namespace MimeVia
                     price = (element.Attributes["voucher"] == null) ? "0.00" : element.Attributes["voucher"].Value;
                     if (this.VoucherCode.Length > 0)
                     {
-                        string[] textArray1 = new string[] { "<tr><td colspan=\"2\"><b>", this.RM.GetString("vouchercode"), ": ", this.VoucherCode, ", ", this.RM.GetString("price"), ": ", price, "</b></td></tr>" };
-                        stream2.WriteLine(string.Concat(textArray1));
+                        string[] voucherLine = new string[] { "<tr><td colspan=\"2\"><b>", this.RM.GetString("vouchercode"), ": ", this.VoucherCode, ", ", this.RM.GetString("price"), ": ", price, "</b></td></tr>" };
+                        stream2.WriteLine(string.Concat(voucherLine));
                     }
                     stream2.WriteLine("<tr><td colspan=\"2\">");
-                    string[] textArray2 = new string[] { "<b>", this.RM.GetString("jobid"), ": ", this.JobID, "</b><br>" };
-                    stream2.WriteLine(string.Concat(textArray2));
-                    object[] objArray1 = new object[] { "<b>", this.RM.GetString("quantity"), ": ", this.TotalQuantity, "</b><br>" };
-                    stream2.WriteLine(string.Concat(objArray1));
+                    string[] jobIdLine = new string[] { "<b>", this.RM.GetString("jobid"), ": ", this.JobID, "</b><br>" };
+                    stream2.WriteLine(string.Concat(jobIdLine));
+                    object[] quantityLine = new object[] { "<b>", this.RM.GetString("quantity"), ": ", this.TotalQuantity, "</b><br>" };
+                    stream2.WriteLine(string.Concat(quantityLine));
                     DocIDIndex docID = (DocIDIndex) Enum.Parse(typeof(DocIDIndex), this.DocID, true);
                     stream2.WriteLine("<b>" + this.FM.AlbumTypeName(docID) + " " + this.RM.GetString("price") + ": " + element.Attributes["album"].Value + "</b><br>");
                     if (this.HasCoverText)
@@ -462,13 +462,13 @@ namespace MimeVia
                         {
                             price = element.Attributes["covertext"].Value;
                         }
-                        string[] textArray3 = new string[] { "<b>", this.RM.GetString("covertext"), ": ", this.RM.GetString("yes"), ", ", this.RM.GetString("price"), ": ", price, "</b><br>" };
-                        stream2.WriteLine(string.Concat(textArray3));
+                        string[] coverTextLine = new string[] { "<b>", this.RM.GetString("covertext"), ": ", this.RM.GetString("yes"), ", ", this.RM.GetString("price"), ": ", price, "</b><br>" };
+                        stream2.WriteLine(string.Concat(coverTextLine));
                     }
                     else
                     {
-                        string[] textArray4 = new string[] { "<b>", this.RM.GetString("covertext"), ": ", this.RM.GetString("no"), "</b><br>" };
-                        stream2.WriteLine(string.Concat(textArray4));
+                        string[] coverTextLine = new string[] { "<b>", this.RM.GetString("covertext"), ": ", this.RM.GetString("no"), "</b><br>" };
+                        stream2.WriteLine(string.Concat(coverTextLine));
                     }
                     price = "0.00";
                     if (element.Attributes["corners"] != null)
@@ -479,87 +479,87 @@ namespace MimeVia
                     {
                         case CoverCornersIndex.RoundGold:
                         {
-                            string[] textArray6 = new string[] { "<b>", this.RM.GetString("covercorners"), ": ", this.RM.GetString("roundgoldcorners"), ", ", this.RM.GetString("price"), ": ", price, "</b><br>" };
-                            stream2.WriteLine(string.Concat(textArray6));
+                            string[] cornersLine = new string[] { "<b>", this.RM.GetString("covercorners"), ": ", this.RM.GetString("roundgoldcorners"), ", ", this.RM.GetString("price"), ": ", price, "</b><br>" };
+                            stream2.WriteLine(string.Concat(cornersLine));
                             break;
                         }
                         case CoverCornersIndex.RoundSilver:
                         {
-                            string[] textArray9 = new string[] { "<b>", this.RM.GetString("covercorners"), ": ", this.RM.GetString("roundsilvercorners"), ", ", this.RM.GetString("price"), ": ", price, "</b><br>" };
-                            stream2.WriteLine(string.Concat(textArray9));
+                            string[] cornersLine = new string[] { "<b>", this.RM.GetString("covercorners"), ": ", this.RM.GetString("roundsilvercorners"), ", ", this.RM.GetString("price"), ": ", price, "</b><br>" };
+                            stream2.WriteLine(string.Concat(cornersLine));
                             break;
                         }
                         case CoverCornersIndex.SquareGold:
                         {
-                            string[] textArray10 = new string[] { "<b>", this.RM.GetString("covercorners"), ": ", this.RM.GetString("squaregoldcorners"), ", ", this.RM.GetString("price"), ": ", price, "</b><br>" };
-                            stream2.WriteLine(string.Concat(textArray10));
+                            string[] cornersLine = new string[] { "<b>", this.RM.GetString("covercorners"), ": ", this.RM.GetString("squaregoldcorners"), ", ", this.RM.GetString("price"), ": ", price, "</b><br>" };
+                            stream2.WriteLine(string.Concat(cornersLine));
                             break;
                         }
                         case CoverCornersIndex.SquareSilver:
                         {
-                            string[] textArray11 = new string[] { "<b>", this.RM.GetString("covercorners"), ": ", this.RM.GetString("squaresilvercorners"), ", ", this.RM.GetString("price"), ": ", price, "</b><br>" };
-                            stream2.WriteLine(string.Concat(textArray11));
+                            string[] cornersLine = new string[] { "<b>", this.RM.GetString("covercorners"), ": ", this.RM.GetString("squaresilvercorners"), ", ", this.RM.GetString("price"), ": ", price, "</b><br>" };
+                            stream2.WriteLine(string.Concat(cornersLine));
                             break;
                         }
                         default:
                         {
-                            string[] textArray7 = new string[] { "<b>", this.RM.GetString("covercorners"), ": ", this.RM.GetString("nocorners"), "</b><br>" };
-                            stream2.WriteLine(string.Concat(textArray7));
+                            string[] cornersLine = new string[] { "<b>", this.RM.GetString("covercorners"), ": ", this.RM.GetString("nocorners"), "</b><br>" };
+                            stream2.WriteLine(string.Concat(cornersLine));
                             break;
                         }
                     }
                     if (this.PaperBetweenPages)
                     {
-                        string str6 = "0.00";
+                        string paperPrice = "0.00";
                         if (element.Attributes["paper"] != null)
                         {
-                            str6 = element.Attributes["paper"].Value;
+                            paperPrice = element.Attributes["paper"].Value;
                         }
-                        string[] textArray8 = new string[] { "<b>", this.RM.GetString("paperinpages"), ": ", this.RM.GetString("yes"), ", ", this.RM.GetString("price"), ": ", str6, "</b><br>" };
-                        stream2.WriteLine(string.Concat(textArray8));
+                        string[] paperLine = new string[] { "<b>", this.RM.GetString("paperinpages"), ": ", this.RM.GetString("yes"), ", ", this.RM.GetString("price"), ": ", paperPrice, "</b><br>" };
+                        stream2.WriteLine(string.Concat(paperLine));
                     }
                     if (element.Attributes["shipping"] != null)
                     {
-                        string[] textArray12 = new string[] { "<b>", this.RM.GetString("totaltransportcost"), ": ", element.Attributes["shipping"].Value, "</b><br>" };
-                        stream2.WriteLine(string.Concat(textArray12));
+                        string[] shippingLine = new string[] { "<b>", this.RM.GetString("totaltransportcost"), ": ", element.Attributes["shipping"].Value, "</b><br>" };
+                        stream2.WriteLine(string.Concat(shippingLine));
                     }
-                    string[] textArray13 = new string[] { "<b>", this.RM.GetString("totalprice"), ": ", this.TotalPrice, "</b><br>" };
-                    stream2.WriteLine(string.Concat(textArray13));
+                    string[] totalPriceLine = new string[] { "<b>", this.RM.GetString("totalprice"), ": ", this.TotalPrice, "</b><br>" };
+                    stream2.WriteLine(string.Concat(totalPriceLine));
                     stream2.WriteLine("</td></tr>");
                     if (this.PrimaryAddress.Length > 0)
                     {
                         ad = this.PrimaryAddress.Split(new char[] { '\t' });
                         stream2.WriteLine("<tr><td width=\"50%\">");
                         stream2.WriteLine("<font size=\"+2\"><b>" + this.RM.GetString("customerinfo") + "</b></font><br>");
-                        str = ad[0];
+                        addressLine = ad[0];
                         if (ad[1].Length > 0)
                         {
-                            str = str + " " + ad[1];
+                            addressLine = addressLine + " " + ad[1];
                         }
-                        str = str + " " + ad[2];
-                        stream2.WriteLine(str + "<br>");
-                        str = ad[3];
+                        addressLine = addressLine + " " + ad[2];
+                        stream2.WriteLine(addressLine + "<br>");
+                        addressLine = ad[3];
                         if (ad[4].Length > 0)
                         {
-                            str = str + ", " + ad[4];
+                            addressLine = addressLine + ", " + ad[4];
                         }
                         if (ad[5].Length > 0)
                         {
-                            str = str + ", " + ad[5];
+                            addressLine = addressLine + ", " + ad[5];
                         }
                         if (ad[6].Length > 0)
                         {
-                            str = str + ", " + ad[6];
+                            addressLine = addressLine + ", " + ad[6];
                         }
                         if (ad[7].Length > 0)
                         {
-                            str = str + ", " + ad[7];
+                            addressLine = addressLine + ", " + ad[7];
                         }
-                        stream2.WriteLine(str + "<br>");
+                        stream2.WriteLine(addressLine + "<br>");
                         stream2.WriteLine(ad[8] + "<br>");
                         stream2.WriteLine(ad[9] + "<br>");
                         stream2.WriteLine("</td><td width=\"50%\">&nbsp;</td></tr>");
-                        flag = true;
+                        hasPrimaryAddress = true;
                     }
                     ad = new string[15];
                     foreach (XmlNode deliver in element.ChildNodes)
@@ -568,11 +568,11 @@ namespace MimeVia
                         {
                             continue;
                         }
-                        if (num == 0)
+                        if (deliveryCount == 0)
                         {
                             stream2.WriteLine("<tr><td colspan=\"2\"><font size=\"+2\"><b>" + this.RM.GetString("orderinfo") + "</b></font></td></tr>");
                         }
-                        if (num % 2 == 0)
+                        if (deliveryCount % 2 == 0)
                         {
                             stream2.WriteLine("<tr><td width=\"50%\" valign=\"top\">");
                         }
@@ -594,45 +594,45 @@ namespace MimeVia
                         ad[11] = deliver.Attributes["delivery"].Value;
                         ad[12] = deliver.Attributes["quantity"].Value;
                         ad[13] = deliver.Attributes["cost"].Value;
-                        if (flag)
+                        if (hasPrimaryAddress)
                         {
-                            str = ad[0];
+                            addressLine = ad[0];
                             if (ad[1].Length > 0)
                             {
-                                str = str + " " + ad[1];
+                                addressLine = addressLine + " " + ad[1];
                             }
-                            str = str + " " + ad[2];
+                            addressLine = addressLine + " " + ad[2];
                             stream2.WriteLine("<table border=\"1\" cellpadding=\"5\">");
                             string[] headerRow = new string[] { "<tr><td><b>", this.RM.GetString("quantity"), "</b></td><td><b>", this.RM.GetString("deliveryaddress"), "</b></td><td><b>", this.RM.GetString("deliverytype"), "</b></td><td><b>", this.RM.GetString("giftnote"), "</b></td></tr>" };
                             stream2.WriteLine(string.Concat(headerRow));
                             stream2.WriteLine("<tr><td align=\"left\" valign=\"top\">" + ad[12] + "</td>");
-                            stream2.WriteLine("<td align=\"left\" valign=\"top\">" + str + "<br>");
-                            str = ad[3];
+                            stream2.WriteLine("<td align=\"left\" valign=\"top\">" + addressLine + "<br>");
+                            addressLine = ad[3];
                             if (ad[4].Length > 0)
                             {
-                                str = str + ", " + ad[4];
+                                addressLine = addressLine + ", " + ad[4];
                             }
                             if (ad[5].Length > 0)
                             {
-                                str = str + ", " + ad[5];
+                                addressLine = addressLine + ", " + ad[5];
                             }
                             if (ad[6].Length > 0)
                             {
-                                str = str + ", " + ad[6];
+                                addressLine = addressLine + ", " + ad[6];
                             }
                             if (ad[7].Length > 0)
                             {
-                                str = str + ", " + ad[7];
+                                addressLine = addressLine + ", " + ad[7];
                             }
-                            stream2.WriteLine(str + "<br>");
+                            stream2.WriteLine(addressLine + "<br>");
                             stream2.WriteLine(ad[8] + "<br>");
                             stream2.WriteLine(ad[9] + "<br>");
-                            string[] textArray5 = new string[] { "</td><td align=\"left\" valign=\"top\">", ad[11], "<br>", this.RM.GetString("price"), ": ", ad[13] };
-                            stream2.WriteLine(string.Concat(textArray5));
+                            string[] deliveryCell = new string[] { "</td><td align=\"left\" valign=\"top\">", ad[11], "<br>", this.RM.GetString("price"), ": ", ad[13] };
+                            stream2.WriteLine(string.Concat(deliveryCell));
                             stream2.WriteLine("</td><td align=\"left\" valign=\"top\">" + ad[10]);
                             stream2.WriteLine("</td></tr></table>");
                         }
-                        if (num % 2 == 0)
+                        if (deliveryCount % 2 == 0)
                         {
                             stream2.WriteLine("</td><td width=\"50%\">");
                         }
@@ -640,10 +640,10 @@ namespace MimeVia
                         {
                             stream2.WriteLine("</td></tr>");
                         }
-                        num++;
+                        deliveryCount++;
                     }
                 }
-                if (num % 2 > 0)
+                if (deliveryCount % 2 > 0)
                 {
                     stream2.WriteLine("&nbsp;</td></tr>");
                 }
@@ -651,7 +651,7 @@ namespace MimeVia
                 stream2.Flush();
                 stream2.Close();
             }
-            if (flag)
+            if (hasPrimaryAddress)
             {
                 StringBuilder builder = new StringBuilder();
                 builder.Append("file");
@@ -666,12 +666,12 @@ namespace MimeVia
                     MessageBox.Show(builder.ToString(), this.RM.GetString("error") + " OU-LOWP1001");
                 }
             }
-            return flag;
+            return hasPrimaryAddress;
         }
 
         public bool LoadOrderXml()
         {
-            bool flag = false;
+            bool loaded = false;
             if (File.Exists(this.OrderFileName))
             {
                 XmlDocument document = new XmlDocument();
@@ -680,7 +680,7 @@ namespace MimeVia
                 if (node.Attributes["build"] != null)
                 {
                     this.BuildNumber = node.Attributes["build"].Value;
-                    flag = true;
+                    loaded = true;
                     if (node.Attributes["type"] != null)
                     {
                         this.DocID = node.Attributes["type"].Value;
@@ -744,7 +744,7 @@ namespace MimeVia
                     }
                 }
             }
-            return flag;
+            return loaded;
         }
 
         private void SaveOrderXmlEmail(string sendfile, string emailaddress)
@@ -774,12 +774,12 @@ namespace MimeVia
             writer.WriteAttributeString("build", FileVersionInfo.GetVersionInfo(GetType().Assembly.Location).FileBuildPart.ToString());
             writer.WriteAttributeString("type", string.Format("{0:D}", this.DocID));
             writer.WriteAttributeString("jobid", "99999");
-            string text1 = (this.FM.Email != null) ? this.FM.Email : "";
-            if (text1.Length < 5)
+            string email = (this.FM.Email != null) ? this.FM.Email : "";
+            if (email.Length < 5)
             {
-                text1 = "offline";
+                email = "offline";
             }
-            writer.WriteAttributeString("email", text1);
+            writer.WriteAttributeString("email", email);
             string name = Thread.CurrentThread.CurrentUICulture.Name;
             writer.WriteAttributeString("lang", name);
             string regValue = (ConfigurationSettings.AppSettings["vendor"] != null) ? ConfigurationSettings.AppSettings["vendor"] : "";
@@ -787,9 +787,9 @@ namespace MimeVia
             {
                 regValue = this.FM.GetRegValue("vendor");
             }
-            string str2 = this.FM.GetRegValue("subvendor");
+            string subvendor = this.FM.GetRegValue("subvendor");
             writer.WriteAttributeString("vid", regValue);
-            writer.WriteAttributeString("svid", str2);
+            writer.WriteAttributeString("svid", subvendor);
             writer.WriteAttributeString("guid", (this.FM.GUID != null) ? this.FM.GUID : "{0}");
             writer.WriteStartElement("primary", "");
             writer.WriteAttributeString("firstname", "First");
@@ -828,17 +828,17 @@ namespace MimeVia
 
         public bool VerifyDocument()
         {
-            bool flag = true;
-            int num = 0;
-            int num2 = 0;
-            this.ImagesToUpload = num;
-            this.PagesToUpload = num2;
+            bool isValid = true;
+            int imageCount = 0;
+            int pageCount = 0;
+            this.ImagesToUpload = imageCount;
+            this.PagesToUpload = pageCount;
             string filename = this.OrderFileName;
             string directoryName = Path.GetDirectoryName(filename);
-            string str6 = directoryName + Path.DirectorySeparatorChar;
-            filename = string.Format("{0}document.xml", str6);
-            flag = File.Exists(filename);
-            if (flag)
+            string directory = directoryName + Path.DirectorySeparatorChar;
+            filename = string.Format("{0}document.xml", directory);
+            isValid = File.Exists(filename);
+            if (isValid)
             {
                 string getPriceParams = "";
                 this.GetPriceParams = getPriceParams;
@@ -850,7 +850,7 @@ namespace MimeVia
                 XmlNode node = document.DocumentElement;
                 if (node.Attributes["build"] != null)
                 {
-                    string str5;
+                    string attributeValue;
                     this.DocID = node.Attributes["type"].Value;
                     if (node.Attributes["params"] != null)
                     {
@@ -861,7 +861,7 @@ namespace MimeVia
                     {
                         if (child.Name == "page")
                         {
-                            num2++;
+                            pageCount++;
                             foreach (XmlNode frame in child.ChildNodes)
                             {
                                 if (frame.Name != "frame")
@@ -880,14 +880,14 @@ namespace MimeVia
                                         {
                                             if ((image.Name == "image") && (image.Attributes["filelocation"] != null))
                                             {
-                                                str5 = image.Attributes["src"].Value;
-                                                if ((str5 != null) && (str5.Length > 0) && File.Exists(string.Format("{0}{1}", str6, str5)))
+                                                attributeValue = image.Attributes["src"].Value;
+                                                if ((attributeValue != null) && (attributeValue.Length > 0) && File.Exists(string.Format("{0}{1}", directory, attributeValue)))
                                                 {
-                                                    num++;
+                                                    imageCount++;
                                                 }
                                                 else
                                                 {
-                                                    flag = false;
+                                                    isValid = false;
                                                 }
                                             }
                                         }
@@ -910,14 +910,14 @@ namespace MimeVia
                                                 {
                                                     if ((image.Name == "image") && (image.Attributes["filelocation"] != null))
                                                     {
-                                                        str5 = image.Attributes["src"].Value;
-                                                        if ((str5 != null) && (str5.Length > 0) && File.Exists(string.Format("{0}{1}", str6, str5)))
+                                                        attributeValue = image.Attributes["src"].Value;
+                                                        if ((attributeValue != null) && (attributeValue.Length > 0) && File.Exists(string.Format("{0}{1}", directory, attributeValue)))
                                                         {
-                                                            num++;
+                                                            imageCount++;
                                                         }
                                                         else
                                                         {
-                                                            flag = false;
+                                                            isValid = false;
                                                         }
                                                     }
                                                 }
@@ -994,12 +994,12 @@ namespace MimeVia
                             }
                             if (child.Attributes["paper"] != null)
                             {
-                                str5 = child.Attributes["paper"].Value;
-                                if (str5 == "0")
+                                attributeValue = child.Attributes["paper"].Value;
+                                if (attributeValue == "0")
                                 {
                                     this.PaperBetweenPages = false;
                                 }
-                                else if (str5 == "1")
+                                else if (attributeValue == "1")
                                 {
                                     this.PaperBetweenPages = true;
                                 }
@@ -1026,43 +1026,43 @@ namespace MimeVia
                     }
                 }
             }
-            if (flag)
+            if (isValid)
             {
-                this.ImagesToUpload = num;
-                this.PagesToUpload = num2;
+                this.ImagesToUpload = imageCount;
+                this.PagesToUpload = pageCount;
             }
-            return flag;
+            return isValid;
         }
 
         public bool UploadDocument()
         {
-            bool flag = true;
-            int num = 0;
-            int num2 = 0;
-            string str = "";
-            int num3 = 0;
-            int num4 = 0;
+            bool failed = true;
+            int pageWidth = 0;
+            int pageHeight = 0;
+            string progressLabel = "";
+            int imagesSent = 0;
+            int pageCount = 0;
             string filename = this.OrderFileName;
             string directoryName = Path.GetDirectoryName(filename);
-            string str4 = directoryName + Path.DirectorySeparatorChar;
-            filename = string.Format("{0}document.xml", str4);
+            string directory = directoryName + Path.DirectorySeparatorChar;
+            filename = string.Format("{0}document.xml", directory);
             if (File.Exists(filename) && (this.DocID != "0"))
             {
                 this.FM.Cursor = Cursors.WaitCursor;
                 try
                 {
                     StringBuilder builder = new StringBuilder();
-                    string str3 = "http";
+                    string protocol = "http";
                     string host = (ConfigurationSettings.AppSettings["orderhost"] != null) ? ConfigurationSettings.AppSettings["orderhost"] : "secure.orders.example";
                     string page = (ConfigurationSettings.AppSettings["data"] != null) ? ConfigurationSettings.AppSettings["data"] : "image.php";
-                    builder.Append(str3);
+                    builder.Append(protocol);
                     builder.Append("://");
                     builder.Append(host);
                     builder.Append("/");
                     builder.Append(page);
-                    using (frmUploadProgress progress = new frmUploadProgress(this.FM, 0, this.ImagesToUpload + 2, 1, str, false))
+                    using (frmUploadProgress progress = new frmUploadProgress(this.FM, 0, this.ImagesToUpload + 2, 1, progressLabel, false))
                     {
-                        flag = false;
+                        failed = false;
                         this.mActiveProgress = progress;
                         progress.UploadInformationText = this.RM.GetString("uploadstaketime");
                         progress.BringToFront();
@@ -1082,32 +1082,32 @@ namespace MimeVia
                             {
                                 if (child.Name == "page")
                                 {
-                                    num4++;
+                                    pageCount++;
                                     Size size = new Size(0, 0);
                                     if ((child.Attributes["width"] != null) && (child.Attributes["height"] != null))
                                     {
                                         size = new Size(XmlConvert.ToInt32(child.Attributes["width"].Value), XmlConvert.ToInt32(child.Attributes["height"].Value));
                                     }
-                                    if (num == 0)
+                                    if (pageWidth == 0)
                                     {
-                                        num = size.Width;
+                                        pageWidth = size.Width;
                                     }
-                                    else if (num != size.Width)
+                                    else if (pageWidth != size.Width)
                                     {
-                                        flag = true;
+                                        failed = true;
                                         if (!progress.Abort)
                                         {
                                             MessageBox.Show(this.RM.GetString("errornoproduct"), this.RM.GetString("error") + " OU-UD1001");
                                             progress.Abort = true;
                                         }
                                     }
-                                    if (num2 == 0)
+                                    if (pageHeight == 0)
                                     {
-                                        num2 = size.Height;
+                                        pageHeight = size.Height;
                                     }
-                                    else if (num2 != size.Height)
+                                    else if (pageHeight != size.Height)
                                     {
-                                        flag = true;
+                                        failed = true;
                                         if (!progress.Abort)
                                         {
                                             MessageBox.Show(this.RM.GetString("errornoproduct"), this.RM.GetString("error") + " OU-UD1002");
@@ -1137,21 +1137,21 @@ namespace MimeVia
                                                     string src = image.Attributes["src"].Value;
                                                     if ((src != null) && (src.Length > 0))
                                                     {
-                                                        string imagePath = string.Format("{0}{1}", str4, src);
+                                                        string imagePath = string.Format("{0}{1}", directory, src);
                                                         if (File.Exists(imagePath))
                                                         {
-                                                            num3++;
+                                                            imagesSent++;
                                                             Frame sendFrame = new Frame(null, imagePath);
                                                             sendFrame.FileLocation = imagePath;
                                                             string previousLabel = progress.ProgressLabel;
-                                                            str = string.Format("{0}... {1} [{2} {3} {4:D}]", "Uploading....", Path.GetFileName(sendFrame.FileLocation), num3, "of", this.ImagesToUpload);
-                                                            progress.ProgressLabel = str;
+                                                            progressLabel = string.Format("{0}... {1} [{2} {3} {4:D}]", "Uploading....", Path.GetFileName(sendFrame.FileLocation), imagesSent, "of", this.ImagesToUpload);
+                                                            progress.ProgressLabel = progressLabel;
                                                             progress.SendFrame = sendFrame;
                                                             try
                                                             {
                                                                 if (!this.SendFile(builder.ToString(), imagePath))
                                                                 {
-                                                                    flag = true;
+                                                                    failed = true;
                                                                     progress.Abort = true;
                                                                 }
                                                                 else
@@ -1179,12 +1179,12 @@ namespace MimeVia
                                                         }
                                                         else
                                                         {
-                                                            flag = true;
+                                                            failed = true;
                                                         }
                                                     }
                                                     else
                                                     {
-                                                        flag = true;
+                                                        failed = true;
                                                     }
                                                 }
                                             }
@@ -1211,21 +1211,21 @@ namespace MimeVia
                                                             string src = image.Attributes["src"].Value;
                                                             if ((src != null) && (src.Length > 0))
                                                             {
-                                                                string imagePath = string.Format("{0}{1}", str4, src);
+                                                                string imagePath = string.Format("{0}{1}", directory, src);
                                                                 if (File.Exists(imagePath))
                                                                 {
-                                                                    num3++;
+                                                                    imagesSent++;
                                                                     Frame sendFrame = new Frame(null, imagePath);
                                                                     sendFrame.FileLocation = imagePath;
                                                                     string previousLabel = progress.ProgressLabel;
-                                                                    str = string.Format("{0}... {1} [{2} {3} {4:D}]", "Uploading....", Path.GetFileName(sendFrame.FileLocation), num3, "of", this.ImagesToUpload);
-                                                                    progress.ProgressLabel = str;
+                                                                    progressLabel = string.Format("{0}... {1} [{2} {3} {4:D}]", "Uploading....", Path.GetFileName(sendFrame.FileLocation), imagesSent, "of", this.ImagesToUpload);
+                                                                    progress.ProgressLabel = progressLabel;
                                                                     progress.SendFrame = sendFrame;
                                                                     try
                                                                     {
                                                                         if (!this.SendFile(builder.ToString(), imagePath))
                                                                         {
-                                                                            flag = true;
+                                                                            failed = true;
                                                                             progress.Abort = true;
                                                                         }
                                                                         else
@@ -1253,12 +1253,12 @@ namespace MimeVia
                                                                 }
                                                                 else
                                                                 {
-                                                                    flag = true;
+                                                                    failed = true;
                                                                 }
                                                             }
                                                             else
                                                             {
-                                                                flag = true;
+                                                                failed = true;
                                                             }
                                                         }
                                                     }
@@ -1292,7 +1292,7 @@ namespace MimeVia
                                 }
                             }
                         }
-                        if ((this.ImagesToUpload == num3) && !progress.Abort)
+                        if ((this.ImagesToUpload == imagesSent) && !progress.Abort)
                         {
                             if (this.SendXML(builder.ToString(), progress))
                             {
@@ -1305,35 +1305,35 @@ namespace MimeVia
                                 else
                                 {
                                     MessageBox.Show(this.RM.GetString("errororder"), this.RM.GetString("error") + " OU-UD1001");
-                                    flag = true;
+                                    failed = true;
                                     progress.Abort = true;
                                 }
                             }
                             else
                             {
                                 MessageBox.Show(this.RM.GetString("errororder"), this.RM.GetString("error") + " OU-UD1002");
-                                flag = true;
+                                failed = true;
                                 progress.Abort = true;
                             }
                         }
                         else
                         {
                             MessageBox.Show(this.RM.GetString("errororder"), this.RM.GetString("error") + " OU-UD1003");
-                            flag = true;
+                            failed = true;
                         }
                     }
                 }
                 catch (Exception exception)
                 {
                     MessageBox.Show(exception.Message, this.RM.GetString("error") + " OU-UD1004");
-                    flag = true;
+                    failed = true;
                 }
                 finally
                 {
                     this.FM.Cursor = Cursors.Default;
                 }
             }
-            if (flag)
+            if (failed)
             {
                 return false;
             }
@@ -1342,7 +1342,7 @@ namespace MimeVia
 
         private bool SendXML(string url, frmUploadProgress p)
         {
-            bool flag = true;
+            bool success = true;
             string tempFile = string.Format("{0}{1}-order.xml", Path.GetTempPath(), this.JobID);
             string sourceFile = this.OrderFileName;
             try
@@ -1353,7 +1353,7 @@ namespace MimeVia
                     File.Copy(sourceFile, tempFile, true);
                     File.SetAttributes(tempFile, FileAttributes.Normal);
                     this.SaveOrderXmlEmail(tempFile, this.FM.Email);
-                    flag = this.SendFile(url, tempFile);
+                    success = this.SendFile(url, tempFile);
                     p.Next();
                     if (File.Exists(tempFile))
                     {
@@ -1368,7 +1368,7 @@ namespace MimeVia
                     Application.DoEvents();
                     File.Copy(sourceFile, tempFile, true);
                     File.SetAttributes(tempFile, FileAttributes.Normal);
-                    flag = this.SendFile(url, tempFile) && flag;
+                    success = this.SendFile(url, tempFile) && success;
                     p.Next();
                     if (File.Exists(tempFile))
                     {
@@ -1383,7 +1383,7 @@ namespace MimeVia
             }
             if (p.Abort)
             {
-                flag = false;
+                success = false;
             }
             if (File.Exists(tempFile))
             {
@@ -1391,12 +1391,12 @@ namespace MimeVia
                 File.SetAttributes(tempFile, FileAttributes.Normal);
                 File.Delete(tempFile);
             }
-            return flag;
+            return success;
         }
 
         private bool SendFile(string url, string path)
         {
-            bool flag = true;
+            bool success = true;
             this.HTTPErrorCount = 0;
             do
             {
@@ -1409,7 +1409,7 @@ namespace MimeVia
                     else if (this.HTTPErrorCount > 4)
                     {
                         this.mActiveProgress.Abort = true;
-                        flag = false;
+                        success = false;
                     }
                 }
                 catch (Exception exception1)
@@ -1419,7 +1419,7 @@ namespace MimeVia
                         this.mActiveProgress.Abort = true;
                         bool cancelInProgress = this.mActiveProgress.CancelInProgress;
                         MessageBox.Show(exception1.Message, this.RM.GetString("error") + " OU-SF1001");
-                        flag = false;
+                        success = false;
                     }
                 }
                 if (this.HTTPErrorCount <= 0)
@@ -1428,51 +1428,51 @@ namespace MimeVia
                 }
             }
             while (this.HTTPErrorCount < 5);
-            return flag;
+            return success;
         }
 
         private bool SendFileHTTP(string url, string path)
         {
-            bool flag = true;
+            bool success = true;
             try
             {
-                string str = this.UploadAFile(url, path, false);
-                if (str.StartsWith("*"))
+                string responseText = this.UploadAFile(url, path, false);
+                if (responseText.StartsWith("*"))
                 {
                     this.HTTPErrorCount++;
-                    flag = false;
+                    success = false;
                 }
                 else
                 {
                     try
                     {
-                        if (int.Parse(str.Trim()) == new FileInfo(path).Length)
+                        if (int.Parse(responseText.Trim()) == new FileInfo(path).Length)
                         {
                             this.HTTPErrorCount = 0;
-                            flag = true;
+                            success = true;
                         }
                         else
                         {
                             this.HTTPErrorCount++;
-                            flag = false;
+                            success = false;
                         }
                     }
                     catch (Exception exception1)
                     {
-                        str = exception1.ToString();
+                        responseText = exception1.ToString();
                         this.HTTPErrorCount++;
-                        flag = false;
+                        success = false;
                     }
                 }
                 if (this.HTTPErrorCount <= 4)
                 {
-                    return flag;
+                    return success;
                 }
-                if (str == "*")
+                if (responseText == "*")
                 {
-                    str = this.RM.GetString("errororder");
+                    responseText = this.RM.GetString("errororder");
                 }
-                if (MessageBox.Show(str, this.RM.GetString("error") + " OU-SFH1001", MessageBoxButtons.RetryCancel) == DialogResult.Retry)
+                if (MessageBox.Show(responseText, this.RM.GetString("error") + " OU-SFH1001", MessageBoxButtons.RetryCancel) == DialogResult.Retry)
                 {
                     this.HTTPErrorCount = 1;
                 }
@@ -1480,7 +1480,7 @@ namespace MimeVia
                 {
                     this.mActiveProgress.Abort = true;
                 }
-                flag = false;
+                success = false;
             }
             catch (Exception exception2)
             {
@@ -1490,9 +1490,9 @@ namespace MimeVia
                     MessageBox.Show(exception2.Message, this.RM.GetString("error") + " OU-SFH1002");
                     this.mActiveProgress.Abort = true;
                 }
-                flag = false;
+                success = false;
             }
-            return flag;
+            return success;
         }
 
         private string UploadAFile(string url, string filename, bool type)
@@ -1524,18 +1524,18 @@ namespace MimeVia
             {
                 contenttype = "application/octet-stream";
             }
-            string str = "";
+            string query = "";
             if ((querystring != null) && (querystring.Count > 0))
             {
-                str = "?";
-                foreach (string str3 in querystring.Keys)
+                query = "?";
+                foreach (string key in querystring.Keys)
                 {
-                    str = str + str3 + "=" + querystring.Get(str3) + "&";
+                    query = query + key + "=" + querystring.Get(key) + "&";
                 }
             }
-            string requestUriString = url + str;
+            string requestUriString = url + query;
             Uri requestUri = new Uri(requestUriString);
-            string str5 = "-------------------" + DateTime.Now.Ticks.ToString("x");
+            string boundary = "-------------------" + DateTime.Now.Ticks.ToString("x");
             HttpWebRequest request = (HttpWebRequest) WebRequest.Create(requestUri);
             try
             {
@@ -1543,11 +1543,11 @@ namespace MimeVia
                 {
                     request.CookieContainer = cookies;
                 }
-                request.ContentType = "multipart/form-data; boundary=" + str5;
+                request.ContentType = "multipart/form-data; boundary=" + boundary;
                 request.Method = "POST";
                 StringBuilder builder = new StringBuilder();
                 builder.Append("--");
-                builder.Append(str5);
+                builder.Append(boundary);
                 builder.Append("\r\n");
                 builder.Append("Content-Disposition: form-data; name=\"");
                 builder.Append(fileFormName);
@@ -1560,37 +1560,37 @@ namespace MimeVia
                 builder.Append("\r\n");
                 builder.Append("\r\n");
                 string s = builder.ToString();
-                byte[] bytes = Encoding.UTF8.GetBytes(s);
-                byte[] buffer2 = Encoding.ASCII.GetBytes("\r\n--" + str5 + "--\r\n");
+                byte[] headerBytes = Encoding.UTF8.GetBytes(s);
+                byte[] trailerBytes = Encoding.ASCII.GetBytes("\r\n--" + boundary + "--\r\n");
                 stream = new FileStream(uploadfile, FileMode.Open, FileAccess.Read);
-                long num = (bytes.Length + stream.Length) + buffer2.Length;
-                request.ContentLength = num;
+                long contentLength = (headerBytes.Length + stream.Length) + trailerBytes.Length;
+                request.ContentLength = contentLength;
                 requestStream = request.GetRequestStream();
-                requestStream.Write(bytes, 0, bytes.Length);
+                requestStream.Write(headerBytes, 0, headerBytes.Length);
                 requestStream.Flush();
-                long num2 = num / 100L;
-                int num3 = 0;
+                long bytesPerPercent = contentLength / 100L;
+                int percent = 0;
                 byte[] buffer = new byte[Math.Min(0x1000, (int) stream.Length)];
                 int count = 0;
-                long num5 = 0L;
+                long bytesSent = 0L;
                 this.mActiveProgress.FileMinimum = 0;
                 this.mActiveProgress.FileMaximum = 100;
                 while ((count = stream.Read(buffer, 0, buffer.Length)) != 0)
                 {
                     requestStream.Write(buffer, 0, count);
                     requestStream.Flush();
-                    num5 += count;
-                    num3 = (int) (num5 / num2) + 1;
-                    if (num3 > 100)
+                    bytesSent += count;
+                    percent = (int) (bytesSent / bytesPerPercent) + 1;
+                    if (percent > 100)
                     {
-                        num3 = 100;
+                        percent = 100;
                     }
-                    this.mActiveProgress.FileValue = num3;
-                    this.mActiveProgress.FileCompletion = (num3 > 0) ? string.Format("{0}%", num3) : "";
+                    this.mActiveProgress.FileValue = percent;
+                    this.mActiveProgress.FileCompletion = (percent > 0) ? string.Format("{0}%", percent) : "";
                     Application.DoEvents();
                 }
                 stream.Close();
-                requestStream.Write(buffer2, 0, buffer2.Length);
+                requestStream.Write(trailerBytes, 0, trailerBytes.Length);
                 requestStream.Flush();
                 requestStream.Close();
                 using (WebResponse response = request.GetResponse())
@@ -1620,41 +1620,41 @@ namespace MimeVia
                 this.FM.Cursor = Cursors.WaitCursor;
                 try
                 {
-                    string[] textArray3;
+                    string[] priceParts;
                     StringBuilder builder = new StringBuilder();
-                    string str = "http";
-                    string str2 = (ConfigurationSettings.AppSettings["orderhost"] != null) ? ConfigurationSettings.AppSettings["orderhost"] : "secure.orders.example";
-                    string str3 = (ConfigurationSettings.AppSettings["get_price"] != null) ? ConfigurationSettings.AppSettings["get_price"] : "get_price.php";
-                    string str4 = string.Format("{0:D}", this.DocID);
-                    string str5 = ((this.DocumentType == default(DocumentTypeIndex)) && (this.CoverManifestName.Length > 0)) ? this.CoverManifestName : "0";
-                    string str6 = ((this.DocumentType == default(DocumentTypeIndex)) && this.HasCoverText) ? "1" : "0";
-                    string str7 = "None";
+                    string protocol = "http";
+                    string host = (ConfigurationSettings.AppSettings["orderhost"] != null) ? ConfigurationSettings.AppSettings["orderhost"] : "secure.orders.example";
+                    string page = (ConfigurationSettings.AppSettings["get_price"] != null) ? ConfigurationSettings.AppSettings["get_price"] : "get_price.php";
+                    string productCode = string.Format("{0:D}", this.DocID);
+                    string cover = ((this.DocumentType == default(DocumentTypeIndex)) && (this.CoverManifestName.Length > 0)) ? this.CoverManifestName : "0";
+                    string coverText = ((this.DocumentType == default(DocumentTypeIndex)) && this.HasCoverText) ? "1" : "0";
+                    string corners = "None";
                     switch (this.CoverCorners)
                     {
                         case CoverCornersIndex.RoundGold:
-                            str7 = "roundgold";
+                            corners = "roundgold";
                             break;
 
                         case CoverCornersIndex.RoundSilver:
-                            str7 = "roundsilver";
+                            corners = "roundsilver";
                             break;
 
                         case CoverCornersIndex.SquareGold:
-                            str7 = "squaregold";
+                            corners = "squaregold";
                             break;
 
                         case CoverCornersIndex.SquareSilver:
-                            str7 = "squaresilver";
+                            corners = "squaresilver";
                             break;
                     }
-                    builder.Append(str);
+                    builder.Append(protocol);
                     builder.Append("://");
-                    builder.Append(str2);
+                    builder.Append(host);
                     builder.Append("/");
-                    builder.Append(str3);
+                    builder.Append(page);
                     builder.Append("?");
                     builder.Append("pcode=");
-                    builder.Append(str4);
+                    builder.Append(productCode);
                     builder.Append("&");
                     builder.Append("vendor=");
                     builder.Append(this.Vendor);
@@ -1669,13 +1669,13 @@ namespace MimeVia
                     builder.Append(this.Language);
                     builder.Append("&");
                     builder.Append("cover=");
-                    builder.Append(str5);
+                    builder.Append(cover);
                     builder.Append("&");
                     builder.Append("covertext=");
-                    builder.Append(str6);
+                    builder.Append(coverText);
                     builder.Append("&");
                     builder.Append("corners=");
-                    builder.Append(str7);
+                    builder.Append(corners);
                     builder.Append("&");
                     builder.Append("paper=");
                     if (this.PaperBetweenPages)
@@ -1694,30 +1694,30 @@ namespace MimeVia
                         builder.Append(this.GetPriceParams);
                     }
                     byte[] bytes = client.DownloadData(builder.ToString());
-                    string text2 = Encoding.ASCII.GetString(bytes);
-                    if (text2 == "-1")
+                    string responseText = Encoding.ASCII.GetString(bytes);
+                    if (responseText == "-1")
                     {
-                        MessageBox.Show(this.RM.GetString("errororder") + " (CODE=" + text2 + ")", this.RM.GetString("error") + " OU-GP1001");
-                        text2 = "*";
+                        MessageBox.Show(this.RM.GetString("errororder") + " (CODE=" + responseText + ")", this.RM.GetString("error") + " OU-GP1001");
+                        responseText = "*";
                     }
-                    else if (text2.IndexOf("*") == 0)
+                    else if (responseText.IndexOf("*") == 0)
                     {
-                        MessageBox.Show(this.RM.GetString("errororder") + "\r\n(" + text2 + ")", this.RM.GetString("error") + " OU-GP1002");
-                        text2 = "*";
+                        MessageBox.Show(this.RM.GetString("errororder") + "\r\n(" + responseText + ")", this.RM.GetString("error") + " OU-GP1002");
+                        responseText = "*";
                     }
-                    string[] strArray = text2.Split(new char[] { '|' });
-                    if (strArray.Length > 1)
+                    string[] responseParts = responseText.Split(new char[] { '|' });
+                    if (responseParts.Length > 1)
                     {
                         CultureInfo culture = Application.CurrentCulture;
                         Application.CurrentCulture = new CultureInfo("en-US");
-                        this.JobID = strArray[0];
-                        this.TotalPrice = strArray[1];
-                        textArray3 = this.TotalPrice.Split(new char[] { ' ' });
-                        if (textArray3.Length > 1)
+                        this.JobID = responseParts[0];
+                        this.TotalPrice = responseParts[1];
+                        priceParts = this.TotalPrice.Split(new char[] { ' ' });
+                        if (priceParts.Length > 1)
                         {
-                            double num = double.Parse(textArray3[1]);
-                            double num2 = ((double) this.TotalQuantity) * num;
-                            this.TotalPrice = textArray3[0] + " " + num2.ToString("0.00");
+                            double unitPrice = double.Parse(priceParts[1]);
+                            double total = ((double) this.TotalQuantity) * unitPrice;
+                            this.TotalPrice = priceParts[0] + " " + total.ToString("0.00");
                         }
                         Application.CurrentCulture = culture;
                     }
@@ -1748,120 +1748,120 @@ namespace MimeVia
                 this.FM.Cursor = Cursors.WaitCursor;
                 try
                 {
-                    string str = "http";
-                    string str2 = (ConfigurationSettings.AppSettings["orderhost"] != null) ? ConfigurationSettings.AppSettings["orderhost"] : "secure.orders.example";
-                    string str4 = (ConfigurationSettings.AppSettings["xml_price"] != null) ? ConfigurationSettings.AppSettings["xml_price"] : "get_offline_price.php";
-                    StringBuilder builder = new StringBuilder();
-                    builder.Append(str);
-                    builder.Append("://");
-                    builder.Append(str2);
-                    builder.Append("/");
-                    builder.Append(str4);
-                    StringBuilder builder2 = new StringBuilder();
-                    string str5 = string.Format("{0:D}", this.DocID);
-                    string str6 = ((this.DocumentType == default(DocumentTypeIndex)) && (this.CoverManifestName.Length > 0)) ? this.CoverManifestName : "0";
-                    string str7 = ((this.DocumentType == default(DocumentTypeIndex)) && this.HasCoverText) ? "1" : "0";
-                    string str8 = "None";
+                    string protocol = "http";
+                    string host = (ConfigurationSettings.AppSettings["orderhost"] != null) ? ConfigurationSettings.AppSettings["orderhost"] : "secure.orders.example";
+                    string page = (ConfigurationSettings.AppSettings["xml_price"] != null) ? ConfigurationSettings.AppSettings["xml_price"] : "get_offline_price.php";
+                    StringBuilder urlBuilder = new StringBuilder();
+                    urlBuilder.Append(protocol);
+                    urlBuilder.Append("://");
+                    urlBuilder.Append(host);
+                    urlBuilder.Append("/");
+                    urlBuilder.Append(page);
+                    StringBuilder postDataBuilder = new StringBuilder();
+                    string productCode = string.Format("{0:D}", this.DocID);
+                    string cover = ((this.DocumentType == default(DocumentTypeIndex)) && (this.CoverManifestName.Length > 0)) ? this.CoverManifestName : "0";
+                    string coverText = ((this.DocumentType == default(DocumentTypeIndex)) && this.HasCoverText) ? "1" : "0";
+                    string corners = "None";
                     switch (this.CoverCorners)
                     {
                         case CoverCornersIndex.RoundGold:
-                            str8 = "roundgold";
+                            corners = "roundgold";
                             break;
 
                         case CoverCornersIndex.RoundSilver:
-                            str8 = "roundsilver";
+                            corners = "roundsilver";
                             break;
 
                         case CoverCornersIndex.SquareGold:
-                            str8 = "squaregold";
+                            corners = "squaregold";
                             break;
 
                         case CoverCornersIndex.SquareSilver:
-                            str8 = "squaresilver";
+                            corners = "squaresilver";
                             break;
                     }
-                    builder2.Append("pcode=");
-                    builder2.Append(str5);
-                    builder2.Append("&");
-                    builder2.Append("vendor=");
-                    builder2.Append(this.Vendor);
-                    builder2.Append("&");
-                    builder2.Append("subvendor=");
-                    builder2.Append(this.Subvendor);
-                    builder2.Append("&");
-                    builder2.Append("build=");
-                    builder2.Append(this.BuildNumber);
-                    builder2.Append("&");
-                    builder2.Append("lang=");
-                    builder2.Append(this.Language);
-                    builder2.Append("&");
-                    builder2.Append("cover=");
-                    builder2.Append(str6);
-                    builder2.Append("&");
-                    builder2.Append("covertext=");
-                    builder2.Append(str7);
-                    builder2.Append("&");
-                    builder2.Append("corners=");
-                    builder2.Append(str8);
-                    builder2.Append("&");
-                    builder2.Append("paper=");
+                    postDataBuilder.Append("pcode=");
+                    postDataBuilder.Append(productCode);
+                    postDataBuilder.Append("&");
+                    postDataBuilder.Append("vendor=");
+                    postDataBuilder.Append(this.Vendor);
+                    postDataBuilder.Append("&");
+                    postDataBuilder.Append("subvendor=");
+                    postDataBuilder.Append(this.Subvendor);
+                    postDataBuilder.Append("&");
+                    postDataBuilder.Append("build=");
+                    postDataBuilder.Append(this.BuildNumber);
+                    postDataBuilder.Append("&");
+                    postDataBuilder.Append("lang=");
+                    postDataBuilder.Append(this.Language);
+                    postDataBuilder.Append("&");
+                    postDataBuilder.Append("cover=");
+                    postDataBuilder.Append(cover);
+                    postDataBuilder.Append("&");
+                    postDataBuilder.Append("covertext=");
+                    postDataBuilder.Append(coverText);
+                    postDataBuilder.Append("&");
+                    postDataBuilder.Append("corners=");
+                    postDataBuilder.Append(corners);
+                    postDataBuilder.Append("&");
+                    postDataBuilder.Append("paper=");
                     if (this.PaperBetweenPages)
                     {
-                        builder2.Append("1");
+                        postDataBuilder.Append("1");
                     }
                     else
                     {
-                        builder2.Append("0");
+                        postDataBuilder.Append("0");
                     }
-                    builder2.Append("&store=editor");
+                    postDataBuilder.Append("&store=editor");
                     if (!bGetJobId)
                     {
-                        builder2.Append("&display=1");
+                        postDataBuilder.Append("&display=1");
                     }
                     if (this.GetPriceParams.Length > 0)
                     {
-                        builder2.Append("&");
-                        builder2.Append(this.GetPriceParams);
+                        postDataBuilder.Append("&");
+                        postDataBuilder.Append(this.GetPriceParams);
                     }
-                    builder2.Append("&");
-                    builder2.Append("xml=");
-                    builder2.Append(xmldata64.Replace("+", "%2B").Replace("/", "%2F").Replace("=", "%3D"));
+                    postDataBuilder.Append("&");
+                    postDataBuilder.Append("xml=");
+                    postDataBuilder.Append(xmldata64.Replace("+", "%2B").Replace("/", "%2F").Replace("=", "%3D"));
                     client.Headers.Add("Content-Type", "application/x-www-form-urlencoded");
-                    byte[] buffer = Encoding.ASCII.GetBytes(builder2.ToString());
-                    byte[] bytes = client.UploadData(builder.ToString(), "POST", buffer);
-                    string text2 = Encoding.ASCII.GetString(bytes);
-                    if (text2 == "-1")
+                    byte[] buffer = Encoding.ASCII.GetBytes(postDataBuilder.ToString());
+                    byte[] bytes = client.UploadData(urlBuilder.ToString(), "POST", buffer);
+                    string responseText = Encoding.ASCII.GetString(bytes);
+                    if (responseText == "-1")
                     {
-                        MessageBox.Show(this.RM.GetString("errororder") + " (CODE=" + text2 + ")", this.RM.GetString("error") + " OU-GPX1001");
-                        text2 = "*";
+                        MessageBox.Show(this.RM.GetString("errororder") + " (CODE=" + responseText + ")", this.RM.GetString("error") + " OU-GPX1001");
+                        responseText = "*";
                     }
-                    else if (text2.IndexOf("*") == 0)
+                    else if (responseText.IndexOf("*") == 0)
                     {
-                        MessageBox.Show(this.RM.GetString("errororder") + " (" + text2 + ")", this.RM.GetString("error") + " OU-GPX1002");
-                        text2 = "*";
+                        MessageBox.Show(this.RM.GetString("errororder") + " (" + responseText + ")", this.RM.GetString("error") + " OU-GPX1002");
+                        responseText = "*";
                     }
-                    string[] strArray = text2.Split(new char[] { '|' });
-                    if (strArray.Length > 1)
+                    string[] responseParts = responseText.Split(new char[] { '|' });
+                    if (responseParts.Length > 1)
                     {
-                        string[] strArray2;
-                        double num2;
+                        string[] priceParts;
+                        double total;
                         CultureInfo culture = Application.CurrentCulture;
                         Application.CurrentCulture = new CultureInfo("en-US");
-                        this.JobID = strArray[0];
-                        this.TotalPrice = strArray[1];
-                        strArray2 = this.TotalPrice.Split(new char[] { ' ' });
-                        if (strArray2.Length > 1)
+                        this.JobID = responseParts[0];
+                        this.TotalPrice = responseParts[1];
+                        priceParts = this.TotalPrice.Split(new char[] { ' ' });
+                        if (priceParts.Length > 1)
                         {
-                            double num = double.Parse(strArray2[1]);
-                            num2 = ((double) this.TotalQuantity) * num;
-                            this.TotalPrice = strArray2[0] + " " + num2.ToString("0.00");
+                            double unitPrice = double.Parse(priceParts[1]);
+                            total = ((double) this.TotalQuantity) * unitPrice;
+                            this.TotalPrice = priceParts[0] + " " + total.ToString("0.00");
                         }
                         Application.CurrentCulture = culture;
-                        if (strArray.Length > 2)
+                        if (responseParts.Length > 2)
                         {
-                            response = text2;
-                            text2 = Encoding.Default.GetString(Convert.FromBase64String(strArray[2]));
-                            this.parseResponseXML(text2);
+                            response = responseText;
+                            responseText = Encoding.Default.GetString(Convert.FromBase64String(responseParts[2]));
+                            this.parseResponseXML(responseText);
                         }
                     }
                     else
@@ -1905,9 +1905,9 @@ namespace MimeVia
 
         private bool CheckJob()
         {
-            bool flag = false;
+            bool success = false;
             string guid = "";
-            string str2 = "";
+            string language = "";
             string serverOrderXMLFile = this.OrderFileName;
             if (File.Exists(serverOrderXMLFile))
             {
@@ -1925,7 +1925,7 @@ namespace MimeVia
                         this.Email = this.FM.Email;
                     }
                     guid = node.Attributes["guid"].Value;
-                    str2 = node.Attributes["lang"].Value;
+                    language = node.Attributes["lang"].Value;
                 }
                 using (WebClient client = new WebClient())
                 {
@@ -1935,15 +1935,15 @@ namespace MimeVia
                         {
                             this.StoreID = "0";
                         }
-                        string str4 = "http";
-                        string str5 = (ConfigurationSettings.AppSettings["orderhost"] != null) ? ConfigurationSettings.AppSettings["orderhost"] : "secure.orders.example";
-                        string str6 = (ConfigurationSettings.AppSettings["check_off_job"] != null) ? ConfigurationSettings.AppSettings["check_off_job"] : "check_offline_job.php";
+                        string protocol = "http";
+                        string host = (ConfigurationSettings.AppSettings["orderhost"] != null) ? ConfigurationSettings.AppSettings["orderhost"] : "secure.orders.example";
+                        string page = (ConfigurationSettings.AppSettings["check_off_job"] != null) ? ConfigurationSettings.AppSettings["check_off_job"] : "check_offline_job.php";
                         StringBuilder builder = new StringBuilder();
-                        builder.Append(str4);
+                        builder.Append(protocol);
                         builder.Append("://");
-                        builder.Append(str5);
+                        builder.Append(host);
                         builder.Append("/");
-                        builder.Append(str6);
+                        builder.Append(page);
                         builder.Append("?");
                         builder.Append("jobid=");
                         builder.Append(this.JobID);
@@ -1961,7 +1961,7 @@ namespace MimeVia
                         builder.Append(this.Email);
                         builder.Append("&");
                         builder.Append("lang=");
-                        builder.Append(str2);
+                        builder.Append(language);
                         builder.Append("&");
                         builder.Append("GUID=");
                         builder.Append(guid);
@@ -1970,12 +1970,12 @@ namespace MimeVia
                         if (s == "-1")
                         {
                             MessageBox.Show(this.RM.GetString("error") + " (CODE=" + s + ")", this.RM.GetString("error") + " OU-CJ1001");
-                            flag = false;
+                            success = false;
                         }
                         else if (s.StartsWith("*"))
                         {
                             MessageBox.Show(s, this.RM.GetString("error") + " OU-CJ1002");
-                            flag = false;
+                            success = false;
                         }
                         else
                         {
@@ -1984,7 +1984,7 @@ namespace MimeVia
                             {
                                 MessageBox.Show(this.RM.GetString("ordersuccessfull") + " " + s, this.FM.VendorName);
                             }
-                            flag = true;
+                            success = true;
                         }
                     }
                     catch (WebException exception1)
@@ -1993,7 +1993,7 @@ namespace MimeVia
                         return false;
                     }
                 }
-                return flag;
+                return success;
             }
             return false;
         }
@@ -2008,12 +2008,12 @@ namespace MimeVia
             {
                 return false;
             }
-            string str = "http";
+            string protocol = "http";
             string host = (ConfigurationSettings.AppSettings["webhost"] != null) ? ConfigurationSettings.AppSettings["webhost"] : "www.photo-orders.example";
             string page = (ConfigurationSettings.AppSettings["order"] != null) ? ConfigurationSettings.AppSettings["order"] : "order.php";
             string step = "2";
             StringBuilder builder = new StringBuilder();
-            builder.Append(str);
+            builder.Append(protocol);
             builder.Append("://");
             builder.Append(host);
             builder.Append("/");
