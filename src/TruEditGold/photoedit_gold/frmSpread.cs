@@ -41,23 +41,23 @@ namespace MimeVia
 						lock (wpage)
 						{
 							wpage.CopyPageTo(spage);
-							double num = ((double)wpage.Height * SpreadScale);
-							double num2 = ((double)wpage.Width * SpreadScale);
-							double num3 = (((double)pnlSpread.Height - num) / 2.0);
-							double num4 = ((double)pnlSpread.Width / 2.0 + SpreadGutter / 2.0);
+							double scaledHeight = wpage.Height * SpreadScale;
+							double scaledWidth = wpage.Width * SpreadScale;
+							double pageTop = (pnlSpread.Height - scaledHeight) / 2.0;
+							double pageLeft = pnlSpread.Width / 2.0 + SpreadGutter / 2.0;
 							if (wpage == WorkingLeft)
 							{
-								num4 -= num2 + SpreadGutter;
+								pageLeft -= scaledWidth + SpreadGutter;
 							}
 							if (DisplayLandscape)
 							{
-								num = ((double)wpage.Height * SpreadScale);
-								num2 = ((double)wpage.Width * SpreadScale);
-								num3 = ((double)pnlSpread.Height / 2.0 + SpreadGutter / 2.0);
-								num4 = (((double)pnlSpread.Width - num2) / 2.0);
+								scaledHeight = wpage.Height * SpreadScale;
+								scaledWidth = wpage.Width * SpreadScale;
+								pageTop = pnlSpread.Height / 2.0 + SpreadGutter / 2.0;
+								pageLeft = (pnlSpread.Width - scaledWidth) / 2.0;
 								if (wpage == WorkingLeft)
 								{
-									num3 -= num + SpreadGutter;
+									pageTop -= scaledHeight + SpreadGutter;
 								}
 							}
 							spage.Editable = true;
@@ -76,36 +76,36 @@ namespace MimeVia
 							spage.ID = wpage.ID;
 							spage.PageNo = checked(wpage.PageNo + 1100);
 							spage.LayoutID = wpage.LayoutID;
-							spage.SetBounds(checked((int)num4), checked((int)num3), checked((int)num2), checked((int)num));
-							int num5 = 0;
-							for (int num6 = spage.Frames.Count; num5 < num6; num5 = checked(num5 + 1))
+							spage.SetBounds(checked((int)pageLeft), checked((int)pageTop), checked((int)scaledWidth), checked((int)scaledHeight));
+							int frameIndex = 0;
+							for (int frameCount = spage.Frames.Count; frameIndex < frameCount; frameIndex = checked(frameIndex + 1))
 							{
-								Frame frame = wpage.Frames[num5] as Frame;
-								Frame frame2 = spage.Frames[num5] as Frame;
-								frame2.pbLeft = checked((int)((double)frame2.FrameRect.Left * SpreadScale));
-								frame2.pbTop = checked((int)((double)frame2.FrameRect.Top * SpreadScale));
-								frame2.pbWidth = checked((int)((double)frame2.FrameRect.Width * SpreadScale));
-								frame2.pbHeight = checked((int)((double)frame2.FrameRect.Height * SpreadScale));
-								frame2.Parent = spage;
-								if (frame.IsSplit)
+								Frame workingFrame = wpage.Frames[frameIndex] as Frame;
+								Frame spreadFrame = spage.Frames[frameIndex] as Frame;
+								spreadFrame.pbLeft = checked((int)(spreadFrame.FrameRect.Left * SpreadScale));
+								spreadFrame.pbTop = checked((int)(spreadFrame.FrameRect.Top * SpreadScale));
+								spreadFrame.pbWidth = checked((int)(spreadFrame.FrameRect.Width * SpreadScale));
+								spreadFrame.pbHeight = checked((int)(spreadFrame.FrameRect.Height * SpreadScale));
+								spreadFrame.Parent = spage;
+								if (workingFrame.IsSplit)
 								{
 									if (wpage == WorkingLeft && SpreadRight.Frames.Count > 0)
 									{
-										int zPosition = frame.RightHalf.ZPosition;
-										Frame frame3 = SpreadRight.Frames[zPosition] as Frame;
-										frame2.LeftHalf = (spage.Frames[frame.LeftHalf.ZPosition] as Frame);
-										frame2.RightHalf = frame3;
-										frame3.LeftHalf = frame2.LeftHalf;
-										frame3.RightHalf = frame2.RightHalf;
+										int rightHalfZPosition = workingFrame.RightHalf.ZPosition;
+										Frame rightHalfFrame = SpreadRight.Frames[rightHalfZPosition] as Frame;
+										spreadFrame.LeftHalf = (spage.Frames[workingFrame.LeftHalf.ZPosition] as Frame);
+										spreadFrame.RightHalf = rightHalfFrame;
+										rightHalfFrame.LeftHalf = spreadFrame.LeftHalf;
+										rightHalfFrame.RightHalf = spreadFrame.RightHalf;
 									}
 									if (wpage == WorkingRight && SpreadLeft.Frames.Count > 0)
 									{
-										int zPosition2 = frame.LeftHalf.ZPosition;
-										Frame frame4 = SpreadLeft.Frames[zPosition2] as Frame;
-										frame2.RightHalf = (spage.Frames[frame.RightHalf.ZPosition] as Frame);
-										frame2.LeftHalf = frame4;
-										frame4.LeftHalf = frame2.LeftHalf;
-										frame4.RightHalf = frame2.RightHalf;
+										int leftHalfZPosition = workingFrame.LeftHalf.ZPosition;
+										Frame leftHalfFrame = SpreadLeft.Frames[leftHalfZPosition] as Frame;
+										spreadFrame.RightHalf = (spage.Frames[workingFrame.RightHalf.ZPosition] as Frame);
+										spreadFrame.LeftHalf = leftHalfFrame;
+										leftHalfFrame.LeftHalf = spreadFrame.LeftHalf;
+										leftHalfFrame.RightHalf = spreadFrame.RightHalf;
 									}
 								}
 							}
