@@ -213,14 +213,14 @@ namespace MimeVia
 			EnableCalendarFrameButtons(false);
 			FM.Cursor = Cursors.WaitCursor;
 
-			int num = checked(SelectedPage.PageNo - 2);
-			if (num >= 0)
+			int pageIndex = checked(SelectedPage.PageNo - 2);
+			if (pageIndex >= 0)
 			{
 				checked
 				{
-					if (num > 1 && (num + 1) < Pages.Count)
+					if (pageIndex > 1 && (pageIndex + 1) < Pages.Count)
 					{
-						num--;
+						pageIndex--;
 					}
 				}
 
@@ -232,7 +232,7 @@ namespace MimeVia
                 }
                 #endregion
 
-                SelectedPage = (Pages[num] as Page);
+                SelectedPage = (Pages[pageIndex] as Page);
 				pnlNavRegion.Invalidate();
 
                 if (SelectedPage != FM.BrowseView.CoverPage)
@@ -255,8 +255,8 @@ namespace MimeVia
 				ComposeSpread();
 				if (SelectedPage != FM.BrowseView.CoverPage)
 				{
-					num = checked(SelectedPage.PageNo - 1);
-					if (num > 0)
+					pageIndex = checked(SelectedPage.PageNo - 1);
+					if (pageIndex > 0)
 					{
 						cmdBack.Focus();
 					}
@@ -292,10 +292,10 @@ namespace MimeVia
 			int pageNo = SelectedPage.PageNo;
 			if (pageNo < Pages.Count)
 			{
-				int num = IsAlbum ? 1 : 0;
+				int leadingSinglePages = IsAlbum ? 1 : 0;
 				checked
 				{
-					if (pageNo > num && (pageNo + 1) < Pages.Count)
+					if (pageNo > leadingSinglePages && (pageNo + 1) < Pages.Count)
 					{
 						pageNo++;
 					}
@@ -437,60 +437,60 @@ namespace MimeVia
 		private void cmdPhotoText_Click(object sender, System.EventArgs e)
 		{
 			FM.Cursor = Cursors.WaitCursor;
-			Frame frame = null;
-			Frame frame2 = null;
+			Frame pictureFrame = null;
+			Frame textFrame = null;
 			int groupID = SelectedPage.SelectedFrame.GroupID;
-			int num = 10;
+			int squareHeight = 10;
 			checked
 			{
-				foreach (Frame current in SelectedPage.GetAsBrowsePage().Frames)
+				foreach (Frame pageFrame in SelectedPage.GetAsBrowsePage().Frames)
 				{
-					if (current.GroupType == Frame.GroupTypeIndex.CalendarSquare && current.GroupID == groupID)
+					if (pageFrame.GroupType == Frame.GroupTypeIndex.CalendarSquare && pageFrame.GroupID == groupID)
 					{
-						if (current.IsPicture)
+						if (pageFrame.IsPicture)
 						{
-							frame = current;
+							pictureFrame = pageFrame;
 						}
-						else if (current.IsText && !current.Stroke)
+						else if (pageFrame.IsText && !pageFrame.Stroke)
 						{
-							frame2 = current;
+							textFrame = pageFrame;
 						}
-						else if (current.IsText && current.Stroke)
+						else if (pageFrame.IsText && pageFrame.Stroke)
 						{
-							num = current.FrameRect.Height;
+							squareHeight = pageFrame.FrameRect.Height;
 						}
 					}
 				}
-				if (frame2 != null && frame != null && num > 10)
+				if (textFrame != null && pictureFrame != null && squareHeight > 10)
 				{
-					int left = frame.FrameRect.Left;
-					int top = frame.FrameRect.Top;
-					int width = frame.FrameRect.Width;
-					int num2 = num - 6;
-					frame.Editable = true;
-					frame.SetBounds(left, top, width, num2);
-					frame.pbLeft = left;
-					frame.pbTop = top;
-					frame.pbWidth = width;
-					frame.pbHeight = num2;
-					frame.DrawFrame();
+					int pictureLeft = pictureFrame.FrameRect.Left;
+					int pictureTop = pictureFrame.FrameRect.Top;
+					int pictureWidth = pictureFrame.FrameRect.Width;
+					int pictureHeight = squareHeight - 6;
+					pictureFrame.Editable = true;
+					pictureFrame.SetBounds(pictureLeft, pictureTop, pictureWidth, pictureHeight);
+					pictureFrame.pbLeft = pictureLeft;
+					pictureFrame.pbTop = pictureTop;
+					pictureFrame.pbWidth = pictureWidth;
+					pictureFrame.pbHeight = pictureHeight;
+					pictureFrame.DrawFrame();
 					SelectedPage.GetAsBrowsePage().PaintPage();
 				}
-				if (frame2 != null && frame != null && num > 10)
+				if (textFrame != null && pictureFrame != null && squareHeight > 10)
 				{
-					SelectedPage.SelectedFrameIndexNoUpdate = frame2.ZPosition;
-					int left2 = frame2.FrameRect.Left;
-					int top2 = frame.FrameRect.Top + num - 6;
-					int width2 = frame2.FrameRect.Width;
-					int num3 = 6;
-					frame2.Editable = true;
-					frame2.ClearText();
-					frame2.SetBounds(left2, top2, width2, num3);
-					frame2.pbLeft = left2;
-					frame2.pbTop = top2;
-					frame2.pbWidth = width2;
-					frame2.pbHeight = num3;
-					frame2.DrawFrame();
+					SelectedPage.SelectedFrameIndexNoUpdate = textFrame.ZPosition;
+					int textLeft = textFrame.FrameRect.Left;
+					int textTop = pictureFrame.FrameRect.Top + squareHeight - 6;
+					int textWidth = textFrame.FrameRect.Width;
+					int textHeight = 6;
+					textFrame.Editable = true;
+					textFrame.ClearText();
+					textFrame.SetBounds(textLeft, textTop, textWidth, textHeight);
+					textFrame.pbLeft = textLeft;
+					textFrame.pbTop = textTop;
+					textFrame.pbWidth = textWidth;
+					textFrame.pbHeight = textHeight;
+					textFrame.DrawFrame();
 					SelectedPage.GetAsBrowsePage().PaintPage();
 				}
 				ComposeSpread();
@@ -503,61 +503,61 @@ namespace MimeVia
 		private void cmdPhotoOnly_Click(object sender, System.EventArgs e)
 		{
 			FM.Cursor = Cursors.WaitCursor;
-			Frame frame = null;
-			Frame frame2 = null;
+			Frame pictureFrame = null;
+			Frame textFrame = null;
 			int groupID = SelectedPage.SelectedFrame.GroupID;
-			int num = 10;
+			int squareHeight = 10;
 			checked
 			{
-				foreach (Frame current in SelectedPage.GetAsBrowsePage().Frames)
+				foreach (Frame pageFrame in SelectedPage.GetAsBrowsePage().Frames)
 				{
-					if (current.GroupType == Frame.GroupTypeIndex.CalendarSquare && current.GroupID == groupID)
+					if (pageFrame.GroupType == Frame.GroupTypeIndex.CalendarSquare && pageFrame.GroupID == groupID)
 					{
-						if (current.IsPicture)
+						if (pageFrame.IsPicture)
 						{
-							frame = current;
+							pictureFrame = pageFrame;
 						}
-						else if (current.IsText && !current.Stroke)
+						else if (pageFrame.IsText && !pageFrame.Stroke)
 						{
-							frame2 = current;
+							textFrame = pageFrame;
 						}
-						else if (current.IsText && current.Stroke)
+						else if (pageFrame.IsText && pageFrame.Stroke)
 						{
-							num = current.FrameRect.Height;
+							squareHeight = pageFrame.FrameRect.Height;
 						}
 					}
 				}
-				if (frame2 != null && frame != null && num > 10)
+				if (textFrame != null && pictureFrame != null && squareHeight > 10)
 				{
-					int left = frame2.FrameRect.Left;
-					int top = frame.FrameRect.Top + 8;
-					int width = frame2.FrameRect.Width;
-					int num2 = num - 8;
-					frame2.Editable = true;
-					frame2.ClearText();
-					frame2.SetBounds(left, top, width, num2);
-					frame2.pbLeft = left;
-					frame2.pbTop = top;
-					frame2.pbWidth = width;
-					frame2.pbHeight = num2;
-					frame2.Editable = false;
-					frame2.DrawFrame();
+					int textLeft = textFrame.FrameRect.Left;
+					int textTop = pictureFrame.FrameRect.Top + 8;
+					int textWidth = textFrame.FrameRect.Width;
+					int textHeight = squareHeight - 8;
+					textFrame.Editable = true;
+					textFrame.ClearText();
+					textFrame.SetBounds(textLeft, textTop, textWidth, textHeight);
+					textFrame.pbLeft = textLeft;
+					textFrame.pbTop = textTop;
+					textFrame.pbWidth = textWidth;
+					textFrame.pbHeight = textHeight;
+					textFrame.Editable = false;
+					textFrame.DrawFrame();
 					SelectedPage.GetAsBrowsePage().PaintPage();
 				}
-				if (frame2 != null && frame != null && num > 10)
+				if (textFrame != null && pictureFrame != null && squareHeight > 10)
 				{
-					SelectedPage.SelectedFrameIndexNoUpdate = frame.ZPosition;
-					int left2 = frame.FrameRect.Left;
-					int top2 = frame.FrameRect.Top;
-					int width2 = frame.FrameRect.Width;
-					int height = num;
-					frame.Editable = true;
-					frame.SetBounds(left2, top2, width2, height);
-					frame.pbLeft = left2;
-					frame.pbTop = top2;
-					frame.pbWidth = width2;
-					frame.pbHeight = height;
-					frame.DrawFrame();
+					SelectedPage.SelectedFrameIndexNoUpdate = pictureFrame.ZPosition;
+					int pictureLeft = pictureFrame.FrameRect.Left;
+					int pictureTop = pictureFrame.FrameRect.Top;
+					int pictureWidth = pictureFrame.FrameRect.Width;
+					int pictureHeight = squareHeight;
+					pictureFrame.Editable = true;
+					pictureFrame.SetBounds(pictureLeft, pictureTop, pictureWidth, pictureHeight);
+					pictureFrame.pbLeft = pictureLeft;
+					pictureFrame.pbTop = pictureTop;
+					pictureFrame.pbWidth = pictureWidth;
+					pictureFrame.pbHeight = pictureHeight;
+					pictureFrame.DrawFrame();
 					SelectedPage.GetAsBrowsePage().PaintPage();
 				}
 				ComposeSpread();
@@ -570,61 +570,61 @@ namespace MimeVia
 		private void cmdTextOnly_Click(object sender, System.EventArgs e)
 		{
 			FM.Cursor = Cursors.WaitCursor;
-			Frame frame = null;
-			Frame frame2 = null;
+			Frame pictureFrame = null;
+			Frame textFrame = null;
 			int groupID = SelectedPage.SelectedFrame.GroupID;
-			int num = 10;
+			int squareHeight = 10;
 			checked
 			{
-				foreach (Frame current in SelectedPage.GetAsBrowsePage().Frames)
+				foreach (Frame pageFrame in SelectedPage.GetAsBrowsePage().Frames)
 				{
-					if (current.GroupType == Frame.GroupTypeIndex.CalendarSquare && current.GroupID == groupID)
+					if (pageFrame.GroupType == Frame.GroupTypeIndex.CalendarSquare && pageFrame.GroupID == groupID)
 					{
-						if (current.IsPicture)
+						if (pageFrame.IsPicture)
 						{
-							frame = current;
+							pictureFrame = pageFrame;
 						}
-						else if (current.IsText && !current.Stroke)
+						else if (pageFrame.IsText && !pageFrame.Stroke)
 						{
-							frame2 = current;
+							textFrame = pageFrame;
 						}
-						else if (current.IsText && current.Stroke)
+						else if (pageFrame.IsText && pageFrame.Stroke)
 						{
-							num = current.FrameRect.Height;
+							squareHeight = pageFrame.FrameRect.Height;
 						}
 					}
 				}
-				if (frame2 != null && frame != null && num > 10)
+				if (textFrame != null && pictureFrame != null && squareHeight > 10)
 				{
-					int left = frame.FrameRect.Left;
-					int top = frame.FrameRect.Top;
-					int width = frame.FrameRect.Width;
-					int num2 = num;
-					frame.Editable = true;
-					frame.SetBounds(left, top, width, num2);
-					frame.pbLeft = left;
-					frame.pbTop = top;
-					frame.pbWidth = width;
-					frame.pbHeight = num2;
-					frame.ClearImage();
-					frame.Editable = false;
-					frame.DrawFrame();
+					int pictureLeft = pictureFrame.FrameRect.Left;
+					int pictureTop = pictureFrame.FrameRect.Top;
+					int pictureWidth = pictureFrame.FrameRect.Width;
+					int pictureHeight = squareHeight;
+					pictureFrame.Editable = true;
+					pictureFrame.SetBounds(pictureLeft, pictureTop, pictureWidth, pictureHeight);
+					pictureFrame.pbLeft = pictureLeft;
+					pictureFrame.pbTop = pictureTop;
+					pictureFrame.pbWidth = pictureWidth;
+					pictureFrame.pbHeight = pictureHeight;
+					pictureFrame.ClearImage();
+					pictureFrame.Editable = false;
+					pictureFrame.DrawFrame();
 					SelectedPage.GetAsBrowsePage().PaintPage();
 				}
-				if (frame2 != null && frame != null && num > 10)
+				if (textFrame != null && pictureFrame != null && squareHeight > 10)
 				{
-					SelectedPage.SelectedFrameIndexNoUpdate = frame2.ZPosition;
-					int left2 = frame2.FrameRect.Left;
-					int top2 = frame.FrameRect.Top + 8;
-					int width2 = frame2.FrameRect.Width;
-					int num3 = num - 8;
-					frame2.Editable = true;
-					frame2.SetBounds(left2, top2, width2, num3);
-					frame2.pbLeft = left2;
-					frame2.pbTop = top2;
-					frame2.pbWidth = width2;
-					frame2.pbHeight = num3;
-					frame2.DrawFrame();
+					SelectedPage.SelectedFrameIndexNoUpdate = textFrame.ZPosition;
+					int textLeft = textFrame.FrameRect.Left;
+					int textTop = pictureFrame.FrameRect.Top + 8;
+					int textWidth = textFrame.FrameRect.Width;
+					int textHeight = squareHeight - 8;
+					textFrame.Editable = true;
+					textFrame.SetBounds(textLeft, textTop, textWidth, textHeight);
+					textFrame.pbLeft = textLeft;
+					textFrame.pbTop = textTop;
+					textFrame.pbWidth = textWidth;
+					textFrame.pbHeight = textHeight;
+					textFrame.DrawFrame();
 					SelectedPage.GetAsBrowsePage().PaintPage();
 				}
 				ComposeSpread();
