@@ -361,10 +361,10 @@ namespace MimeVia
         #region Expert Mode
 		private void tlbExpert_ButtonClick(object sender, System.Windows.Forms.ToolBarButtonClickEventArgs e)
 		{
-			string text;
-			if ((text = e.Button.Tag.ToString()) != null && (text = string.IsInterned(text)) != null)
+			string buttonTag;
+			if ((buttonTag = e.Button.Tag.ToString()) != null && (buttonTag = string.IsInterned(buttonTag)) != null)
 			{
-				if (text == "AddPhoto")
+				if (buttonTag == "AddPhoto")
 				{
 					if (SelectedPage.GetAsSpreadPage() != null)
 					{
@@ -372,7 +372,7 @@ namespace MimeVia
 						SelectedPage.GetAsSpreadPage().mnuAddPhotoFrame_Click(this, new System.EventArgs());
 					}
 				}
-				else if (text == "AddText")
+				else if (buttonTag == "AddText")
 				{
 					if (SelectedPage.GetAsSpreadPage() != null)
 					{
@@ -380,21 +380,21 @@ namespace MimeVia
 						SelectedPage.GetAsSpreadPage().mnuAddTextFrame_Click(this, new System.EventArgs());
 					}
 				}
-				else if (text == "MoveToFront")
+				else if (buttonTag == "MoveToFront")
 				{
 					if (SelectedPage.GetAsSpreadPage() != null)
 					{
 						SelectedPage.GetAsSpreadPage().mnuFEMoveToFront_Click(this, new System.EventArgs());
 					}
 				}
-				else if (text == "MoveToBack")
+				else if (buttonTag == "MoveToBack")
 				{
 					if (SelectedPage.GetAsSpreadPage() != null)
 					{
 						SelectedPage.GetAsSpreadPage().mnuFEMoveToBack_Click(this, new System.EventArgs());
 					}
 				}
-				else if (text == "Grid")
+				else if (buttonTag == "Grid")
 				{
 					if (ExpertMode)
 					{
@@ -413,7 +413,7 @@ namespace MimeVia
 						ComposeSpread();
 					}
 				}
-				else if (text == "Preview")
+				else if (buttonTag == "Preview")
 				{
 					EnableCalendarFrameButtons(false);
 					PreviewMode = !PreviewMode;
@@ -427,7 +427,7 @@ namespace MimeVia
 					}
 					pnlSpread.Invalidate(true);
 				}
-				else if (text == "ExpertMode")
+				else if (buttonTag == "ExpertMode")
 				{
 					SetExpertMode(!ExpertMode);
 				}
@@ -654,25 +654,25 @@ namespace MimeVia
 		{
 			this.mAssistant = new Assistant(FM);
 
-			string text = RM.GetString("album");
+			string documentTypeName = RM.GetString("album");
 			switch (FM.DocumentType)
 			{
 			case DocumentTypeIndex.Album:
-				text = RM.GetString("album");
+				documentTypeName = RM.GetString("album");
 				break;
 			case DocumentTypeIndex.Calendar:
-				text = RM.GetString("calendar");
+				documentTypeName = RM.GetString("calendar");
 				break;
 			case DocumentTypeIndex.PostCard:
-				text = RM.GetString("postcard");
+				documentTypeName = RM.GetString("postcard");
 				break;
 			case DocumentTypeIndex.FoldedCard:
-				text = RM.GetString("greetingcard");
+				documentTypeName = RM.GetString("greetingcard");
 				break;
 			}
-			string text2 = (this.FilePath == null) ? 
-				string.Format("{0}_{1:D}", text.Replace(" ", "_"), this.FM.Instance) : this.FilePath;
-			this.Text = NeedsSaving ? string.Format("{0}*", Path.GetFileName(text2)) : Path.GetFileName(text2);
+			string documentPath = (this.FilePath == null) ? 
+				string.Format("{0}_{1:D}", documentTypeName.Replace(" ", "_"), this.FM.Instance) : this.FilePath;
+			this.Text = NeedsSaving ? string.Format("{0}*", Path.GetFileName(documentPath)) : Path.GetFileName(documentPath);
         }
         /// <summary>
         /// Navigation is complete for the WebAssistant (HTML Assistant)
@@ -731,48 +731,48 @@ namespace MimeVia
         /// <returns></returns>
 		private bool SendFileHTTP(string url, string path)
 		{
-			bool flag = true;
+			bool succeeded = true;
 			checked
 			{
 				try
 				{
-					string text = UploadAFile(url, path, false);
-					if (text.StartsWith("*"))
+					string response = UploadAFile(url, path, false);
+					if (response.StartsWith("*"))
 					{
 						this.HTTPErrorCount += 1;
-						flag = false;
+						succeeded = false;
 					}
 					else
 					{
 						try
 						{
-							int num = int.Parse(text.Trim());
+							int bytesReceived = int.Parse(response.Trim());
 							FileInfo fileInfo = new FileInfo(path);
-							if ((long)num == fileInfo.Length)
+							if (bytesReceived == fileInfo.Length)
 							{
 								this.HTTPErrorCount = 0;
-								flag = true;
+								succeeded = true;
 							}
 							else
 							{
 								this.HTTPErrorCount += 1;
-								flag = false;
+								succeeded = false;
 							}
 						}
 						catch (Exception ex)
 						{
-							text = ex.ToString();
+							response = ex.ToString();
 							this.HTTPErrorCount += 1;
-							flag = false;
+							succeeded = false;
 						}
 					}
 					if (this.HTTPErrorCount > 4)
 					{
-						if (text == "*")
+						if (response == "*")
 						{
-							text = this.RM.GetString("errororder");
+							response = this.RM.GetString("errororder");
 						}
-						if (System.Windows.Forms.MessageBox.Show(text, this.RM.GetString("error") + " fS-SFH1001", MessageBoxButtons.RetryCancel) == DialogResult.Retry)
+						if (System.Windows.Forms.MessageBox.Show(response, this.RM.GetString("error") + " fS-SFH1001", MessageBoxButtons.RetryCancel) == DialogResult.Retry)
 						{
 							this.HTTPErrorCount = 1;
 						}
@@ -780,20 +780,20 @@ namespace MimeVia
 						{
 							this.mActiveProgress.Abort = true;
 						}
-						flag = false;
+						succeeded = false;
 					}
 				}
-				catch (Exception ex2)
+				catch (Exception ex)
 				{
 					this.HTTPErrorCount++;
 					if (this.HTTPErrorCount > 4)
 					{
-						System.Windows.Forms.MessageBox.Show(ex2.Message, this.RM.GetString("error") + " fS-SFH1002");
+						System.Windows.Forms.MessageBox.Show(ex.Message, this.RM.GetString("error") + " fS-SFH1002");
 						this.mActiveProgress.Abort = true;
 					}
-					flag = false;
+					succeeded = false;
 				}
-				return flag;
+				return succeeded;
 			}
 		}
 
@@ -806,11 +806,11 @@ namespace MimeVia
 
 		private string UploadAFile(string url, string filename, bool type)
 		{
-			CookieContainer cookieContainer = new CookieContainer();
-			NameValueCollection nameValueCollection = new NameValueCollection();
+			CookieContainer cookies = new CookieContainer();
+			NameValueCollection query = new NameValueCollection();
 			FileInfo fileInfo = new FileInfo(filename);
-			nameValueCollection["length"] = fileInfo.Length.ToString();
-			nameValueCollection["jobid"] = FM.JobID.ToString();
+			query["length"] = fileInfo.Length.ToString();
+			query["jobid"] = FM.JobID.ToString();
 			string fieldName = "uploadfile";
 			string contentType = "image/pjpeg";
 			if (type)
@@ -824,8 +824,8 @@ namespace MimeVia
 				url, 
 				fieldName, 
 				contentType, 
-				nameValueCollection, 
-				cookieContainer
+				query, 
+				cookies
 			);
 		}
 	}
