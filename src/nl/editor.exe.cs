@@ -1620,7 +1620,6 @@ namespace MimeVia
                 this.FM.Cursor = Cursors.WaitCursor;
                 try
                 {
-                    string[] priceParts;
                     StringBuilder builder = new StringBuilder();
                     string protocol = "http";
                     string host = (ConfigurationSettings.AppSettings["orderhost"] != null) ? ConfigurationSettings.AppSettings["orderhost"] : "secure.orders.example";
@@ -1712,11 +1711,11 @@ namespace MimeVia
                         Application.CurrentCulture = new CultureInfo("en-US");
                         this.JobID = responseParts[0];
                         this.TotalPrice = responseParts[1];
-                        priceParts = this.TotalPrice.Split(new char[] { ' ' });
+                        string[] priceParts = this.TotalPrice.Split(new char[] { ' ' });
                         if (priceParts.Length > 1)
                         {
                             double unitPrice = double.Parse(priceParts[1]);
-                            double total = ((double) this.TotalQuantity) * unitPrice;
+                            double total = this.TotalQuantity * unitPrice;
                             this.TotalPrice = priceParts[0] + " " + total.ToString("0.00");
                         }
                         Application.CurrentCulture = culture;
@@ -1843,17 +1842,15 @@ namespace MimeVia
                     string[] responseParts = responseText.Split(new char[] { '|' });
                     if (responseParts.Length > 1)
                     {
-                        string[] priceParts;
-                        double total;
                         CultureInfo culture = Application.CurrentCulture;
                         Application.CurrentCulture = new CultureInfo("en-US");
                         this.JobID = responseParts[0];
                         this.TotalPrice = responseParts[1];
-                        priceParts = this.TotalPrice.Split(new char[] { ' ' });
+                        string[] priceParts = this.TotalPrice.Split(new char[] { ' ' });
                         if (priceParts.Length > 1)
                         {
                             double unitPrice = double.Parse(priceParts[1]);
-                            total = ((double) this.TotalQuantity) * unitPrice;
+                            double total = this.TotalQuantity * unitPrice;
                             this.TotalPrice = priceParts[0] + " " + total.ToString("0.00");
                         }
                         Application.CurrentCulture = culture;
