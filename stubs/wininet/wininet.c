@@ -1,4 +1,4 @@
-/* Stand-in for wininet.dll's InternetGetConnectedState (Promotional/frmMain.cs), for Mono:
+/* Stand-in for wininet.dll's InternetGetConnectedState (frmMain.Construction.cs), for Mono:
    answers connected over the LAN. Mapped by <dllmap dll="wininet.dll" target="libwininet.so"/>. */
 #define INTERNET_CONNECTION_LAN 0x02
 

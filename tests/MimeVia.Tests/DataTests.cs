@@ -24,7 +24,7 @@ namespace MimeVia.Tests
 					Assert.Equal(fm.Doc.PagesPerDocID(id), XmlConvert.ToInt32(document.Attributes["pagecount"].Value));
 					foreach (XmlNode page in document.SelectNodes("page"))
 					{
-						// source/Page.cs's query for the layout of a page
+						// Page.Reset.cs's query for the layout of a page
 						string layout = page.Attributes["layout"].Value;
 						XmlNode xmlLayout = fm.LayoutsXML.DocumentElement.SelectSingleNode(string.Format("/layouts/layout[@name='{0:D}']", Math.Abs(int.Parse(layout))));
 						Assert.True(xmlLayout != null, id + ": no layout " + layout);

@@ -14,7 +14,7 @@ using System.Windows.Forms;
 namespace MimeVia
 {
 	/// <summary>
-	/// Summary description for FormOrder.
+	/// Summary description for frmOrder.
 	/// </summary>
 	internal class frmOrder : Form, IDisposable
 	{
