@@ -1681,7 +1681,7 @@ namespace MimeVia
         /// </summary>
         public void ShowBrowseViewPopup()
         {
-            if ( ( FM.Doc.HidePopupValue & 2 ) == 0 )
+            if ( ( FM.Doc.HidePopupValue & (int)HidePopupIndex.BrowseMessage ) == 0 )
             {
                 using ( frmNoBorder form = new frmNoBorder( FM ) )
                 {
@@ -1691,7 +1691,7 @@ namespace MimeVia
                         form.WindowText = "Pour avoir une vue d'ensemble sur les cartes que vous creez, il vous suffit de choisir dans le menu principal:\r\n\r\nOutils\r\n> Voir vue d'ensemble (1)\r\nUne previsualisation des carts apparaitra (2).\r\n\r\nPour la faire disparaire:\r\nOutils\r\n> Cacher vue d'ensemble";
                     }
 
-                    form.HideValue = 2;
+                    form.HideValue = (int)HidePopupIndex.BrowseMessage;
                     form.WindowTitle = RM.GetString( "browseview" );
                     if ( RM.GetString( "browseview" ) == null )
                     {

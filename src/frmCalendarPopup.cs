@@ -12,7 +12,7 @@ namespace MimeVia
 	internal class frmCalendarPopup : System.Windows.Forms.Form
 	{
 		private frmMain mFormMain;
-		private const int mHideValue = 4;
+		private const int mHideValue = (int)HidePopupIndex.WallCalendarSquares;
 		private System.Windows.Forms.Label lblTitle;
 		private System.Windows.Forms.Panel pnlBase;
 		private System.Windows.Forms.PictureBox pbImage;

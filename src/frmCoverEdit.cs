@@ -1519,7 +1519,7 @@ namespace MimeVia {
 				if (tabControlCovers.SelectedTab.Name == "tabPage3") {
 					FM.Doc.CoverCornersTabPopup = false;
 					mPopCornersWindow = false;
-					if ((FM.Doc.HidePopupValue & 1) == 0 ) {
+					if ((FM.Doc.HidePopupValue & (int)HidePopupIndex.CornersHelp) == 0 ) {
 						using (frmNoBorder page = new frmNoBorder(FM)) {
 							if (FM.Doc.OptionPriceCoverCorners.Length > 0) {
 								page.WindowText = String.Format("{0}\r\n\r\n{1} = {2}", RM.GetString("addcovercorners"), RM.GetString("thepriceofoption"), FM.Doc.OptionPriceCoverCorners);

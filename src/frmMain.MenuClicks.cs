@@ -812,12 +812,12 @@ namespace MimeVia
 		public void ShowPlacePhotoExpertModePopup()
 		{
 			// only do this if we haven't selected the checkbox
-			if ((this.Doc.HidePopupValue & 8) == 0)
+			if ((this.Doc.HidePopupValue & (int)HidePopupIndex.PlacePhotoExpertMode) == 0)
 			{
 				using (frmNoBorder frm = new frmNoBorder(this))
 				{
 					frm.WindowText = this.RM.GetString("popupexpertmodephotoinfo");
-					frm.HideValue = 8;
+					frm.HideValue = (int)HidePopupIndex.PlacePhotoExpertMode;
 					frm.WindowTitle = this.RM.GetString("editimage");
 
 					// see if the jpg exists
@@ -851,12 +851,12 @@ namespace MimeVia
 		public void ShowLayoutExpertModePopup()
 		{
 			// only do this if we haven't selected the checkbox
-			if ((this.Doc.HidePopupValue & 16) == 0)
+			if ((this.Doc.HidePopupValue & (int)HidePopupIndex.LayoutExpertMode) == 0)
 			{
 				using (frmNoBorder frm = new frmNoBorder(this))
 				{
 					frm.WindowText = this.RM.GetString("popupexpertmodelayoutinfo");
-					frm.HideValue = 16;
+					frm.HideValue = (int)HidePopupIndex.LayoutExpertMode;
 					frm.WindowTitle = this.RM.GetString("expertmode");
 
 					// see if the jpg exists
@@ -890,7 +890,7 @@ namespace MimeVia
 		public void ShowPhotoWarning()
 		{
 			// only do this if we haven't selected the checkbox
-			if ((this.Doc.HidePopupValue & 32) == 0)
+			if ((this.Doc.HidePopupValue & (int)HidePopupIndex.PictureQualityWarning) == 0)
 			{
 				using (frmPictureMessage msg = new frmPictureMessage(this))
 				{

@@ -28,7 +28,7 @@ namespace MimeVia
 			}
 			else if (Doc.IsWallCalendar)
 			{
-				if ((Doc.HidePopupValue & 4) == 0)
+				if ((Doc.HidePopupValue & (int)HidePopupIndex.WallCalendarSquares) == 0)
 				{
 					using (frmCalendarPopup f = new frmCalendarPopup(this))
 					{
@@ -877,7 +877,7 @@ namespace MimeVia
 						}
 						else if (Doc.IsCard)
 						{
-							if ((Doc.HidePopupValue & 2) > 0)
+							if ((Doc.HidePopupValue & (int)HidePopupIndex.BrowseMessage) > 0)
 							{
 								if (BrowseView.Visible)
 								{

@@ -102,7 +102,7 @@ namespace MimeVia
 									}
 									CoversView.ForceUpdate();
 								}
-								else if (Doc.IsCard && (Doc.HidePopupValue & 2) > 0 && BrowseView.Visible)
+								else if (Doc.IsCard && (Doc.HidePopupValue & (int)HidePopupIndex.BrowseMessage) > 0 && BrowseView.Visible)
 								{
 									if (MessageBox.Show(RM.GetString("wallcalendarhidebrowse"), RM.GetString("hidebrowse"), MessageBoxButtons.YesNo) == System.Windows.Forms.DialogResult.Yes)
 									{

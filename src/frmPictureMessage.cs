@@ -13,7 +13,7 @@ namespace MimeVia
 	internal class frmPictureMessage : System.Windows.Forms.Form
 	{
 		private frmMain mFormMain;
-		private const int mHideValue = 32;
+		private const int mHideValue = (int)HidePopupIndex.PictureQualityWarning;
 		private System.Windows.Forms.Label lblTitle;
 		private System.Windows.Forms.Panel pnlBase;
 		private System.Windows.Forms.Label lblTop;
