@@ -285,11 +285,11 @@ namespace MimeVia
 			{
 				this.Cursor = Cursors.Default;
 
-				Rectangle dummy = new Rectangle(mx, my, 1, 1);
+				Rectangle mouseRect = new Rectangle(mx, my, 1, 1);
 
 				// frame move hand
 				Rectangle inside = new Rectangle(left, top, width, height);
-				if(dummy.IntersectsWith(inside))
+				if(mouseRect.IntersectsWith(inside))
 				{
 					this.Cursor = Cursors.SizeAll;
 					state = 0;
@@ -297,7 +297,7 @@ namespace MimeVia
 
 				// topleft
 				inside = new Rectangle(left, top, border, border);
-				if(dummy.IntersectsWith(inside))
+				if(mouseRect.IntersectsWith(inside))
 				{
 					if (frame.IsSplit && frame == frame.RightHalf)
 					{
@@ -313,7 +313,7 @@ namespace MimeVia
 
 				// topcenter
 				inside = new Rectangle(left + width / 2 - border / 2, top, border, border);
-				if(dummy.IntersectsWith(inside))
+				if(mouseRect.IntersectsWith(inside))
 				{
 					this.Cursor = Cursors.SizeNS;
 					state = 2;
@@ -321,7 +321,7 @@ namespace MimeVia
 
 				// topright
 				inside = new Rectangle(left + width - border, top, border, border);
-				if(dummy.IntersectsWith(inside))
+				if(mouseRect.IntersectsWith(inside))
 				{
 					if (frame.IsSplit && frame == frame.LeftHalf)
 					{
@@ -337,7 +337,7 @@ namespace MimeVia
 
 				// middleleft
 				inside = new Rectangle(left, top + height / 2 - border / 2, border, border);
-				if(dummy.IntersectsWith(inside))
+				if(mouseRect.IntersectsWith(inside))
 				{
 					this.Cursor = Cursors.SizeWE;
 					state = 4;
@@ -345,7 +345,7 @@ namespace MimeVia
 
 				// middleright
 				inside = new Rectangle(left + width - border, top + height / 2 - border / 2, border, border);
-				if(dummy.IntersectsWith(inside))
+				if(mouseRect.IntersectsWith(inside))
 				{
 					this.Cursor = Cursors.SizeWE;
 					state = 5;
@@ -353,7 +353,7 @@ namespace MimeVia
 
 				// bottomleft
 				inside = new Rectangle(left, top + height - border, border, border);
-				if(dummy.IntersectsWith(inside))
+				if(mouseRect.IntersectsWith(inside))
 				{
 					if (frame.IsSplit && frame == frame.RightHalf)
 					{
@@ -369,7 +369,7 @@ namespace MimeVia
 
 				// bottomcenter
 				inside = new Rectangle(left + width / 2 - border / 2, top + height - border, border, border);
-				if(dummy.IntersectsWith(inside))
+				if(mouseRect.IntersectsWith(inside))
 				{
 					this.Cursor = Cursors.SizeNS;
 					state = 7;
@@ -377,7 +377,7 @@ namespace MimeVia
 
 				// bottomright
 				inside = new Rectangle(left + width - border, top + height - border, border, border);
-				if(dummy.IntersectsWith(inside))
+				if(mouseRect.IntersectsWith(inside))
 				{
 					if (frame.IsSplit && frame == frame.LeftHalf)
 					{
@@ -399,7 +399,7 @@ namespace MimeVia
 		/// </summary>
 		private int MouseInFrame(int x, int y)
 		{
-			Rectangle dummy = new Rectangle(x, y, 1, 1);
+			Rectangle mouseRect = new Rectangle(x, y, 1, 1);
 
 			// find the selected frame
 			if (this.Frames.Count > 0)
@@ -412,7 +412,7 @@ namespace MimeVia
 					{
 						rect = new System.Drawing.Rectangle(frame.FrameRect.Left, frame.FrameRect.Top, frame.FrameRect.Width, frame.FrameRect.Height);
 					}
-					if(dummy.IntersectsWith(rect) && frame.Editable == true)
+					if(mouseRect.IntersectsWith(rect) && frame.Editable == true)
 					{
 						if (this.FM.Doc.ExpertMode == false)
 						{

@@ -1361,8 +1361,8 @@ namespace MimeVia
 							{
 								if(f.MasterFileLocation != f.FileLocation && f.FileLocation.StartsWith(FM.ShoeBoxPath))
 								{
-									string xxx = Path.GetFileName(f.FileLocation).ToUpper();
-									if(!xxx.StartsWith("_E_"))
+									string fileName = Path.GetFileName(f.FileLocation).ToUpper();
+									if(!fileName.StartsWith("_E_"))
 									{
 										FM.DeletedFiles.Add(f.FileLocation); // make other pages aware
 									}
@@ -1552,9 +1552,9 @@ namespace MimeVia
 		int ins_mark_index = target.Index;
 
 		//grab the sel items
-		ArrayList tmp = new ArrayList(lvwTo.SelectedItems.Count);
+		ArrayList selectedItems = new ArrayList(lvwTo.SelectedItems.Count);
 		foreach(ListViewItem i in lvwTo.SelectedItems)
-			tmp.Add(i.Clone());
+			selectedItems.Add(i.Clone());
 
 		//grab the not sel items
 		ArrayList old = new ArrayList(Math.Max(0, lvwTo.Items.Count - ins_mark_index - lvwTo.SelectedItems.Count));
@@ -1576,9 +1576,9 @@ namespace MimeVia
 			lvwTo.Items.Remove(i);
 		
 		//add the selected items
-		for(int i=0; i<tmp.Count; i++)
+		for(int i=0; i<selectedItems.Count; i++)
 		{
-			ListViewItem x = tmp[i] as ListViewItem;
+			ListViewItem x = selectedItems[i] as ListViewItem;
 			if(x != null)
 				lvwTo.Items.Add(x);
 		}
@@ -1590,9 +1590,9 @@ namespace MimeVia
 			if(o != null)
 				lvwTo.Items.Add(o);
 		}
-		if(tmp.Count > 0)
+		if(selectedItems.Count > 0)
 		{
-			ListViewItem e = tmp[0] as ListViewItem;
+			ListViewItem e = selectedItems[0] as ListViewItem;
 			if(e != null)
 				e.EnsureVisible();
 		}
@@ -1644,9 +1644,9 @@ namespace MimeVia
 		int ins_mark_index = target.Index;
 
 		//grab the sel items
-		ArrayList tmp = new ArrayList(lvwTo.SelectedItems.Count);
+		ArrayList selectedItems = new ArrayList(lvwTo.SelectedItems.Count);
 		foreach(ListViewItem i in lvwFrom.SelectedItems)
-			tmp.Add(i.Clone());
+			selectedItems.Add(i.Clone());
 	
 		//grab the not sel items
 		ArrayList old = new ArrayList(lvwTo.Items.Count - ins_mark_index);
@@ -1665,9 +1665,9 @@ namespace MimeVia
 			lvwFrom.Items.Remove(i);
 
 		//add the sel items
-		for(int i=0; i<tmp.Count; i++)
+		for(int i=0; i<selectedItems.Count; i++)
 		{
-			ListViewItem x = tmp[i] as ListViewItem;
+			ListViewItem x = selectedItems[i] as ListViewItem;
 			if(x != null)
 				lvwTo.Items.Add(x);
 		}
@@ -1679,9 +1679,9 @@ namespace MimeVia
 			if(o != null)
 				lvwTo.Items.Add(o);
 		}
-		if(tmp.Count > 0)
+		if(selectedItems.Count > 0)
 		{
-			ListViewItem e = tmp[0] as ListViewItem;
+			ListViewItem e = selectedItems[0] as ListViewItem;
 			if(e != null)
 				e.EnsureVisible();
 		}

@@ -1316,12 +1316,12 @@ namespace MimeVia
 
                     //get last clicked page for drag
                     Page src  = SelectPage;
-                    Frame tmp = src.SelectedFrame;
+                    Frame selectedFrame = src.SelectedFrame;
                     // Wait for return, if failed, it still has focus
                     if ( DoDragDrop( src, DragDropEffects.Move ) == DragDropEffects.None &&
-                        src.SelectedFrame != tmp )
+                        src.SelectedFrame != selectedFrame )
                     {
-                        src.SelectedFrameIndex = src.Frames.IndexOf( tmp );
+                        src.SelectedFrameIndex = src.Frames.IndexOf( selectedFrame );
                     }
                 }
             }

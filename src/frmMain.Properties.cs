@@ -536,7 +536,7 @@ namespace MimeVia
 			get
 			{
 				
-				bool tmp = false;
+				bool supported = false;
 				Hashtable ht = new Hashtable(24,0.5f);					
 				ht.Add("en", 0);
 				ht.Add("de", 1);
@@ -563,80 +563,80 @@ namespace MimeVia
 						case 0:
 							if (mnuLangEnglish.Enabled == true)
 							{
-								tmp=true;
+								supported=true;
 							}			
 							break;
 						case 1:
 							if (mnuLangGerman.Enabled == true)
 							{
-								tmp=true;
+								supported=true;
 							}			
 							break;
 						case 2:
 							if (mnuLangSpanish.Enabled == true)
 							{
-								tmp=true;
+								supported=true;
 							}			
 							break;
 						case 3:
 							if (mnuLangFrench.Enabled == true)
 							{
-								tmp=true;
+								supported=true;
 							}			
 							break;
 						case 4:
 							if (mnuLangItalian.Enabled == true)
 							{
-								tmp=true;
+								supported=true;
 							}			
 							break;
 						case 5:
 							if (mnuLangDutch.Enabled == true)
 							{
-								tmp=true;
+								supported=true;
 							}			
 							break;
 						case 6:
 							if (mnuLangPortuguese.Enabled == true)
 							{
-								tmp=true;
+								supported=true;
 							}			
 							break;
 
 						case 7:
 							if (mnuLangDanish.Enabled == true)
 							{
-								tmp=true;
+								supported=true;
 							}			
 							break;
 						case 8:
 							if (mnuLangFinnish.Enabled == true)
 							{
-								tmp=true;
+								supported=true;
 							}			
 							break;
 						case 9:
 							if (mnuLangNorwegian.Enabled == true)
 							{
-								tmp=true;
+								supported=true;
 							}			
 							break;
 						case 10:
 							if (mnuLangPolish.Enabled == true)
 							{
-								tmp=true;
+								supported=true;
 							}			
 							break;
 						case 11:
 							if (mnuLangSwedish.Enabled == true)
 							{
-								tmp=true;
+								supported=true;
 							}			
 							break;
 					}
 					
 				}
-				return tmp;
+				return supported;
 			}
 		}
 

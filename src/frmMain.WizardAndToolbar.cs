@@ -48,8 +48,8 @@ namespace MimeVia
 						break;
 				}
 			}
-			frmSpread printerED = new frmSpread(this);
-			frmSelect sel = new frmSelect(this, printerED);
+			frmSpread newDocument = new frmSpread(this);
+			frmSelect sel = new frmSelect(this, newDocument);
 			try
 			{
 				BringToFront();
@@ -76,7 +76,7 @@ namespace MimeVia
 							System.Windows.Forms.Application.DoEvents();
 							UpdateStatusBar();
 						}
-						Doc = printerED;
+						Doc = newDocument;
 						Doc.MdiParent = this;
 
 						// Must load document before loading control (to check if the cover control is necessary)
@@ -126,11 +126,11 @@ namespace MimeVia
 						this.Cursor = Cursors.Default;
 						break;
 					case System.Windows.Forms.DialogResult.Retry:
-						printerED.Dispose();
+						newDocument.Dispose();
 						GC.Collect(GC.MaxGeneration);
 						GC.WaitForPendingFinalizers();
 						System.Windows.Forms.Application.DoEvents();
-						printerED = null;
+						newDocument = null;
 						LoadFromUser();
 						break;
 				}

@@ -196,12 +196,12 @@ namespace MimeVia
 			bool ret = true;
 
 			double dimensionConversionmultiplier = PFLToInchMultiplier * ((int)frame.ImageResolution * frame.SubsampleRate);
-			int temp1 = (int)Math.Round(frame.FrameRect.Width * dimensionConversionmultiplier, 0);
-			int temp2 = (int)Math.Round(frame.FrameRect.Height * dimensionConversionmultiplier, 0);
+			int imageWidth = (int)Math.Round(frame.FrameRect.Width * dimensionConversionmultiplier, 0);
+			int imageHeight = (int)Math.Round(frame.FrameRect.Height * dimensionConversionmultiplier, 0);
 			if (frame.Rotation == 90 || frame.Rotation == 270) {
-				int swap = temp1; temp1 = temp2; temp2 = swap;
+				int swap = imageWidth; imageWidth = imageHeight; imageHeight = swap;
 			}
-			Image img = frame.CreatePrintableImage(temp1, temp2);
+			Image img = frame.CreatePrintableImage(imageWidth, imageHeight);
 
 			if (img != null) {
 				Image tempimage;
@@ -209,7 +209,7 @@ namespace MimeVia
 
 				//BUG FIX BUG 41654 added next line to add border to the image
 				if (frame.ShowPictureBorder || frame.ShowPictureEdge) {
-					tempimage = frame.DrawABorderOnTheImage(tempimage, temp1, temp2, true);
+					tempimage = frame.DrawABorderOnTheImage(tempimage, imageWidth, imageHeight, true);
 				}
 
 				img.Dispose();
