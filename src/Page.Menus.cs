@@ -61,7 +61,7 @@ namespace MimeVia
 							
 						finally
 						{
-							if (p != null) ((IDisposable) p).Dispose();
+							if (p != null) p.Dispose();
 						}
 						
 						pictureBitMap.Dispose();

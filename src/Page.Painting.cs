@@ -488,7 +488,7 @@ namespace MimeVia
 
 					if (graph != null) {
 
-						((IDisposable) graph).Dispose();
+						graph.Dispose();
 					}
 				}
 

@@ -320,7 +320,7 @@ namespace MimeVia {
 									g.Clear(Color.White);
 									g.DrawRectangle(Pens.Gray, 0, 0, boxsize - 1, boxsize - 1);
 								} finally {
-									if(g != null) ((IDisposable)g).Dispose();
+									if(g != null) g.Dispose();
 								}
 								mImageList.Images.Add(bmp);
 								ListViewItem lvwItem = new System.Windows.Forms.ListViewItem();
@@ -363,7 +363,7 @@ namespace MimeVia {
 				g.DrawImage(img, a, b, img.Width, img.Height);
 				g.DrawRectangle(Pens.Gray, 0, 0, size - 1, size - 1);
 			} finally {
-				if(g != null) ((IDisposable)g).Dispose();
+				if(g != null) g.Dispose();
 			}
 			img.Dispose();
 			img = null;
@@ -411,7 +411,7 @@ namespace MimeVia {
 						g.DrawImage(img, a, b, img.Width, img.Height);
 						g.DrawRectangle(Pens.Gray, 0, 0, size - 1, size - 1);
 					} finally {
-						if(g != null) ((IDisposable)g).Dispose();
+						if(g != null) g.Dispose();
 					}
 					img.Dispose();
 					img = null;

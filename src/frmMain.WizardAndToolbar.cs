@@ -137,7 +137,7 @@ namespace MimeVia
 			}
 			finally
 			{
-				if (sel != null) ((IDisposable)sel).Dispose();
+				if (sel != null) sel.Dispose();
 			}
 			UpdateStatusBar();
 			UpdateToolbar();

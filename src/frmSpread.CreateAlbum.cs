@@ -1681,7 +1681,7 @@ namespace MimeVia
                     finally
                     {
                         if (webClient != null)
-                            ((IDisposable)webClient).Dispose();
+                            webClient.Dispose();
                     }
                 }
 
