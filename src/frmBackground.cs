@@ -262,8 +262,8 @@ namespace MimeVia
 		private void lvwBackground_ItemDrag( object sender , ItemDragEventArgs e )
 		{
 			Page p = SelectedPage;
-			Frame f = p.SelectedFrame;
-			if (DoDragDrop(e.Item, DragDropEffects.Move ) == DragDropEffects.None) {
+			Frame f = p != null ? p.SelectedFrame : null;
+			if (DoDragDrop(e.Item, DragDropEffects.Move ) == DragDropEffects.None && p != null) {
 				p.SelectedFrameIndex = p.Frames.IndexOf( f );
 			}
 		}
