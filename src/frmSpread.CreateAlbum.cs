@@ -30,30 +30,30 @@ namespace MimeVia
             var imageCount = 0;
             var imgHeight = 0;
             var imgWidth = 0;
-            using (var withBlock = new frmUploadProgress(FM, 0, Pages.Count + progressMax, 1, statusMessage, OfflineOrder))
+            using (var progress = new frmUploadProgress(FM, 0, Pages.Count + progressMax, 1, statusMessage, OfflineOrder))
             {
                 if (Uploading || OfflineOrder)
                 {
-                    mActiveProgress = withBlock;
-                    withBlock.BringToFront();
+                    mActiveProgress = progress;
+                    progress.BringToFront();
                     if (Uploading)
                     {
-                        withBlock.UploadInformationText = RM.GetString("uploadstaketime");
-                        withBlock.ShowDialog();
-                        withBlock.ProgressLabel = "" + RM.GetString("uploading") + "...";
-                        if (withBlock.OkToUpload)
+                        progress.UploadInformationText = RM.GetString("uploadstaketime");
+                        progress.ShowDialog();
+                        progress.ProgressLabel = "" + RM.GetString("uploading") + "...";
+                        if (progress.OkToUpload)
                         {
-                            withBlock.Show();
+                            progress.Show();
                         }
                     }
                     else if (OfflineOrder)
                     {
-                        withBlock.UploadInformationText = RM.GetString("burnfilestocd") + " " + Path.GetFileNameWithoutExtension(FilePath);
-                        withBlock.ProgressLabel = "" + RM.GetString("saving") + "...";
-                        withBlock.Show();
+                        progress.UploadInformationText = RM.GetString("burnfilestocd") + " " + Path.GetFileNameWithoutExtension(FilePath);
+                        progress.ProgressLabel = "" + RM.GetString("saving") + "...";
+                        progress.Show();
                     }
 
-                    withBlock.BringToFront();
+                    progress.BringToFront();
                 }
 
                 if (Directory.Exists(TempPath))
@@ -109,7 +109,7 @@ namespace MimeVia
 
                     if (Uploading || OfflineOrder)
                     {
-                        withBlock.Next();
+                        progress.Next();
                     }
 
                     if (FM.BrowseView.CoverPage != null)
@@ -282,7 +282,7 @@ namespace MimeVia
 
                     if (Uploading || OfflineOrder)
                     {
-                        withBlock.Next();
+                        progress.Next();
                     }
 
                     lock (Pages)
@@ -312,10 +312,10 @@ namespace MimeVia
                                 ErrorFlag = true;
                                 if (Uploading || OfflineOrder)
                                 {
-                                    if (!withBlock.Abort)
+                                    if (!progress.Abort)
                                     {
                                         MessageBox.Show(RM.GetString("errororder"), "" + RM.GetString("error") + " fS-CA1001");
-                                        withBlock.Abort = true;
+                                        progress.Abort = true;
                                     }
                                 }
                             }
@@ -329,10 +329,10 @@ namespace MimeVia
                                 ErrorFlag = true;
                                 if (Uploading || OfflineOrder)
                                 {
-                                    if (!withBlock.Abort)
+                                    if (!progress.Abort)
                                     {
                                         MessageBox.Show(RM.GetString("errororder"), "" + RM.GetString("error") + " fS-CA1002");
-                                        withBlock.Abort = true;
+                                        progress.Abort = true;
                                     }
                                 }
                             }
@@ -1273,7 +1273,7 @@ namespace MimeVia
                                             if (Uploading || OfflineOrder)
                                             {
                                                 string outputFileName = $"{TempPath}{Path.DirectorySeparatorChar}{Path.GetFileNameWithoutExtension(Path.GetTempFileName())}.jpg";
-                                                string oldStatusMessage = withBlock.ProgressLabel;
+                                                string oldStatusMessage = progress.ProgressLabel;
                                                 statusMessage = "";
                                                 if (Uploading)
                                                 {
@@ -1284,12 +1284,12 @@ namespace MimeVia
                                                     statusMessage = $"{RM.GetString("saving")}... {Path.GetFileName(frame.MasterFileLocation)} [{pageWindow.PageLabel} {RM.GetString("of")} {PageCount:D}]";
                                                 }
 
-                                                withBlock.ProgressLabel = statusMessage;
-                                                withBlock.SendFrame = frame;
+                                                progress.ProgressLabel = statusMessage;
+                                                progress.SendFrame = frame;
                                                 try
                                                 {
                                                     imageCount = checked(imageCount + 1);
-                                                    if (!(withBlock.Abort | ErrorFlag))
+                                                    if (!(progress.Abort | ErrorFlag))
                                                     {
                                                         if (SendImage(frame, outputFileName))
                                                         {
@@ -1301,20 +1301,20 @@ namespace MimeVia
                                                 }
                                                 catch (Exception ex)
                                                 {
-                                                    if (!(withBlock.Abort | ErrorFlag))
+                                                    if (!(progress.Abort | ErrorFlag))
                                                     {
                                                         MessageBox.Show(this, ex.Message, "" + RM.GetString("error") + " fS-CA1003");
                                                     }
 
                                                     ErrorFlag = true;
-                                                    withBlock.Abort = true;
-                                                    if (!withBlock.CancelInProgress)
+                                                    progress.Abort = true;
+                                                    if (!progress.CancelInProgress)
                                                     {
                                                         FM.WebTrackSend("FTPABORT");
                                                     }
                                                 }
 
-                                                if (withBlock.Abort)
+                                                if (progress.Abort)
                                                 {
                                                     if (Directory.Exists(TempPath))
                                                     {
@@ -1331,18 +1331,18 @@ namespace MimeVia
                                                     Monitor.Exit(frame);
                                                     Monitor.Exit(pageWindow);
                                                     objXmlTextWriter.Close();
-                                                    withBlock.Step = checked(0 - withBlock.Step);
-                                                    while (withBlock.Value > withBlock.Minimum)
+                                                    progress.Step = checked(0 - progress.Step);
+                                                    while (progress.Value > progress.Minimum)
                                                     {
-                                                        withBlock.Next();
+                                                        progress.Next();
                                                         Thread.Sleep(50);
                                                     }
 
-                                                    withBlock.Dispose();
+                                                    progress.Dispose();
                                                     return false;
                                                 }
 
-                                                withBlock.ProgressLabel = oldStatusMessage;
+                                                progress.ProgressLabel = oldStatusMessage;
                                                 fileList[fileIndex] = Path.GetFileName(outputFileName);
                                                 fileIndex = checked(fileIndex + 1);
                                                 objXmlTextWriter.WriteAttributeString("src", Path.GetFileName(outputFileName));
@@ -1359,10 +1359,10 @@ namespace MimeVia
                                                 MessageBox.Show(Message, $"{RM.GetString("error")} fS-CA1009S");
                                                 if (Uploading || OfflineOrder)
                                                 {
-                                                    if (!withBlock.Abort)
+                                                    if (!progress.Abort)
                                                     {
                                                         MessageBox.Show(RM.GetString("errororder"), $"{RM.GetString("error")} fS-CA1009U");
-                                                        withBlock.Abort = true;
+                                                        progress.Abort = true;
                                                     }
                                                 }
                                             }
@@ -1488,7 +1488,7 @@ namespace MimeVia
                             }
 
                             objXmlTextWriter.WriteEndElement();
-                            withBlock.Next();
+                            progress.Next();
                             pageWindow.ForceDirty(false);
                             Monitor.Exit(pageWindow);
                         }
@@ -1514,17 +1514,17 @@ namespace MimeVia
                             if (pagesPerDocID != pageSum)
                             {
                                 ErrorFlag = true;
-                                if (!withBlock.Abort)
+                                if (!progress.Abort)
                                 {
                                     MessageBox.Show(RM.GetString("errororder"), "" + RM.GetString("error") + " fS-CA1004");
-                                    withBlock.Abort = true;
+                                    progress.Abort = true;
                                 }
                             }
                         }
                     }
 
                     objXmlTextWriter.WriteEndElement();
-                    withBlock.Next();
+                    progress.Next();
                     ForceDirty(false);
                     objXmlTextWriter.WriteEndDocument();
                     objXmlTextWriter.Flush();
@@ -1535,10 +1535,10 @@ namespace MimeVia
                         ErrorFlag = true;
                         if (Uploading || OfflineOrder)
                         {
-                            if (!withBlock.Abort)
+                            if (!progress.Abort)
                             {
                                 MessageBox.Show(RM.GetString("errorsavingimages"), "" + RM.GetString("error") + " fS-CA1005");
-                                withBlock.Abort = true;
+                                progress.Abort = true;
                             }
                         }
                     }
@@ -1548,10 +1548,10 @@ namespace MimeVia
                         ErrorFlag = true;
                         if (Uploading || OfflineOrder)
                         {
-                            if (!withBlock.Abort)
+                            if (!progress.Abort)
                             {
                                 MessageBox.Show(RM.GetString("errororder"), "" + RM.GetString("error") + " fS-CA1006");
-                                withBlock.Abort = true;
+                                progress.Abort = true;
                             }
                         }
                     }
@@ -1561,9 +1561,9 @@ namespace MimeVia
                     objXmlTextWriter.Close();
                 }
 
-                if (Uploading && !withBlock.Abort)
+                if (Uploading && !progress.Abort)
                 {
-                    withBlock.ProgressLabel = $"{RM.GetString("uploading")} {Path.GetFileName(FilePath)}...";
+                    progress.ProgressLabel = $"{RM.GetString("uploading")} {Path.GetFileName(FilePath)}...";
                     FM.WebTrackSend("FTPXMLSTART");
                     var uploadUri = new StringBuilder();
                     string uploadProtocol = "http";
@@ -1593,7 +1593,7 @@ namespace MimeVia
                             else if (HTTPErrorCount > 4)
                             {
                                 ErrorFlag = true;
-                                withBlock.Abort = true;
+                                progress.Abort = true;
                                 Uploading = false;
                             }
                         }
@@ -1601,7 +1601,7 @@ namespace MimeVia
                         {
                             if (HTTPErrorCount > 4)
                             {
-                                withBlock.Abort = true;
+                                progress.Abort = true;
                                 MessageBox.Show(this, ex.Message, $"{RM.GetString("error")} fS-CA1007");
                                 Uploading = false;
                             }
@@ -1613,9 +1613,9 @@ namespace MimeVia
                     File.Delete(alxmlFilename);
                 }
 
-                if (Uploading && !withBlock.Abort)
+                if (Uploading && !progress.Abort)
                 {
-                    withBlock.ProgressLabel = RM.GetString("finalizing");
+                    progress.ProgressLabel = RM.GetString("finalizing");
                     FM.WebTrackSend("FTPCHECKJOB");
                     var webClient = new WebClient();
                     try
@@ -1673,7 +1673,7 @@ namespace MimeVia
 
                             default:
                                 {
-                                    withBlock.Abort = true;
+                                    progress.Abort = true;
                                     break;
                                 }
                         }
@@ -1685,7 +1685,7 @@ namespace MimeVia
                     }
                 }
 
-                if (OfflineOrder && !withBlock.Abort)
+                if (OfflineOrder && !progress.Abort)
                 {
                     if (Directory.Exists(TempPath))
                     {
