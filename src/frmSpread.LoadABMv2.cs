@@ -217,11 +217,11 @@ namespace MimeVia
                             }
 
                             // cover lines
-                            foreach (XmlNode node2 in coverNode.ChildNodes)
+                            foreach (XmlNode coverChild in coverNode.ChildNodes)
                             {
-                                if (String.Equals(node2.Name, "coverline"))
+                                if (String.Equals(coverChild.Name, "coverline"))
                                 {
-                                    XmlNode coverlineNode = node2;
+                                    XmlNode coverlineNode = coverChild;
                                     byte encoding = (coverlineNode.Attributes["encoding"] != null) ? CharSetId(coverlineNode.Attributes["encoding"].Value) : (byte) 0;
                                     if (coverlineNode.Attributes["location"] != null)
                                     {
@@ -296,13 +296,13 @@ namespace MimeVia
 
                             int frameNo = 0;
 
-                            foreach (XmlNode node2 in pageNode.ChildNodes)
+                            foreach (XmlNode pageChild in pageNode.ChildNodes)
                             {
-                                switch (node2.Name)
+                                switch (pageChild.Name)
                                 {
                                     case "background":
                                         {
-                                            XmlNode backgroundNode = node2;
+                                            XmlNode backgroundNode = pageChild;
 
                                             // background image proxy string
                                             if (backgroundNode.Attributes["proxy"] != null)
@@ -353,7 +353,7 @@ namespace MimeVia
 
                                     case "frame":
                                         {
-                                            XmlNode frameNode = node2;
+                                            XmlNode frameNode = pageChild;
                                             if (frameNo >= page.Frames.Count)
                                             {
                                                 page.CreateFrame();
@@ -637,13 +637,13 @@ namespace MimeVia
                                                     }
                                                 }
 
-                                                foreach (XmlNode node3 in frameNode.ChildNodes)
+                                                foreach (XmlNode frameChild in frameNode.ChildNodes)
                                                 {
-                                                    switch (node3.Name)
+                                                    switch (frameChild.Name)
                                                     {
                                                         case "object":
                                                             {
-                                                                XmlNode objectNode = node3;
+                                                                XmlNode objectNode = frameChild;
                                                                 if (objectNode.FirstChild != null && !(objectNode.FirstChild.Name == null))
                                                                 {
                                                                     // two types of object: image/galley or path
@@ -675,15 +675,15 @@ namespace MimeVia
                                                                     {
                                                                         if (objectNode.FirstChild != null && !(objectNode.FirstChild.Name == null) && String.Equals(objectNode.FirstChild.Name, "path"))
                                                                         {
-                                                                            foreach (XmlNode item2 in objectNode.ChildNodes)
+                                                                            foreach (XmlNode objectChild in objectNode.ChildNodes)
                                                                             {
-                                                                                switch (item2.Name)
+                                                                                switch (objectChild.Name)
                                                                                 {
                                                                                     case "path":
                                                                                         {
-                                                                                            foreach (XmlNode item3 in item2.ChildNodes)
+                                                                                            foreach (XmlNode pathChild in objectChild.ChildNodes)
                                                                                             {
-                                                                                                switch (item3.Name)
+                                                                                                switch (pathChild.Name)
                                                                                                 {
                                                                                                     case "moveto":
                                                                                                         //ignore
@@ -703,21 +703,21 @@ namespace MimeVia
 
                                                                                                     case "object":
                                                                                                         {
-                                                                                                            LoadObjectAttributes(item3, frame);
-                                                                                                            foreach (XmlNode item4 in item3.ChildNodes)
+                                                                                                            LoadObjectAttributes(pathChild, frame);
+                                                                                                            foreach (XmlNode pathObjectChild in pathChild.ChildNodes)
                                                                                                             {
-                                                                                                                switch (item4.Name)
+                                                                                                                switch (pathObjectChild.Name)
                                                                                                                 {
                                                                                                                     case "image":
                                                                                                                         {
-                                                                                                                            XmlNode imageNode = item4;
-                                                                                                                            LoadImageAttributes(item3, imageNode, frame);
+                                                                                                                            XmlNode imageNode = pathObjectChild;
+                                                                                                                            LoadImageAttributes(pathChild, imageNode, frame);
                                                                                                                         }
                                                                                                                         break;
 
                                                                                                                     case "galley":
                                                                                                                         {
-                                                                                                                            XmlNode galleyNode = item4;
+                                                                                                                            XmlNode galleyNode = pathObjectChild;
                                                                                                                             LoadGalleyAttributes(galleyNode, frame);
                                                                                                                         }
                                                                                                                         break;
