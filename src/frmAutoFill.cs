@@ -983,8 +983,7 @@ namespace MimeVia
 	
 	private void ComposeAThumbnail(ListViewItem item)
 	{
-		Monitor.Enter(mThumbnailLock);
-		try
+		lock(mThumbnailLock)
 		{
 		int w = imageFromList.ImageSize.Height;
 		Image image = new Bitmap(w, w);
@@ -1023,10 +1022,6 @@ namespace MimeVia
 		{
 			graph.Dispose();
 		}
-		}
-		finally
-		{
-			Monitor.Exit(mThumbnailLock);
 		}
 	}
 	

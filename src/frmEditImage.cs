@@ -3196,6 +3196,19 @@ namespace MimeVia
 			}
 		}
 		
+		// a slider's new value replaces the filtered proxy and the picture shown from it
+		private void DropSliderImages()
+		{
+			if (mProxy != default(Image))
+			{
+				mProxy.Dispose();
+			}
+			if (pnlImg.BackgroundImage != default(Image))
+			{
+				pnlImg.BackgroundImage.Dispose();
+			}
+		}
+		
 		private void sbBrightness_ValueChanged(object sender, EventArgs e)
 		{
 			EditMode = Mode.Idle;
@@ -3204,16 +3217,9 @@ namespace MimeVia
 			{
 				Effect = BitmapFilter.FilterIndex.Brightness;
 				mBrightnessValue = sbBrightness.Value;
-				if (mProxy != default(Image))
-				{
-					mProxy.Dispose();
-				}
+				DropSliderImages();
 				mProxy = (mProxyClone.Clone()) as Image;
 				BitmapFilter.Brightness((Bitmap) mProxy, mBrightnessValue);
-				if (pnlImg.BackgroundImage != default(Image))
-				{
-					pnlImg.BackgroundImage.Dispose();
-				}
 				Image backGroundImage = new Bitmap(pnlImg.ClientSize.Width, pnlImg.ClientSize.Height);
 				using (Graphics graphics = Graphics.FromImage(backGroundImage))
 				{
@@ -3283,14 +3289,7 @@ namespace MimeVia
 				}
 				Effect = BitmapFilter.FilterIndex.Gamma;
 				mGammaRValue = sbGammaR.Value / 100d;
-				if (mProxy != default(Image))
-				{
-					mProxy.Dispose();
-				}
-				if (pnlImg.BackgroundImage != default(Image))
-				{
-					pnlImg.BackgroundImage.Dispose();
-				}
+				DropSliderImages();
 				mProxy = (mProxyClone.Clone()) as Image;
 				BitmapFilter.Gamma((Bitmap) mProxy, mGammaRValue, mGammaGValue, mGammaBValue);
 				Image backGroundImage = new Bitmap(pnlImg.ClientSize.Width, pnlImg.ClientSize.Height);
@@ -3332,14 +3331,7 @@ namespace MimeVia
 				}
 				Effect = BitmapFilter.FilterIndex.Gamma;
 				mGammaGValue = sbGammaG.Value / 100d;
-				if (mProxy != default(Image))
-				{
-					mProxy.Dispose();
-				}
-				if (pnlImg.BackgroundImage != default(Image))
-				{
-					pnlImg.BackgroundImage.Dispose();
-				}
+				DropSliderImages();
 				mProxy = (mProxyClone.Clone()) as Image;
 				BitmapFilter.Gamma((Bitmap) mProxy, mGammaRValue, mGammaGValue, mGammaBValue);
 				Image backGroundImage = new Bitmap(pnlImg.ClientSize.Width, pnlImg.ClientSize.Height);
@@ -3381,14 +3373,7 @@ namespace MimeVia
 				}
 				Effect = BitmapFilter.FilterIndex.Gamma;
 				mGammaBValue = sbGammaB.Value / 100d;
-				if (mProxy != default(Image))
-				{
-					mProxy.Dispose();
-				}
-				if (pnlImg.BackgroundImage != default(Image))
-				{
-					pnlImg.BackgroundImage.Dispose();
-				}
+				DropSliderImages();
 				mProxy = (mProxyClone.Clone()) as Image;
 				BitmapFilter.Gamma((Bitmap) mProxy, mGammaRValue, mGammaGValue, mGammaBValue);
 				Image backGroundImage = new Bitmap(pnlImg.ClientSize.Width, pnlImg.ClientSize.Height);

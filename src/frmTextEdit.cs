@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.Collections;
 using System.ComponentModel;
 using System.IO;
-using System.Runtime.Serialization.Formatters.Binary;
 using System.Reflection;
 using System.Threading;
 using System.Drawing.Drawing2D;
