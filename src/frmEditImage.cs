@@ -3218,8 +3218,7 @@ namespace MimeVia
 				Effect = BitmapFilter.FilterIndex.Brightness;
 				mBrightnessValue = sbBrightness.Value;
 				DropSliderImages();
-				mProxy = (mProxyClone.Clone()) as Image;
-				BitmapFilter.Brightness((Bitmap) mProxy, mBrightnessValue);
+				BuildProxyImage();
 				Image backGroundImage = new Bitmap(pnlImg.ClientSize.Width, pnlImg.ClientSize.Height);
 				using (Graphics graphics = Graphics.FromImage(backGroundImage))
 				{
@@ -3248,8 +3247,7 @@ namespace MimeVia
 			{
 				Effect = BitmapFilter.FilterIndex.Contrast;
 				mContrastValue = (sbyte) sbContrast.Value;
-				mProxy = (mProxyClone.Clone()) as Image;
-				BitmapFilter.Contrast((Bitmap) mProxy, mContrastValue);
+				BuildProxyImage();
 				Image backGroundImage = new Bitmap(pnlImg.ClientSize.Width, pnlImg.ClientSize.Height);
 				using (Graphics graphics = Graphics.FromImage(backGroundImage))
 				{
@@ -3290,8 +3288,7 @@ namespace MimeVia
 				Effect = BitmapFilter.FilterIndex.Gamma;
 				mGammaRValue = sbGammaR.Value / 100d;
 				DropSliderImages();
-				mProxy = (mProxyClone.Clone()) as Image;
-				BitmapFilter.Gamma((Bitmap) mProxy, mGammaRValue, mGammaGValue, mGammaBValue);
+				BuildProxyImage();
 				Image backGroundImage = new Bitmap(pnlImg.ClientSize.Width, pnlImg.ClientSize.Height);
 				using (Graphics graphics = Graphics.FromImage(backGroundImage))
 				{
@@ -3332,8 +3329,7 @@ namespace MimeVia
 				Effect = BitmapFilter.FilterIndex.Gamma;
 				mGammaGValue = sbGammaG.Value / 100d;
 				DropSliderImages();
-				mProxy = (mProxyClone.Clone()) as Image;
-				BitmapFilter.Gamma((Bitmap) mProxy, mGammaRValue, mGammaGValue, mGammaBValue);
+				BuildProxyImage();
 				Image backGroundImage = new Bitmap(pnlImg.ClientSize.Width, pnlImg.ClientSize.Height);
 				using (Graphics graphics = Graphics.FromImage(backGroundImage))
 				{
@@ -3374,8 +3370,7 @@ namespace MimeVia
 				Effect = BitmapFilter.FilterIndex.Gamma;
 				mGammaBValue = sbGammaB.Value / 100d;
 				DropSliderImages();
-				mProxy = (mProxyClone.Clone()) as Image;
-				BitmapFilter.Gamma((Bitmap) mProxy, mGammaRValue, mGammaGValue, mGammaBValue);
+				BuildProxyImage();
 				Image backGroundImage = new Bitmap(pnlImg.ClientSize.Width, pnlImg.ClientSize.Height);
 				using (Graphics graphics = Graphics.FromImage(backGroundImage))
 				{
@@ -3404,8 +3399,7 @@ namespace MimeVia
 			{
 				Effect = BitmapFilter.FilterIndex.Sharpen;
 				mSharpenValue = sbSharpen.Value;
-				mProxy = (mProxyClone.Clone()) as Image;
-				BitmapFilter.Sharpen((Bitmap) mProxy, mSharpenValue);
+				BuildProxyImage();
 				Image backGroundImage = new Bitmap(pnlImg.ClientSize.Width, pnlImg.ClientSize.Height);
 				using (Graphics graphics = Graphics.FromImage(backGroundImage))
 				{
@@ -3434,8 +3428,7 @@ namespace MimeVia
 			{
 				Effect = BitmapFilter.FilterIndex.Smooth;
 				mSmoothValue = sbSmooth.Value;
-				mProxy = (mProxyClone.Clone()) as Image;
-				BitmapFilter.Smooth((Bitmap) mProxy, mSmoothValue);
+				BuildProxyImage();
 				Image backGroundImage = new Bitmap(pnlImg.ClientSize.Width, pnlImg.ClientSize.Height);
 				using (Graphics graphics = Graphics.FromImage(backGroundImage))
 				{
@@ -3464,8 +3457,7 @@ namespace MimeVia
 			{
 				Effect = BitmapFilter.FilterIndex.Blur;
 				mBlurValue = sbBlur.Value;
-				mProxy = (mProxyClone.Clone()) as Image;
-				BitmapFilter.GaussianBlur((Bitmap) mProxy, mBlurValue);
+				BuildProxyImage();
 				Image backGroundImage = new Bitmap(pnlImg.ClientSize.Width, pnlImg.ClientSize.Height);
 				using (Graphics graphics = Graphics.FromImage(backGroundImage))
 				{
@@ -3494,8 +3486,7 @@ namespace MimeVia
 			{
 				Effect = BitmapFilter.FilterIndex.Color;
 				mColorRValue = sbColorR.Value;
-				mProxy = (mProxyClone.Clone()) as Image;
-				BitmapFilter.Color((Bitmap) mProxy, mColorRValue, mColorGValue, mColorBValue);
+				BuildProxyImage();
 				Image backGroundImage = new Bitmap(pnlImg.ClientSize.Width, pnlImg.ClientSize.Height);
 				using (Graphics graphics = Graphics.FromImage(backGroundImage))
 				{
@@ -3524,8 +3515,7 @@ namespace MimeVia
 			{
 				Effect = BitmapFilter.FilterIndex.Color;
 				mColorGValue = sbColorG.Value;
-				mProxy = (mProxyClone.Clone()) as Image;
-				BitmapFilter.Color((Bitmap) mProxy, mColorRValue, mColorGValue, mColorBValue);
+				BuildProxyImage();
 				Image backGroundImage = new Bitmap(pnlImg.ClientSize.Width, pnlImg.ClientSize.Height);
 				using (Graphics graphics = Graphics.FromImage(backGroundImage))
 				{
@@ -3554,8 +3544,7 @@ namespace MimeVia
 			{
 				Effect = BitmapFilter.FilterIndex.Color;
 				mColorBValue = sbColorB.Value;
-				mProxy = (mProxyClone.Clone()) as Image;
-				BitmapFilter.Color((Bitmap) mProxy, mColorRValue, mColorGValue, mColorBValue);
+				BuildProxyImage();
 				Image backGroundImage = new Bitmap(pnlImg.ClientSize.Width, pnlImg.ClientSize.Height);
 				using (Graphics graphics = Graphics.FromImage(backGroundImage))
 				{

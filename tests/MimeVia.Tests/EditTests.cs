@@ -111,6 +111,15 @@ namespace MimeVia.Tests
 					Assert.Equal(new Size(150, 90), crop.Size);
 					expected = new Size((int)Math.Round(crop.Width * scale), (int)Math.Round(crop.Height * scale));
 					Ui.Call(f, "cmdGrayscale_Click", f, EventArgs.Empty);
+					// the preview shows each slider's adjustment, not the last one alone
+					Ui.Field<HScrollBar>(f, "sbBrightness").Value = 40;
+					Ui.Field<HScrollBar>(f, "sbContrast").Value = 30;
+					using (Bitmap both = new Bitmap(Ui.Field<Image>(f, "mProxyClone")))
+					{
+						BitmapFilter.Brightness(both, 40);
+						BitmapFilter.Contrast(both, 30);
+						Assert.Equal(both.GetPixel(both.Width / 4, both.Height / 4), ((Bitmap)Ui.Field<Image>(f, "mProxy")).GetPixel(both.Width / 4, both.Height / 4));
+					}
 					// the red-eye cursor follows the mouse, made anew at each move
 					Ui.Click(f, "cmdRedEyeRemoval");
 					Ui.Call(f, "pnlImgMouseMove", f, new MouseEventArgs(MouseButtons.None, 0, x, y, 0));
