@@ -503,6 +503,8 @@ namespace MimeVia
             {
                 SuspendLayout();
 
+                // the draw thread walks the pages that are dropped here
+                KillDrawThread();
                 ControlsList.Clear();
 
                 GC.Collect();
@@ -1520,6 +1522,8 @@ namespace MimeVia
         {
             if ( frompage != topage )
             {
+                // the draw thread walks the frames swapped here; Reset starts it again
+                KillDrawThread();
                 pnlBrowse.AutoScroll = false;
 
                 //Save info

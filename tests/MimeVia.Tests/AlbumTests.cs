@@ -34,7 +34,7 @@ namespace MimeVia.Tests
 		}
 
 		/// <summary>Opens the .abm as the program does with it as its first argument (LoadFromAssociation).</summary>
-		static void Open(frmMain fm, string path)
+		internal static void Open(frmMain fm, string path)
 		{
 			fm.Doc.NeedsSaving = false;
 			typeof(frmMain).GetProperty("StartupAlbum", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(fm, path, null);

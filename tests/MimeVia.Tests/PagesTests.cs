@@ -160,6 +160,10 @@ namespace MimeVia.Tests
 			Ui.Run(() =>
 			{
 				frmMain fm = Program.NewDocument(Program.MediumAlbum);
+				// an opened album, whose pages the browse view's thread draws after a reset
+				fm.Doc.FilePath = Path.Combine(Path.GetTempPath(), "mimevia-pagestests-" + Guid.NewGuid().ToString("N") + ".abm");
+				Assert.True(fm.Doc.Save());
+				AlbumTests.Open(fm, fm.Doc.FilePath);
 				Page one = (Page)fm.BrowseView.ControlsList[1];
 				Page three = (Page)fm.BrowseView.ControlsList[3];
 				int layoutOne = one.LayoutID, layoutThree = three.LayoutID;
@@ -169,10 +173,17 @@ namespace MimeVia.Tests
 				System.Windows.Forms.Timer popups = Answer("Yes");
 				DataObject data = new DataObject(typeof(Page).FullName, one);
 				Ui.Call(three, "Page_Drop", three, new DragEventArgs(data, 0, -1000, -1000, DragDropEffects.Move, DragDropEffects.Move));
-				Ui.Pump(200);
 
 				Assert.Equal(layoutThree, ((Page)fm.BrowseView.ControlsList[1]).LayoutID);
 				Assert.Equal(layoutOne, ((Page)fm.BrowseView.ControlsList[3]).LayoutID);
+				// the last page dragged onto page 1 at once, while the draw thread that the swap's reset started draws it
+				Page last = (Page)fm.BrowseView.ControlsList[fm.BrowseView.ControlsList.Count - 1];
+				int layoutLast = last.LayoutID;
+				one.UpdatePageGotFocus();
+				Ui.Call(one, "Page_Drop", one, new DragEventArgs(new DataObject(typeof(Page).FullName, last), 0, -1000, -1000, DragDropEffects.Move, DragDropEffects.Move));
+				Ui.Pump(200);
+				Assert.Equal(layoutLast, one.LayoutID);
+				Assert.Equal(layoutThree, last.LayoutID);
 				popups.Stop();
 				Assert.Equal(2, ((Page)fm.BrowseView.ControlsList[1]).PageNo);
 			});
