@@ -186,6 +186,7 @@ namespace MimeVia.Tests
 				Assert.Equal(layoutThree, last.LayoutID);
 				popups.Stop();
 				Assert.Equal(2, ((Page)fm.BrowseView.ControlsList[1]).PageNo);
+				Assert.True(fm.Doc.Save());
 			});
 		}
 
